@@ -1,0 +1,17 @@
+using System;
+using FentaTo.Communication;
+using Torlafen.DataTypes;
+using ElteRo.UTF82;
+
+namespace Shared.Communication3
+{
+	/// <summary>
+	/// Server state as free text.
+	/// </summary>
+	public class MSG_ServerState : MsgBase 
+	{
+        public static uint ClassID = 704;
+        
+		public String S_SrvState;
+	}
+}

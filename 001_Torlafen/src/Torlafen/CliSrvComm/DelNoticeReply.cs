@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using Torlafen.DataTypes;
+using System.Data.Common;
+//--------------------------------------------------------------------
+
+namespace Torlafen.CliSrvComm
+{
+    [Serializable()]
+    public class DelNoticeReply : NetPacket
+    {
+        public bool Status;
+
+        public DelNoticeReply() : base()
+        {
+            mType = PacketType.DelNotice;
+            mDataType = PacketDataType.Reply;
+            Status = true;
+        }
+        //--------------------------------
+
+        public override bool RequestAccepted()
+        {
+            return Status;
+        }
+        //--------------------
+
+        public override void Serialize(BinaryWriter wr)
+        {
+            mDataLength = 1;
+            base.Serialize(wr);
+
+            wr.Write(Status);
+            SerializeEnd(wr);
+        }
+
+        public override void DeSerialize(BinaryReader rd)
+        {
+            Status = rd.ReadBoolean();
+        }
+    }
+}

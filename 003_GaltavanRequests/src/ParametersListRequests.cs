@@ -1,0 +1,9 @@
+namespace Galtavan.Requests
+{
+	public class ParametersListRequests : GaltavanRequest
+	{
+		public ParametersListRequests():base(RequestType.ParametersList)
+		{
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System.Net.Sockets;
+
+namespace FentaTo.Measurement
+{
+    public interface Measurement
+    {
+        void PickMeasure(MeasurementElement value);
+    }
+
+    enum httpVerb
+    {
+        GET,
+        POST,
+        PUT,
+        DELETE
+    }
+}

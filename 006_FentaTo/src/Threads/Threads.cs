@@ -1,0 +1,7 @@
+using FentaTo.Reflection;
+using FentaTo.Observer;
+
+namespace FentaTo.Threads
+{
+    public delegate void DelegateLoopFunction();
+}
