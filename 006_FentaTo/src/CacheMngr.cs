@@ -71,7 +71,7 @@ namespace FentaTo
             {
                 if (mCacheColl.TryGetValue(cacheNdx, out ret))
                 {
-                    if (refresh != CacheRefreshType.NoRefresh) ret.Refresh(refresh);
+                    if (refresh != CacheRefreshType.NotRefresh) ret.Refresh(refresh);
                     return ret;
                 }
             }

@@ -8,7 +8,6 @@ using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
 using FentaTo.Log;
 using FentaTo.Encryption;
-using FentaTo.Compression;
 using FentaTo.Threads;
 
 namespace FentaTo.Communication
@@ -233,7 +232,7 @@ namespace FentaTo.Communication
             if (DateTime.UtcNow - LastSndRecData < GhoustTime)
                 return;
             State = EState.Disposed;
-            Logs.Log(Logs.LogLevel.Critical, "Ghoust time exceeded. {0}", GetRemoteEndPoint());
+            Logs.Log(Logs.LogLevel.FatalError, "Ghoust time exceeded. {0}", GetRemoteEndPoint());
         }
 
         private void SendMesages()
@@ -287,7 +286,7 @@ namespace FentaTo.Communication
             catch (Exception e)
             {
                 State = EState.Disposed;
-                Logs.Log(Logs.LogLevel.Critical, e, string.Format("Sending data problem. {0}", GetRemoteEndPoint()));
+                Logs.Log(Logs.LogLevel.FatalError, e, string.Format("Sending data problem. {0}", GetRemoteEndPoint()));
             }
         }
 
@@ -333,7 +332,7 @@ namespace FentaTo.Communication
             catch (Exception e)
             {
                 State = EState.Disposed;
-                Logs.Log(Logs.LogLevel.Critical, e, string.Format("Receive data problem. {0}", GetRemoteEndPoint()));
+                Logs.Log(Logs.LogLevel.FatalError, e, string.Format("Receive data problem. {0}", GetRemoteEndPoint()));
                 return;
             }
             ParseData();

@@ -241,11 +241,11 @@ namespace FentaTo.Communication
                     CClient = commClient;
                     CClient.Start();
                 }
-                Logs.Log(Logs.LogLevel.Critical, "Connected to server [before authorization]: {0}:{1}", Host, Port);
+                Logs.Log(Logs.LogLevel.FatalError, "Connected to server [before authorization]: {0}:{1}", Host, Port);
             }
             catch (Exception e)
             {
-                Logs.Log(Logs.LogLevel.Critical, e, string.Format("Connection to server problem: {0}:{1}", Host, Port));
+                Logs.Log(Logs.LogLevel.FatalError, e, string.Format("Connection to server problem: {0}:{1}", Host, Port));
             }
         }
         #endregion

@@ -33,7 +33,7 @@ namespace FentaTo.Communication
 
                         if (finfo == null)
                         {
-                            Logs.Log(Logs.LogLevel.ERROR, $"MsgBase.Initialize: No ClassID in class '{Ctype.Name}'");
+                            Logs.Log(Logs.LogLevel.Error, $"MsgBase.Initialize: No ClassID in class '{Ctype.Name}'");
                             continue;
                         }
 
@@ -41,7 +41,7 @@ namespace FentaTo.Communication
 
                         if (CommClassList.ContainsKey(ClassID))
                         {
-                            Logs.Log(Logs.LogLevel.ERROR, $"MsgBase.Initialize: Duplicate ClassID in class '{Ctype.Name}'");
+                            Logs.Log(Logs.LogLevel.Error, $"MsgBase.Initialize: Duplicate ClassID in class '{Ctype.Name}'");
                             continue;
                         }
 
@@ -52,7 +52,15 @@ namespace FentaTo.Communication
                 }
             }
 
-            Logs.Log(Logs.LogLevel.INFO, $"MsgBase.Initialized: {CommClassList.Count} CommunicationClass on list");
+            Logs.Log(Logs.LogLevel.Information, $"MsgBase.Initialized: {CommClassList.Count} CommunicationClass on list");
+        }
+
+        /// <summary>
+        /// Whether a reply message reports its request as accepted; messages that are no reply say no.
+        /// </summary>
+        public virtual bool RequestAccepted()
+        {
+            return false;
         }
 
         public static bool IsInitialized

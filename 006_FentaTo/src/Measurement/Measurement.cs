@@ -6,12 +6,4 @@ namespace FentaTo.Measurement
     {
         void PickMeasure(MeasurementElement value);
     }
-
-    enum httpVerb
-    {
-        GET,
-        POST,
-        PUT,
-        DELETE
-    }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using System.Threading.Tasks.Dataflow;
 
 using FentaTo.Log;
 
@@ -30,13 +29,14 @@ namespace FentaTo.Measurement
             return _instance;
         }
 
+        /// <summary>
+        /// Where every hit is posted; a run points it at its own collector.
+        /// </summary>
+        public static string EndPoint = "https://www.google-analytics.com/collect";
+
         private readonly BufferBlock<MeasurementElement> _queue = new BufferBlock<MeasurementElement>();
 
 
-        /// <summary>
-        /// Starts the consumer before _instance is assigned; the thread reads _instance, so if it
-        /// runs first it hits null and stops.
-        /// </summary>
         private MeasurementSender()
         {
             RunConsumer();
@@ -59,7 +59,7 @@ namespace FentaTo.Measurement
             }
             catch (Exception e)
             {
-                Logs.Log(100, Logs.LogLevel.WARNING, e.ToString());
+                Logs.Log(100, Logs.LogLevel.Warning, e.ToString());
             }
         }
 
@@ -74,19 +74,19 @@ namespace FentaTo.Measurement
         /// One hit at a time: Receive blocks until work arrives; an escaping exception stops all
         /// sending for the process lifetime.
         /// </summary>
-        private static void ThreadProc()
+        private void ThreadProc()
         {
             try
             {
                 while (true)
                 {
-                    MeasurementElement element = _instance._queue.Receive();
-                    _instance.SendToAnalytics(element);
+                    MeasurementElement element = _queue.Receive();
+                    SendToAnalytics(element);
                 }
             }
             catch (Exception e)
             {
-                Logs.Log(100, Logs.LogLevel.FATAL, e.ToString());
+                Logs.Log(100, Logs.LogLevel.FatalError, e.ToString());
             }
         }
 
@@ -100,7 +100,7 @@ namespace FentaTo.Measurement
             {
                 // Send to google analytics
                 RestClient rClient = new RestClient();
-                rClient.endPoint = "https://www.google-analytics.com/collect";
+                rClient.endPoint = EndPoint;
                 rClient.httpMethod = httpVerb.POST;
                 // The content type is fixed here regardless of the form-style body.
                 rClient.conentType = "application/text";
@@ -109,7 +109,7 @@ namespace FentaTo.Measurement
             }
             catch(Exception e)
             {
-                Logs.Log(100, Logs.LogLevel.WARNING, e.ToString());
+                Logs.Log(100, Logs.LogLevel.Warning, e.ToString());
             }
         }
     }

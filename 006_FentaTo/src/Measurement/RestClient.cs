@@ -63,8 +63,8 @@ namespace FentaTo.Measurement
                 }
                 catch (Exception e)
                 {
-                    Logs.Log(100, Logs.LogLevel.FATAL, e.ToString());
-                    if (e.InnerException != null) Logs.Log(100, Logs.LogLevel.FATAL, e.InnerException.ToString());
+                    Logs.Log(100, Logs.LogLevel.FatalError, e.ToString());
+                    if (e.InnerException != null) Logs.Log(100, Logs.LogLevel.FatalError, e.InnerException.ToString());
                     // Null signals failure, distinct from an empty but successful body.
                     return null;
                 }
@@ -79,7 +79,7 @@ namespace FentaTo.Measurement
 
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
-                    Logs.Log(100, Logs.LogLevel.FATAL, "Response status code != HttpStatusCode.OK, =" + response.StatusCode.ToString());
+                    Logs.Log(100, Logs.LogLevel.FatalError, "Response status code != HttpStatusCode.OK, =" + response.StatusCode.ToString());
                 }
 
                 using (Stream responseStream = response.GetResponseStream())
@@ -93,8 +93,8 @@ namespace FentaTo.Measurement
             }
             catch (Exception e)
             {
-                Logs.Log(100, Logs.LogLevel.FATAL, e.ToString());
-                if (e.InnerException != null) Logs.Log(100, Logs.LogLevel.FATAL, e.InnerException.ToString());
+                Logs.Log(100, Logs.LogLevel.FatalError, e.ToString());
+                if (e.InnerException != null) Logs.Log(100, Logs.LogLevel.FatalError, e.InnerException.ToString());
                 return null;
             }
             finally

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using System.Threading.Tasks.Dataflow;
 
 using FentaTo.Log;
 
@@ -30,10 +29,6 @@ namespace FentaTo.Monitoring
 
         protected Dictionary<MonitoredCountKey, MonitoredCountElement> counterDict = new Dictionary<MonitoredCountKey, MonitoredCountElement>();
 
-        /// <summary>
-        /// Both consumers read the static _instance, which is assigned only after this constructor
-        /// returns; a thread reaching it first sees null and ends in its catch.
-        /// </summary>
         private MonitorSender()
         {
             Thread thread = new Thread(RunConsumer);
@@ -93,46 +88,40 @@ namespace FentaTo.Monitoring
         /// Blocks on Receive until an element arrives; any exception ends the loop for good after
         /// one FATAL log.
         /// </summary>
-        private static void RunConsumer()
+        private void RunConsumer()
         {
             try
             {
                 while (true)
                 {
-                    MonitoredElement element = _instance._queue.Receive();
+                    MonitoredElement element = _queue.Receive();
                     Console.WriteLine(element.ToString());
-                    _instance.SendToQueue(element);
+                    SendToQueue(element);
                 }
             }
             catch (Exception e)
             {
-                Logs.Log(Logs.LogLevel.FATAL, e.ToString());
+                Logs.Log(Logs.LogLevel.FatalError, e.ToString());
             }
         }
 
-        private static void RunCounterConsumer()
+        private void RunCounterConsumer()
         {
             try
             {
                 while (true)
                 {
                     DateTime start = DateTime.Now;
-                    IList<MonitoredCountElement> tmp = new List<MonitoredCountElement>();
-                    lock (_instance.counterDict)
+                    IList<MonitoredCountElement> tmp;
+                    lock (counterDict)
                     {
-                        // Removing from the dictionary while enumerating its Keys makes the
-                        // enumerator throw on the next step, which ends this thread.
-                        foreach(MonitoredCountKey key in _instance.counterDict.Keys)
-                        {
-                            MonitoredCountElement element = _instance.counterDict[key];
-                            _instance.counterDict.Remove(key);
-                            tmp.Add(element);
-                        }
+                        tmp = new List<MonitoredCountElement>(counterDict.Values);
+                        counterDict.Clear();
                     }
 
                     foreach (MonitoredCountElement element in tmp)
                     {
-                        _instance.SendToQueue(element);
+                        SendToQueue(element);
                     }
 
                     // Despite the name this holds milliseconds; capping at 60000 keeps the sleep
@@ -144,7 +133,7 @@ namespace FentaTo.Monitoring
             }
             catch (Exception e)
             {
-                Logs.Log(Logs.LogLevel.FATAL, e.ToString());
+                Logs.Log(Logs.LogLevel.FatalError, e.ToString());
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using FentaTo.Reflection;
 
 namespace FentaTo.Observer
 {
@@ -12,8 +11,6 @@ namespace FentaTo.Observer
         int Owner { get; }
         ObserverTypes Type { get; }
     }
-
-    public enum ObserverTypes { Variable, List, Queue, Thread, Object }
 
     interface IListObserver
     {

@@ -185,7 +185,7 @@ namespace FentaTo.Threads
                 }
                 catch(Exception ex)
                 {
-                    Logs.Log(Logs.LogLevel.Fatal, ex);
+                    Logs.Log(Logs.LogLevel.FatalError, ex);
                 }
             }
         }
@@ -289,7 +289,7 @@ namespace FentaTo.Threads
                     }
                     catch (Exception exc)
                     {
-                        Logs.Log(Logs.LogLevel.Fatal, exc, string.Format("THREAD EXCEPTION; ID={0}; NAME={1}; OBJ={2}", this.ThreadID, this.Name, this.ToString()));
+                        Logs.Log(Logs.LogLevel.FatalError, exc, string.Format("THREAD EXCEPTION; ID={0}; NAME={1}; OBJ={2}", this.ThreadID, this.Name, this.ToString()));
                     }
                     this.LastLoopTime = DateTime.UtcNow - t1;
                 } // if(Pause)

@@ -1,4 +1,3 @@
-using FentaTo.Reflection;
 using FentaTo.Observer;
 
 namespace FentaTo.Threads

@@ -24,7 +24,7 @@ namespace FentaTo.Measurement.MyCarMeasurement
             // The user id starts as the fixed anonymous user, so hits are valid before login;
             // debug only swaps the tracking id.
             Config = new MeasureTrackConfig(Version, debug ? DebugTID : TID, cid, DefaultUser, AppName, appVersion, userAgent, lang);
-            FentaTo.Log.Logs.Log(Log.Logs.LogLevel.INFO, "MyCarMeasurement cid={0}, ver={1}, uAgent={2}, lang={3}", cid, appVersion, userAgent, lang);
+            FentaTo.Log.Logs.Log(Log.Logs.LogLevel.Information, "MyCarMeasurement cid={0}, ver={1}, uAgent={2}, lang={3}", cid, appVersion, userAgent, lang);
         }
 
         // Use when user is logged in
