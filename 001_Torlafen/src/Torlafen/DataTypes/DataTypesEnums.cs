@@ -3,6 +3,75 @@ using System;
 namespace Torlafen.DataTypes
 {
     /// <summary>
+    /// Authorization tables whose change the server announces (MSG_AuthDBChangedMsqPacket.TableID).
+    /// </summary>
+    public enum AuthTables
+    {
+    }
+
+    public enum BuzzerState
+    {
+        BUZZER_OFF = 0,
+        SPEAK = 1,
+    }
+
+    /// <summary>
+    /// Card files (record registers) whose changes the server reports; travels as an int.
+    /// </summary>
+    public enum CardFiles
+    {
+        Unknown = 0,
+        Vehicle = 1,
+        Persons = 2,
+        Areas = 3,
+        OrgUnits = 4,
+        Devices = 5,
+        Triggers = 6,
+        AreaTags = 7,
+        RoutesTargets = 8,
+        Parameters = 9,
+        Routes = 10,
+        MeasureObject = 11,
+    }
+
+    /// <summary>
+    /// Why a device last failed; travels as an int.
+    /// </summary>
+    public enum DevErrorCause
+    {
+        None = 0,
+    }
+
+    /// <summary>
+    /// Device protocols; travels as an int and is kept in the database.
+    /// </summary>
+    public enum DeviceType
+    {
+        Unknown = 0,
+        ITek = 1,
+        ITekV2 = 2,
+        Teltonika = 3,
+        Teltonika2021 = 4,
+        Gosafe = 5,
+        GosafeG626 = 6,
+        GosafePersonal = 7,
+        GosafeTK = 8,
+        RPK = 9,
+        STEPP = 10,
+        SatDog = 11,
+        EyeTekOffline = 12,
+        EyeTekOnline = 13,
+    }
+
+    /// <summary>
+    /// Region of a region-change trigger; travels as one byte.
+    /// </summary>
+    public enum ERegionType : byte
+    {
+        Line = 0,
+    }
+
+    /// <summary>
     /// Values are explicit and start at 1, so no member is 0 and a default-initialised field holds
     /// an unnamed value. Changing a number changes which alarm an existing numeric value maps to.
     /// </summary>
