@@ -36,7 +36,7 @@ namespace MyCar
                 }
             }
 
-            Logs.Log(args: new object[] { now, lastRateDate, loginCount, firstLaunchTime, ret }, format: "now={0}, lastRateDate={1}, loginCount={2}, firstLaunchTime={3}, result={4}");
+            Logs.Log(Logs.LogLevel.Information, args: new object[] { now, lastRateDate, loginCount, firstLaunchTime, ret }, msgFormat: "now={0}, lastRateDate={1}, loginCount={2}, firstLaunchTime={3}, result={4}");
 
             return ret;
         }

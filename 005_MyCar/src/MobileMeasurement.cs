@@ -184,7 +184,7 @@ namespace MyCar
         /// </summary>
         public static void RouteReportColumnListAccept(IEnumerable<string> visibleColumns)
         {
-            string columns = "Widoczne kolumny: " + string.Join(',', visibleColumns);
+            string columns = "Widoczne kolumny: " + string.Join(",", visibleColumns);
 
             MyCarMeasurement.Event.ReportCategory.PickReportCategoryEvent(RouteReportName, "Zmiana widoczności kolumn", columns);
         }

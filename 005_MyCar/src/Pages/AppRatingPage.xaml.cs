@@ -1,3 +1,5 @@
+using Xamarin.Forms;
+
 namespace MyCar.Pages
 {
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]

@@ -1,5 +1,5 @@
 using AppsLibrary.Cache;
-using AppsLibrary.Request;
+using AppsLibrary;
 using System.Windows.Input;
 using FentaTo.Measurement.MyCarMeasurement;
 using Xamarin.Forms;
@@ -161,7 +161,7 @@ namespace MyCar.ViewModels
             {
                 IsBusy = false;
 
-                if (request.ResultCode == Galtavan.Requests.ResultCodes.AR_OK)
+                if (request.ResultCode == Galtavan.Requests.ResultCodes.Ok)
                 {
                     MessagingCenter.Send(this, ReviewSentMessageKey);
                     return;

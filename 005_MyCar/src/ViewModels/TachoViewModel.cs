@@ -2,6 +2,7 @@ using AppsLibrary.Cache;
 using DataObjects;
 using MyCarWebAPIsrv.API;
 using System;
+using Vehicle = DataObjects.Vehicle;
 
 namespace MyCar.ViewModels
 {
