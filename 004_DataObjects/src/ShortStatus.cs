@@ -33,7 +33,7 @@ namespace DataObjects
         public int Satellites = -1; // the number of visible satellites
         public int IgnChTime = -1;
 
-        public VehicleState State = Torlafen.DataTypes.VehicleState.Unknown;
+        public VehicleState State = VehicleState.Unknown;
 
         public ShortStatus()
         {}

@@ -1,6 +1,5 @@
 using System.IO;
 
-using Tools;
 
 namespace DataObjects
 {

@@ -160,6 +160,17 @@ namespace Torlafen.DataTypes
         Specialist = 5,
         ClientAdmin = 6,
         SystemAdmin = 7,
+        /// <summary>
+        /// Right levels of the client application server, as DataObjects.Permissions maps them.
+        /// </summary>
+        usrClient = 8,
+        usrSuperVisor = 9,
+        usrViewer = 10,
+        usrAdmin = 11,
+        usrDealer = 12,
+        usrPublicExchename = 13,
+        usrEventLogApi = 14,
+        usrTrial = 15,
     }
 
     public enum EntityTypes
@@ -362,6 +373,37 @@ namespace Torlafen.DataTypes
         FuelUsage = 27,
         WorkTime = 28,
         /// <summary>
+        /// Parameter types of the DataObjects records (precision, sorting, fuel and switch checks).
+        /// Kept below 1000: DataObjects.Parameter sorts unlisted types by their own number under 1000.
+        /// </summary>
+        ParamGPS = 29,
+        SwitchState = 30,
+        Fuel2 = 31,
+        HDOP = 32,
+        VDop = 33,
+        Speedometer = 34,
+        RPM = 35,
+        GroundSpeed = 36,
+        Cooling_liquid = 37,
+        EngineTemperature = 38,
+        CANVoltage = 39,
+        GPS_Quality = 40,
+        WorkZone = 41,
+        DoorOpened = 42,
+        UHFWarning = 43,
+        Line = 44,
+        AccidentFactor = 45,
+        TrafficLaw = 46,
+        DiagnosticDistance = 47,
+        HDT_Battery_Duration = 48,
+        Uptime_Day = 49,
+        RealSpeed = 50,
+        Traffic_Distance = 51,
+        Driver_NumberOfViolations = 52,
+        ContinuousAcceleration = 53,
+        AccelerationFactor = 54,
+        Uptime_Month = 55,
+        /// <summary>
         /// Codes from 100 and from 1000 sit apart from the sensor-like codes. The 1000 block is
         /// named as virtual.
         /// </summary>
@@ -466,9 +508,9 @@ namespace Torlafen.DataTypes
         RotationCAN = 1001,
         SpeedCAN = 1002,
         FuelCAN = 1003,
-        Virtual_Sum = 2000,
-        Virtual_Average = 2001,
-        Virtual_Binary = 2002,
+        Virtual_Sum = 29,
+        Virtual_Average = 30,
+        Virtual_Binary = 31,
     }
 
     public enum SentGeoStatus
