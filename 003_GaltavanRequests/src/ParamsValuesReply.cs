@@ -71,17 +71,17 @@ namespace Galtavan.Requests
 		{
 			switch(type)
 			{
-				case ValuesOfParam.TypeOfParam.Int:
+				case ValuesOfParam.TypeOfParam.IntValue:
 					return new IntValuesOfParam();
-				case ValuesOfParam.TypeOfParam.Long:
+				case ValuesOfParam.TypeOfParam.LongValue:
 					return new LongValuesOfParam();
-				case ValuesOfParam.TypeOfParam.Loc:
+				case ValuesOfParam.TypeOfParam.LocationValue:
 					return new LocationValuesOfParam();
 				case ValuesOfParam.TypeOfParam.Binary:
 					return new BinaryValuesOfParam();
 				case ValuesOfParam.TypeOfParam.RFID:
 					return new RFIDValuesOfParam();
-				case ValuesOfParam.TypeOfParam.Short:
+				case ValuesOfParam.TypeOfParam.ShortValue:
 					return new ShortValuesOfParam();
 			}
 			return null;

@@ -748,7 +748,7 @@ namespace Galtavan.Requests
 	public class RepVatModRecRequest : GaltavanRequest
 	{
 		public int IdMeasureObject = -1;
-		public FModRecordType ModType = FModRecordType.Unknown;
+		public FModRecordType ModType = FModRecordType.None;
 		public VatRecDesc RecDesc = new VatRecDesc();
 		public int IdDescOld1 = -1;
 		public int IdDescOld2 = -1;
