@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+
+using DataObjects;
+
+namespace Galtavan.Requests
+{
+	public class DisconnectDeviceReply : GaltavanReply
+	{
+		public Device Dev = new Device();
+
+		public DisconnectDeviceReply():base(RequestType.DisconnectDevice, ResultCodes.Ok)
+		{
+		}
+
+		public override void Serialize(System.IO.BinaryWriter bw)
+		{
+			base.Serialize (bw);
+			Dev.Serialize(bw);
+		}
+
+		public override void Deserialize(System.IO.BinaryReader br)
+		{
+			base.Deserialize (br);
+			Dev.Deserialize(br);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+using System.IO;
+
+namespace Galtavan.Requests
+{
+	public class ModOrgUnitReply : GaltavanReply
+	{
+		public ModOrgUnitReply():base(RequestType.ModOrgUnit, ResultCodes.Ok)
+		{
+		}
+	}
+}
