@@ -5,7 +5,6 @@ using System.Threading;
 using System.IO;
 using DataObjects;
 using AppsLibrary.Communication;
-using ElteRo.Extensions;
 
 namespace AppsLibrary.Cache
 {

@@ -1,11 +1,9 @@
-using GaltavanAPIRequests;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Runtime.Remoting.Messaging;
 using System.Security.Principal;
 using FentaTo.Log;
 

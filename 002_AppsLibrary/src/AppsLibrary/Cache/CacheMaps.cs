@@ -1,4 +1,3 @@
-using GaltavanAPIRequests;
 using DataObjects;
 using System;
 using System.Collections.Generic;

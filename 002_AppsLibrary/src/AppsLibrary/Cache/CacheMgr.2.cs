@@ -8,8 +8,6 @@ using AppsLibrary.Communication;
 using DataObjects;
 using FentaTo.Log;
 using FentaTo;
-using DATimeCompress = DataObjects.DATimeCompress;
-using GaltavanAPIRequests.DataSets;
 
 namespace AppsLibrary.Cache
 {

@@ -9,10 +9,7 @@ using Torlafen.DataTypes;
 using Galtavan.Requests;
 using DataObjects;
 using FentaTo.Log;
-using FentaTo.SDirs;
-using Galtavan.API;
 using AppsLibrary.Communication;
-using DataObjects.JSONTransform;
 using Newtonsoft.Json.Linq;
 using FentaTo;
 

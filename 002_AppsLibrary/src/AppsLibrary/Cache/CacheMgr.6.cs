@@ -7,7 +7,6 @@ using Galtavan.Requests;
 using DataObjects;
 
 using FentaTo.Log;
-using FentaTo.Tools;
 using AppsLibrary.Communication;
 
 namespace AppsLibrary.Cache

@@ -1,24 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 
 using Newtonsoft.Json;
 
 using FentaTo;
-using FentaTo.Files;
 using FentaTo.Log;
-using FentaTo.Lib;
-using FentaTo.Maps;
 
 using DataObjects;
-using AppsLibrary.Packages;
-using FentaTo.Config;
-using FentaTo.Info;
 using AppsLibrary.Communication;
 using Galtavan.Requests;
-using FentaTo.UI;
-using AppsLibrary.Utilities.Charts;
-using FentaTo.Photos;
 using System.Threading;
 
 using LogLevel = FentaTo.Log.Logs.LogLevel;

@@ -1,5 +1,4 @@
 using DataObjects;
-using DataObjects.Const;
 using System;
 using System.Timers;
 

@@ -1,5 +1,4 @@
 using System;
-using Galtavan.BasicObjects;
 
 namespace AppsLibrary.Cache.CacheObjects
 {

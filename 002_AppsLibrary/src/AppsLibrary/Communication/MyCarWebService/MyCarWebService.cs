@@ -1,4 +1,3 @@
-using ElteRo.Communication.Web.Http;
 using AppsLibrary.Communication.MyCarWebService.RequestObjects;
 using MyCarWebAPIsrv.API;
 using MyCarWebAPIsrv.MyCar;

@@ -1,4 +1,3 @@
-using MyCarWebApi.Domain.UserPermisions.Entities;
 using System;
 using System.Collections.Generic;
 
