@@ -46,6 +46,11 @@ namespace PhoneHost
                 Current = new PhonePlatformServices();
                 Device.PlatformServices = Current;
                 DependencyService.Register<ISystemResourcesProvider, PhoneSystemResources>();
+                MessagingCenter.Subscribe<Page, AlertArguments>(Current, Page.AlertSignalName, (page, alert) =>
+                {
+                    Current.AlertShown?.Invoke(alert);
+                    alert.SetResult(Current.AlertAnswer(alert));
+                });
             }
             return Current;
         }
@@ -56,11 +61,6 @@ namespace PhoneHost
         public void Attach(Application app)
         {
             app.MainPage.IsPlatformEnabled = true;
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
-            {
-                AlertShown?.Invoke(alert);
-                alert.SetResult(AlertAnswer(alert));
-            });
         }
 
         void MainLoop()

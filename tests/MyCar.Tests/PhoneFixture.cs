@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Threading;
+using MyCar;
+using PhoneHost;
+using Xunit;
+
+namespace MyCar.Tests
+{
+    /// <summary>
+    /// One fleet-server stand-in and the phone platform stand-in for all tests that run the app;
+    /// the library behind the app is static, so these tests run one at a time.
+    /// </summary>
+    public class PhoneFixture : IDisposable
+    {
+        public const string Client = "demo", Login = "demo", Password = "demo";
+
+        public readonly PhonePlatformServices Platform = PhonePlatformServices.Init();
+        public readonly GaltavanServer.GaltavanServer Server;
+        public readonly string CacheDir = Path.Combine(Path.GetTempPath(), "mycar-tests-" + Guid.NewGuid().ToString("N"));
+
+        public PhoneFixture()
+        {
+            Directory.CreateDirectory(CacheDir);
+            Server = new GaltavanServer.GaltavanServer(GaltavanServer.ServerData.Load(GaltavanServer.GaltavanServer.DefaultDataFile));
+            Server.Start();
+        }
+
+        /// <summary>
+        /// Creates the app on the main thread with the given store, as a phone would, and starts
+        /// it; returns once its login has been counted.
+        /// </summary>
+        public App StartApp(PhoneParamStore store)
+        {
+            int loginsBefore = int.TryParse(store[App.LoginCountKey], out int n) ? n : 0;
+            App app = Platform.InvokeOnMainThread(() =>
+            {
+                var a = new App(CacheDir, store.Store, Server.DispatcherUrl, Server.WebApiUrl, Server.CollectUrl, Client, Login, Password);
+                Platform.Attach(a);
+                a.SendStart();
+                return a;
+            });
+            WaitFor(() => store[App.LoginCountKey] == (loginsBefore + 1).ToString(), "login");
+            return app;
+        }
+
+        public T OnMain<T>(Func<T> func) => Platform.InvokeOnMainThread(func);
+
+        public void OnMain(Action action) => Platform.InvokeOnMainThread(() => { action(); return 0; });
+
+        public static void WaitFor(Func<bool> condition, string what, int seconds = 60)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > end)
+                    throw new TimeoutException("Waited in vain for " + what);
+                Thread.Sleep(20);
+            }
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            try { Directory.Delete(CacheDir, true); } catch (IOException) { }
+        }
+    }
+
+    [CollectionDefinition("Phone")]
+    public class PhoneCollection : ICollectionFixture<PhoneFixture> { }
+}
