@@ -132,7 +132,7 @@ namespace AppsLibrary {
         /// in finally, which is harmless.
         /// </summary>
         public override bool Write(string dir) {
-            Logs.Log(Logs.LogLevel.DEB, "Write: path:{0}", dir + FileName);
+            Logs.Log(Logs.LogLevel.Debug, "Write: path:{0}", dir + FileName);
             System.IO.FileStream fs = null;
             System.IO.BinaryWriter bw = null;
             try {
@@ -143,7 +143,7 @@ namespace AppsLibrary {
                 bw.Close();
                 fs.Close();
             } catch (Exception e) {
-                Logs.Log(FentaTo.Log.Logs.LogLevel.ERR, e);
+                Logs.Log(FentaTo.Log.Logs.LogLevel.Error, e);
                 return false;
             } finally {
                 if (bw != null) bw.Close();
@@ -162,7 +162,7 @@ namespace AppsLibrary {
                 return false;
             }
 
-            Logs.Log(Logs.LogLevel.DEB, "Read: path:{0}", dir + FileName);
+            Logs.Log(Logs.LogLevel.Debug, "Read: path:{0}", dir + FileName);
             BinaryReader br = null;
             FileStream fs = null;
             try  {
@@ -173,7 +173,7 @@ namespace AppsLibrary {
                 fs.Close();
             } catch (Exception e) {
                 Alarms.Clear();
-                Logs.Log(Logs.LogLevel.ERR, e);
+                Logs.Log(Logs.LogLevel.Error, e);
                 return false;
             } finally {
                 if (br != null) br.Close();
@@ -193,7 +193,7 @@ namespace AppsLibrary {
         /// </summary>
         public ResultCodes LoadList(int cnt) {
             if (cnt == 0 && DateTime.Now < LastAPIReq.AddSeconds(ApiReqSec) && Alarms.Count > 0)
-                return ResultCodes.OK;
+                return ResultCodes.Ok;
 
             int periodInMonths = 1;
             //in case older alerts are deleted from memory:
@@ -256,16 +256,16 @@ namespace AppsLibrary {
             AlarmsListRequest request = new AlarmsListRequest();
             request.ListType = mListType;
             request.TimeFrom = timeFrom;
-            Logs.Log(Logs.LogLevel.DEB, "AlarmsListRequest send. FromTime:{0},  listType:{1}", Tools.FromMyCarTimeLong(timeFrom), mListType);
+            Logs.Log(Logs.LogLevel.Debug, "AlarmsListRequest send. FromTime:{0},  listType:{1}", Tools.FromMyCarTimeLong(timeFrom), mListType);
             // Sent with the value 160, whose meaning lies with CommRequestMgr.
             CommRequest req = CommRequestMgr.SendRequest(request, 160);
             // A null request counts as ComError; otherwise the request's own result code is
             // returned.
-            if (req == null || req.RequestResult != ReqResult.Ok || req.ResultCode != ResultCodes.OK) {
-                ResultCodes resC = ResultCodes.ComError;
+            if (req == null || req.RequestResult != ReqResult.Ok || req.ResultCode != ResultCodes.Ok) {
+                ResultCodes resC = ResultCodes.Fail;
                 if (req != null)
                     resC = req.ResultCode;
-                Logs.Log(Logs.LogLevel.DEB, "UpdatePeriod() ERRROR: {0} ", resC);
+                Logs.Log(Logs.LogLevel.Debug, "UpdatePeriod() ERRROR: {0} ", resC);
                 return resC;
             }
             AlarmsListReply res = (AlarmsListReply)req.AReply;
@@ -277,7 +277,7 @@ namespace AppsLibrary {
                 // start the cache window.
                 LastAPIReq = DateTime.Now;
             }
-            Logs.Log(Logs.LogLevel.DEB, "UpdatePeriod() OK,  AlarmsCnt: {0} ", (res != null && res.Alarms != null) ? res.Alarms.Count : 0);
+            Logs.Log(Logs.LogLevel.Debug, "UpdatePeriod() OK,  AlarmsCnt: {0} ", (res != null && res.Alarms != null) ? res.Alarms.Count : 0);
             return req.ResultCode;
         }
 

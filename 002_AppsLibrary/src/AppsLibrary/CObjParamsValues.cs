@@ -64,7 +64,7 @@ namespace AppsLibrary
             // parameter.
             if (prvList.Count == 0)
             {
-                req.SetReply(this, ReqResult.Fail, ResultCodes.InvalidParamValue);
+                req.SetReply(this, ReqResult.Fail, ResultCodes.DataFail);
                 return;
             }
 
@@ -95,7 +95,7 @@ namespace AppsLibrary
 
             if ((commRes == null) || (commRes.RequestResult != ReqResult.Ok) || (commRes.ResultCode != ResultCodes.None))
             {
-                ResultCodes errCode = ResultCodes.BadDataReceived;
+                ResultCodes errCode = ResultCodes.DataFail;
                 if (commRes != null)
                     errCode = commRes.ResultCode;
                 return errCode;

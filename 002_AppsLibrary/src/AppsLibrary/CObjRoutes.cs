@@ -276,7 +276,7 @@ namespace AppsLibrary
 
             if (commReq == null || commReq.RequestResult != ReqResult.Ok || commReq.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resultCode = ResultCodes.Failed;
+                ResultCodes resultCode = ResultCodes.Fail;
                 if (commReq != null)
                     resultCode = commReq.ResultCode;
 

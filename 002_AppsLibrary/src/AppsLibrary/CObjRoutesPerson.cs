@@ -90,12 +90,12 @@ namespace AppsLibrary
                 // closed stream does nothing.
                 bw.Close(); fs.Close();
 
-                Logs.Log(Logs.LogLevel.Info, "RoutesPerson Write().  Ilość zapisanych do pliku tras: {0}", Routes.Count);
+                Logs.Log(Logs.LogLevel.Information, "RoutesPerson Write().  Ilość zapisanych do pliku tras: {0}", Routes.Count);
                 return true;
             }
             catch (Exception ex)
             {
-                Logs.Log(Logs.LogLevel.Exception, ex);
+                Logs.Log(Logs.LogLevel.Error, ex);
                 return false;
             }
             finally
@@ -120,12 +120,12 @@ namespace AppsLibrary
                 br = new BinaryReader(fs);
                 Deserialize(br); br.Close(); fs.Close();
 
-                Logs.Log(Logs.LogLevel.Info, "RoutesPerson Read().  Ilość odczytanych z pliku tras: {0}", Routes.Count);
+                Logs.Log(Logs.LogLevel.Information, "RoutesPerson Read().  Ilość odczytanych z pliku tras: {0}", Routes.Count);
                 return true;
             }
             catch (Exception ex)
             {
-                Logs.Log(Logs.LogLevel.Exception, ex);
+                Logs.Log(Logs.LogLevel.Error, ex);
                 return false;
             }
             finally
@@ -152,7 +152,7 @@ namespace AppsLibrary
                 return ResultCodes.None;
             SetCacheRange();
 
-            Logs.Log(Logs.LogLevel.Info, "RoutesPerson Update(). t1: {0}   t2:{1}  F1:{2}  F2:{3}", Tools.FromMyCarTime(t1), Tools.FromMyCarTime(t2), Tools.FromMyCarTime(F1), Tools.FromMyCarTime(F2));
+            Logs.Log(Logs.LogLevel.Information, "RoutesPerson Update(). t1: {0}   t2:{1}  F1:{2}  F2:{3}", Tools.FromMyCarTime(t1), Tools.FromMyCarTime(t2), Tools.FromMyCarTime(F1), Tools.FromMyCarTime(F2));
 
             ResultCodes retCode = ResultCodes.None;
             if ((F1 < 0) && (F2 < 0))
@@ -183,7 +183,7 @@ namespace AppsLibrary
                     myRoutes.Add(f);
             }
 
-            Logs.Log(Logs.LogLevel.Info, "RoutesPerson GetDataFromMem().  AllRoutes.Count:{0}, Myroutes.Count:{1}", Routes.Count, myRoutes.Count);
+            Logs.Log(Logs.LogLevel.Information, "RoutesPerson GetDataFromMem().  AllRoutes.Count:{0}, Myroutes.Count:{1}", Routes.Count, myRoutes.Count);
 
             return myRoutes;
         }
@@ -260,7 +260,7 @@ namespace AppsLibrary
 
             if ((commReq == null) || (commReq.RequestResult != ReqResult.Ok) || (commReq.ResultCode != ResultCodes.None))
             {
-                ResultCodes errCode = ResultCodes.BadDataReceived;
+                ResultCodes errCode = ResultCodes.DataFail;
                 if (commReq != null)
                     errCode = commReq.ResultCode;
                 return errCode;

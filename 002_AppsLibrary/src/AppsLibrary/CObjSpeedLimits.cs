@@ -80,7 +80,7 @@ namespace AppsLibrary
             }
             catch (Exception ex)
             {
-                Logs.Log(Logs.LogLevel.Exception, ex);
+                Logs.Log(Logs.LogLevel.Error, ex);
                 return false;
             }
             finally
@@ -108,7 +108,7 @@ namespace AppsLibrary
             }
             catch (Exception ex)
             {
-                Logs.Log(Logs.LogLevel.Exception, ex);
+                Logs.Log(Logs.LogLevel.Error, ex);
                 return false;
             }
             finally
@@ -219,7 +219,7 @@ namespace AppsLibrary
             
             if ((commReq == null) || (commReq.RequestResult != ReqResult.Ok) || (commReq.ResultCode != ResultCodes.None))
             {
-                ResultCodes errCode = ResultCodes.BadDataReceived;
+                ResultCodes errCode = ResultCodes.DataFail;
                 if (commReq != null)
                     errCode = commReq.ResultCode;
                 return errCode;

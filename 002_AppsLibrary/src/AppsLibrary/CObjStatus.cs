@@ -18,7 +18,7 @@ namespace AppsLibrary
     {
         public StatusReply Status = new StatusReply();
         public int IdVehicle = -1;
-        public ResultCodes ResultCode = ResultCodes.BadDataReceived;
+        public ResultCodes ResultCode = ResultCodes.DataFail;
 
         public CObjStatus()
         {}
@@ -54,7 +54,7 @@ namespace AppsLibrary
 
             // While the vehicle is off, the driver is cleared without reading RFID; when it is on
             // and no person matches, IdDriver keeps its default.
-            if (fs.State != VehicleState.Off)
+            if (fs.State != VehicleState.NoActive)
             {
                 sStat.RFID = (Int64)GetValue(fs.Status, pList, ParamTypes.RFIDkey);
                 if (sStat.RFID > 0)

@@ -14,7 +14,7 @@ namespace AppsLibrary
 	public class CObjStatusVehicles
 	{
 		public List<VehicleStatusInfo> Vehicles = new List<VehicleStatusInfo>();
-		public ResultCodes ResultCode = ResultCodes.Failed;
+		public ResultCodes ResultCode = ResultCodes.Fail;
 
 		public CObjStatusVehicles() { }
 

@@ -39,7 +39,7 @@ namespace AppsLibrary
 			MReplyObj = null;
 			MRProgress = ReqProgress.None;
 			MRResult = ReqResult.None;
-			MResultCode = Galtavan.Requests.ResultCodes.Unknown;
+			MResultCode = Galtavan.Requests.ResultCodes.None;
 			MResultFN = resultFN;
 			TimeToOut = DateTime.UtcNow.AddSeconds(timeoutSec);
 			DoneEvent = new ManualResetEvent(false);
@@ -75,7 +75,7 @@ namespace AppsLibrary
 
 		/// <summary>
 		/// Blocks up to timeoutSec; if nothing arrives, it is recorded as a timeout with code
-		/// Unknown.
+		/// None.
 		/// </summary>
 		public void WaitForResult(int timeoutSec)
 		{
@@ -83,7 +83,7 @@ namespace AppsLibrary
 			if (!DoneEvent.WaitOne(timeoutSec * 1000))
 			{
 				//timeout
-				SetReply(null, ReqResult.Timeout, Galtavan.Requests.ResultCodes.Unknown);
+				SetReply(null, ReqResult.Timeout, Galtavan.Requests.ResultCodes.None);
 			}
 		}
 	}

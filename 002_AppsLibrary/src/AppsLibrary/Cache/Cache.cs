@@ -65,17 +65,17 @@ namespace AppsLibrary.Cache
         /// vehicle, person and org-unit access lists refresh every 300 seconds, while card-file
         /// changes refresh every 5 seconds.
         /// </summary>
-        static FentaTo.Timeout TimeoutCheckChanges = new FentaTo.Timeout(12, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutUpdateVehiclesAccess = new FentaTo.Timeout(300, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutUpdatePersonsAccess = new FentaTo.Timeout(300, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutUpdateOrgUnitsAccess = new FentaTo.Timeout(300, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutUpdateCF = new FentaTo.Timeout(5, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutUpdateStatus = new FentaTo.Timeout(15, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutUpdateStatusVehicles = new FentaTo.Timeout(120, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutImages = new FentaTo.Timeout(6, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutMaps = new FentaTo.Timeout(9, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutMapsQueues = new FentaTo.Timeout(61, FentaTo.Timeout.ETimeUnit.seconds);
-        static FentaTo.Timeout TimeoutAlarmsCnt = new FentaTo.Timeout(38, FentaTo.Timeout.ETimeUnit.seconds);
+        static FentaTo.Timeout TimeoutCheckChanges = new FentaTo.Timeout(12, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutUpdateVehiclesAccess = new FentaTo.Timeout(300, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutUpdatePersonsAccess = new FentaTo.Timeout(300, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutUpdateOrgUnitsAccess = new FentaTo.Timeout(300, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutUpdateCF = new FentaTo.Timeout(5, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutUpdateStatus = new FentaTo.Timeout(15, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutUpdateStatusVehicles = new FentaTo.Timeout(120, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutImages = new FentaTo.Timeout(6, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutMaps = new FentaTo.Timeout(9, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutMapsQueues = new FentaTo.Timeout(61, FentaTo.Timeout.ETimeUnit.SEC, false);
+        static FentaTo.Timeout TimeoutAlarmsCnt = new FentaTo.Timeout(38, FentaTo.Timeout.ETimeUnit.SEC, false);
         
         private static HashSet<int> PersonsPhotoAdd = new HashSet<int>();
 
@@ -114,7 +114,7 @@ namespace AppsLibrary.Cache
         private static object LockerCacheStatusVehicles = new object();
 
         private static CObjAlarmsList AlarmsList_Area = new CObjAlarmsList(AlarmUserType.Area);
-        private static CObjAlarmsList AlarmsList_Alert= new CObjAlarmsList(AlarmUserType.Alert);
+        private static CObjAlarmsList AlarmsList_Alert= new CObjAlarmsList(AlarmUserType.Alerts);
         private static CObjAlarmsList AlarmsList_Notice = new CObjAlarmsList(AlarmUserType.Notice);
         private static object LockerAlarmsList = new object();
 
@@ -140,12 +140,12 @@ namespace AppsLibrary.Cache
         {
             CommRequest creq = CommRequestMgr.SendRequest(
                     (GaltavanRequest)(VehicleCounterRequest)req.RequestParams);
-            if (creq == null || creq.RequestResult != ReqResult.Ok || creq.ResultCode != ResultCodes.ok)
+            if (creq == null || creq.RequestResult != ReqResult.Ok || creq.ResultCode != ResultCodes.Ok)
             {
                 // When no CommRequest came back, there is no server code to report, so other_error
                 // stands in. Otherwise the server's own ResultCode is forwarded with the Fail
                 // result.
-                ResultCodes resCode = ResultCodes.other_error;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (creq != null)
                     resCode = creq.ResultCode;
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -169,9 +169,9 @@ namespace AppsLibrary.Cache
         {
             CommRequest creq = CommRequestMgr.SendRequest(
                     (GaltavanRequest)(CounterSynchRequest)req.RequestParams);
-            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.ok))
+            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.Ok))
             {
-                ResultCodes resCode = ResultCodes.other_error;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (creq != null)
                     resCode = creq.ResultCode;
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -190,9 +190,9 @@ namespace AppsLibrary.Cache
         {
             CommRequest creq = CommRequestMgr.SendRequest(
                     (GaltavanRequest)(RepVatDelRecRequest)req.RequestParams);
-            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.ok))
+            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.Ok))
             {
-                ResultCodes resCode = ResultCodes.other_error;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (creq != null)
                     resCode = creq.ResultCode;
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -215,9 +215,9 @@ namespace AppsLibrary.Cache
         {
             var ar = (AddUserRequest)req.RequestParams;
             CommRequest creq = CommRequestMgr.SendRequest(ar);
-            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.ok))
+            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.Ok))
             {
-                ResultCodes resCode = ResultCodes.other_error;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (creq != null)
                     resCode = creq.ResultCode;
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -248,9 +248,9 @@ namespace AppsLibrary.Cache
         {
             CommRequest creq = CommRequestMgr.SendRequest(
                     (GaltavanRequest)(ModUserRequest)req.RequestParams);
-            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.ok))
+            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.Ok))
             {
-                ResultCodes resCode = ResultCodes.other_error;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (creq != null)
                     resCode = creq.ResultCode;
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -271,9 +271,9 @@ namespace AppsLibrary.Cache
             var dr = (DelUserRequest)req.RequestParams;
             CommRequest creq = CommRequestMgr.SendRequest(dr);
 
-            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.ok))
+            if (creq == null || creq.RequestResult != ReqResult.Ok || (creq.ResultCode != ResultCodes.Ok))
             {
-                ResultCodes resCode = ResultCodes.other_error;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (creq != null)
                     resCode = creq.ResultCode;
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -309,7 +309,7 @@ namespace AppsLibrary.Cache
             CommRequest creq = CommRequestMgr.SendRequest((GaltavanRequest)(RepEcoRequest)req.RequestParams, 260);
             if (creq == null || creq.RequestResult != ReqResult.Ok)
             {
-                ResultCodes resCode = ResultCodes.other_error;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (creq != null)
                     resCode = creq.ResultCode;
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -341,14 +341,14 @@ namespace AppsLibrary.Cache
             CommRequest rq = CommRequestMgr.SendRequest(
                 new UserRatingRequest() { Rating = Rating, Review = Review });
 
-            if (rq == null || rq.RequestResult != ReqResult.Ok || rq.ResultCode != ResultCodes.ok)
+            if (rq == null || rq.RequestResult != ReqResult.Ok || rq.ResultCode != ResultCodes.Ok)
             {
                 // On failure the reply object is -1 instead of null, unlike the other handlers.
                 // When no CommRequest came back at all, other_error is used.
-                req.SetReply(-1, ReqResult.Fail, rq != null ? rq.ResultCode : ResultCodes.other_error);
+                req.SetReply(-1, ReqResult.Fail, rq != null ? rq.ResultCode : ResultCodes.Fail);
                 return;
             }
-            req.SetReply(null, ReqResult.Ok, ResultCodes.ok);
+            req.SetReply(null, ReqResult.Ok, ResultCodes.Ok);
         }
 
 
@@ -371,9 +371,9 @@ namespace AppsLibrary.Cache
             CommRequest rq = CommRequestMgr.SendRequest(
                 new SentGeoActivationRequest(){ VehicleId = vehicleId,Activate = activate});
             var replay = rq?.AReply;
-            if (rq == null || rq.RequestResult != ReqResult.Ok || rq.ResultCode != ResultCodes.ok)
+            if (rq == null || rq.RequestResult != ReqResult.Ok || rq.ResultCode != ResultCodes.Ok)
             {
-                req.SetReply(null, ReqResult.Fail, rq != null ? rq.ResultCode : ResultCodes.other_error);
+                req.SetReply(null, ReqResult.Fail, rq != null ? rq.ResultCode : ResultCodes.Fail);
                 return;
             }
             else
@@ -381,7 +381,7 @@ namespace AppsLibrary.Cache
                 // The outer checks only cover transport and the request-level code. The reply
                 // carries its own ResultCode, and the cached vehicle is changed only when that
                 // code is also ok.
-                if (replay.ResultCode == ResultCodes.ok)
+                if (replay.ResultCode == ResultCodes.Ok)
                 {
                     lock (LockerCacheVehicles)
                     {
@@ -395,7 +395,7 @@ namespace AppsLibrary.Cache
             // The request reports Ok even when the reply's own code is not ok and the cache was
             // left unchanged. A caller must inspect the reply's ResultCode to learn whether the
             // flag actually switched.
-            req.SetReply(replay, ReqResult.Ok, ResultCodes.ok);
+            req.SetReply(replay, ReqResult.Ok, ResultCodes.Ok);
         }
 
 
@@ -418,9 +418,9 @@ namespace AppsLibrary.Cache
             CommRequest rq = CommRequestMgr.SendRequest(
                 new EtollActivationRequest() { VehicleId = vehicleId, Activate = activate });
             var replay = rq?.AReply;
-            if (rq == null || rq.RequestResult != ReqResult.Ok || rq.ResultCode != ResultCodes.ok)
+            if (rq == null || rq.RequestResult != ReqResult.Ok || rq.ResultCode != ResultCodes.Ok)
             {
-                req.SetReply(null, ReqResult.Fail, rq != null ? rq.ResultCode : ResultCodes.other_error);
+                req.SetReply(null, ReqResult.Fail, rq != null ? rq.ResultCode : ResultCodes.Fail);
                 return;
             }
             else
@@ -428,7 +428,7 @@ namespace AppsLibrary.Cache
                 // The cache flag is changed only after both the request-level code and the
                 // reply-level code are ok, so the local SendToEtoll value follows the server's
                 // confirmed state.
-                if (replay.ResultCode == ResultCodes.ok)
+                if (replay.ResultCode == ResultCodes.Ok)
                 {
                     lock (LockerCacheVehicles)
                     {
@@ -440,7 +440,7 @@ namespace AppsLibrary.Cache
             }
             // The request reports Ok even when the reply's own code refused the change. Callers
             // must read the reply's ResultCode.
-            req.SetReply(replay, ReqResult.Ok, ResultCodes.ok);
+            req.SetReply(replay, ReqResult.Ok, ResultCodes.Ok);
         }
     }
     /// <summary>
@@ -556,9 +556,14 @@ namespace AppsLibrary.Cache
             MRequestType = requestType;
             // A new request starts with no progress and 0 percent, so the first callback shows a
             // real value.
-            MRProgress = Request.ReqProgress.None;
+            MRProgress = ReqProgress.None;
             MProgressInPercent = 0;
 
+        }
+
+        public CacheRequest(CacheRequestType requestType, object reqParams, Request.DResultFn resultFN) :
+            this(requestType, reqParams, resultFN, 30)
+        {
         }
 
         /// <summary>

@@ -7,7 +7,9 @@ using Galtavan.Requests;
 using AppsLibrary.Communication;
 using DataObjects;
 using FentaTo.Log;
+using Log = FentaTo.Log;
 using FentaTo;
+using ModTypes = Torlafen.DataTypes.ModTypes;
 
 namespace AppsLibrary.Cache
 {
@@ -34,14 +36,14 @@ namespace AppsLibrary.Cache
             // also keeps it above zero after a very fast reply.
             executeTimeSec = (int)(DateTime.UtcNow - dtStart).TotalSeconds + 1;
             
-            if (cReq != null && cReq.RequestResult == ReqResult.Ok && cReq.ResultCode == Galtavan.Requests.ResultCodes.rcOK)
+            if (cReq != null && cReq.RequestResult == ReqResult.Ok && cReq.ResultCode == Galtavan.Requests.ResultCodes.Ok)
             {
                 lock (LockerCacheVehicles)
                 {
                     // The reply's id list replaces the cached one as a whole; nothing is merged
                     // with the previous list.
                     CacheVehiclesAccess = ((VehicleUserListReply)cReq.AReply).IDs;
-                    Log.Logs.Log(Log.Logs.LogLevel.Debug2, "UpdateVehiclesAccess count:{0}", CacheVehiclesAccess.Count);
+                    Log.Logs.Log(Log.Logs.LogLevel.Debug, "UpdateVehiclesAccess count:{0}", CacheVehiclesAccess.Count);
                 }
                 return true;
             }
@@ -75,13 +77,13 @@ namespace AppsLibrary.Cache
                 // is left as it is.
                 if(req.IdVehicle <= 0)
                 {
-                    Logs.Log(Logs.LogLevel.Writing, @" No Send Request to API because idVehicle <= 0.    UpdateStatus({0}) dla:  idVehicle:{1}", forceNow.ToString(), idVehicle);
+                    Logs.Log(Logs.LogLevel.Debug, @" No Send Request to API because idVehicle <= 0.    UpdateStatus({0}) dla:  idVehicle:{1}", forceNow.ToString(), idVehicle);
                     return;
                 }
 
-                Logs.Log(Logs.LogLevel.Writing, @"###$ Send Request to API.    UpdateStatus({0}) dla:  idVehicle:{1}", forceNow.ToString(), idVehicle);
+                Logs.Log(Logs.LogLevel.Debug, @"###$ Send Request to API.    UpdateStatus({0}) dla:  idVehicle:{1}", forceNow.ToString(), idVehicle);
                 CommRequest cReq = CommRequestMgr.SendRequest(req);
-                if(cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+                if(cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                 {
                     lock (LockerCacheStatus)
                     {
@@ -96,21 +98,21 @@ namespace AppsLibrary.Cache
                         if (cReq != null)
                             CacheStatus.ResultCode = cReq.ResultCode;
                         else
-                            Logs.Log(Logs.LogLevel.Writing, @"UpdateStatus() - Błąd pobierania statusu:  CommRequest cReq == null");
+                            Logs.Log(Logs.LogLevel.Debug, @"UpdateStatus() - Błąd pobierania statusu:  CommRequest cReq == null");
 
                     }
-                    Logs.Log(Logs.LogLevel.Writing, @"UpdateStatus() - Błąd pobierania statusu: {0}", CacheStatus.ResultCode.ToString());
+                    Logs.Log(Logs.LogLevel.Debug, @"UpdateStatus() - Błąd pobierania statusu: {0}", CacheStatus.ResultCode.ToString());
                     return;
                 }
-                else if (cReq != null && cReq.RequestResult == ReqResult.Ok && cReq.ResultCode == Galtavan.Requests.ResultCodes.rcOK)
+                else if (cReq != null && cReq.RequestResult == ReqResult.Ok && cReq.ResultCode == Galtavan.Requests.ResultCodes.Ok)
                 {
                     lock (LockerCacheStatus)
                     {
                         StatusReply ar = (StatusReply)cReq.AReply;
-                        CacheStatus.ResultCode = ResultCodes.rcOK;
+                        CacheStatus.ResultCode = ResultCodes.Ok;
                         CacheStatus.Status = ar;
                         CacheStatus.IdVehicle = idVehicle;
-                        Logs.Log(Logs.LogLevel.Writing, @"###$ Reply from API. UpdateStatus()  Event sended. Status Pobrany: {0}", CacheStatus.Status.ToString());
+                        Logs.Log(Logs.LogLevel.Debug, @"###$ Reply from API. UpdateStatus()  Event sended. Status Pobrany: {0}", CacheStatus.Status.ToString());
                         // The refresh event is raised while LockerCacheStatus is still held, so
                         // handlers run inside that lock.
                         OnStatusRefreshEvent(idVehicle);
@@ -130,7 +132,7 @@ namespace AppsLibrary.Cache
             
             VehiclesStatusRequest req = new VehiclesStatusRequest( );
             CommRequest cReq = CommRequestMgr.SendRequest(req);
-            if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+            if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
             {
                 lock (LockerCacheStatusVehicles)
                 {
@@ -142,13 +144,13 @@ namespace AppsLibrary.Cache
                 }
                 return;
             }
-            else if (cReq != null && cReq.RequestResult == ReqResult.Ok && cReq.ResultCode == Galtavan.Requests.ResultCodes.rcOK)
+            else if (cReq != null && cReq.RequestResult == ReqResult.Ok && cReq.ResultCode == Galtavan.Requests.ResultCodes.Ok)
             {
                 lock (LockerCacheStatusVehicles)
                 {
                     VehiclesStatusReply ar = (VehiclesStatusReply)cReq.AReply;
                     
-                    CacheStatusVehicles.ResultCode = ResultCodes.rcOK;
+                    CacheStatusVehicles.ResultCode = ResultCodes.Ok;
                     CacheStatusVehicles.Vehicles = ar.Vehicles;
                 }
                 
@@ -156,7 +158,7 @@ namespace AppsLibrary.Cache
                 // later refreshes follow this interval.
                 if(mFirstRefresh)
                 {
-                    TimeoutUpdateStatusVehicles.ChangeTimeToOut(10, Timeout.ETimeUnit.Sec);
+                    TimeoutUpdateStatusVehicles.ChangeTimeToOut(10, FentaTo.Timeout.ETimeUnit.SEC);
                     TimeoutUpdateStatusVehicles.Reset();
                     mFirstRefresh = false;
 
@@ -210,7 +212,7 @@ namespace AppsLibrary.Cache
                 DateTime dtStart = DateTime.UtcNow;
                 CommRequest cReq = CommRequestMgr.SendRequest(req, executeTimeSec);
                 executeTimeSec = (int)(DateTime.UtcNow - dtStart).TotalSeconds + 1;
-                if (cReq != null && cReq.RequestResult == ReqResult.Ok && cReq.ResultCode == Galtavan.Requests.ResultCodes.rcOK)
+                if (cReq != null && cReq.RequestResult == ReqResult.Ok && cReq.ResultCode == Galtavan.Requests.ResultCodes.Ok)
                 {
                     lock (LockerCachePersons)
                     {
@@ -243,11 +245,11 @@ namespace AppsLibrary.Cache
                         // Deletes are not fetched from the server, they are applied locally when
                         // the queue is drained. Repeated ids are requested once; with Update 5,
                         // Update 5, Create 7 the request carries 5 and 7 and anyAdded is true.
-                        if (CFChanges[ii].Operation != ExecPksOperations.Delete && !idPersonList.Contains(CFChanges[ii].IdRecord))
+                        if (CFChanges[ii].Operation != (byte)ModTypes.DelRecord && !idPersonList.Contains(CFChanges[ii].IdRecord))
                         {
                             req.IDs.Add(CFChanges[ii].IdRecord);
                             idPersonList.Add(CFChanges[ii].IdRecord);
-                            if (CFChanges[ii].Operation == ExecPksOperations.Create)
+                            if (CFChanges[ii].Operation == (byte)ModTypes.InsRecord)
                                 anyAdded = true;
                         }
                         ii++;
@@ -257,7 +259,7 @@ namespace AppsLibrary.Cache
                 if (req.IDs.Count > 0)
                 {
                     CommRequest cReq = CommRequestMgr.SendRequest(req);
-                    if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+                    if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                     {
                         return false;
                     }
@@ -273,7 +275,7 @@ namespace AppsLibrary.Cache
                                     CachePersons.Persons.Add(p);
                                 else
                                 {
-                                    Log.Logs.Log(Log.Logs.LogLevel.Writing, "Something  modified in Persons :{0}", p.IdPerson);
+                                    Log.Logs.Log(Log.Logs.LogLevel.Debug, "Something  modified in Persons :{0}", p.IdPerson);
                                     // Ids in PersonsPhotoAdd skip the photo reset once and are
                                     // then taken out of the set; any other modified person has its
                                     // cached photo cleared so it is downloaded again on first
@@ -284,7 +286,7 @@ namespace AppsLibrary.Cache
                                     }
                                     else
                                     {
-                                        Log.Logs.Log(Log.Logs.LogLevel.Writing, "Deleting image fromz CacheImages to new download. idPerson:{0}", p.IdPerson);
+                                        Log.Logs.Log(Log.Logs.LogLevel.Debug, "Deleting image fromz CacheImages to new download. idPerson:{0}", p.IdPerson);
                                         CacheImages.SetDriverPhoto(p.IdPerson, null); // delete image so it will be loaded on first request
                                     }
                                     CachePersons.Persons[idx] = p;
@@ -306,7 +308,7 @@ namespace AppsLibrary.Cache
                 {
                     while (CFChanges.Count > 0 && CFChanges[0].CardFile == CardFiles.Persons)
                     {
-                        if (CFChanges[0].Operation == ExecPksOperations.Delete)
+                        if (CFChanges[0].Operation == (byte)ModTypes.DelRecord)
                         {
                             // remove local
                             lock (LockerCachePersons)
@@ -367,7 +369,7 @@ namespace AppsLibrary.Cache
             DateTime dtStart = DateTime.UtcNow;
             CommRequest cReq = CommRequestMgr.SendRequest(req, executeTimeSec);
             executeTimeSec = (int)(DateTime.UtcNow - dtStart).TotalSeconds + 1;
-            if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+            if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                 return false;
 
             {
@@ -416,7 +418,7 @@ namespace AppsLibrary.Cache
                 CommRequest cReq = CommRequestMgr.SendRequest(req, executeTimeSec);
                 executeTimeSec = (int)(DateTime.UtcNow - dtStart).TotalSeconds + 1;
 
-                if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+                if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                 {
                     Log.Logs.Log(Log.Logs.LogLevel.Error, "AreaListRequest_Fail: Result={0}", cReq == null ? "null" : (cReq.RequestResult.ToString() + ":" + cReq.ResultCode.ToString()));
                     return false;
@@ -443,7 +445,7 @@ namespace AppsLibrary.Cache
                     int ii = 0;
                     while (ii < CFChanges.Count && CFChanges[ii].CardFile == CardFiles.Areas)
                     {
-                        if (CFChanges[ii].Operation != ExecPksOperations.Delete && !idAreaList.Contains(CFChanges[ii].IdRecord))
+                        if (CFChanges[ii].Operation != (byte)ModTypes.DelRecord && !idAreaList.Contains(CFChanges[ii].IdRecord))
                         {
                             req.IDs.Add(CFChanges[ii].IdRecord);
                             idAreaList.Add(CFChanges[ii].IdRecord);
@@ -455,7 +457,7 @@ namespace AppsLibrary.Cache
                 if (req.IDs.Count > 0)
                 {
                     CommRequest cReq = CommRequestMgr.SendRequest(req);
-                    if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+                    if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                     {
                         return false;
                     }
@@ -482,7 +484,7 @@ namespace AppsLibrary.Cache
                 {
                     while (CFChanges.Count > 0 && CFChanges[0].CardFile == CardFiles.Areas)
                     {
-                        if (CFChanges[0].Operation == ExecPksOperations.Delete)
+                        if (CFChanges[0].Operation == (byte)ModTypes.DelRecord)
                         {
                             // remove local
                             lock (LockerCacheAreas)
@@ -545,7 +547,7 @@ namespace AppsLibrary.Cache
                 CommRequest cReq = CommRequestMgr.SendRequest(req, executeTimeSec);
                 executeTimeSec = (int)(DateTime.UtcNow - dtStart).TotalSeconds + 1;
 
-                if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+                if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                     return false;
 
                 {
@@ -571,11 +573,11 @@ namespace AppsLibrary.Cache
                     int ii = 0;
                     while (ii < CFChanges.Count && CFChanges[ii].CardFile == CardFiles.OrgUnits)
                     {
-                        if (CFChanges[ii].Operation != ExecPksOperations.Delete && !idOrgUnitList.Contains(CFChanges[ii].IdRecord))
+                        if (CFChanges[ii].Operation != (byte)ModTypes.DelRecord && !idOrgUnitList.Contains(CFChanges[ii].IdRecord))
                         {
                             req.IDs.Add(CFChanges[ii].IdRecord);
                             idOrgUnitList.Add(CFChanges[ii].IdRecord);
-                            if (CFChanges[ii].Operation == ExecPksOperations.Create)
+                            if (CFChanges[ii].Operation == (byte)ModTypes.InsRecord)
                                 anyAdded = true;
                         }
                         ii++;
@@ -585,7 +587,7 @@ namespace AppsLibrary.Cache
                 if (req.IDs.Count > 0)
                 {
                     CommRequest cReq = CommRequestMgr.SendRequest(req);
-                    if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+                    if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                     {
                         return false;
                     }
@@ -613,7 +615,7 @@ namespace AppsLibrary.Cache
                 {
                     while (CFChanges.Count > 0 && CFChanges[0].CardFile == CardFiles.OrgUnits)
                     {
-                        if (CFChanges[0].Operation == ExecPksOperations.Delete)
+                        if (CFChanges[0].Operation == (byte)ModTypes.DelRecord)
                         {
                             lock (LockerCacheOrgUnits)
                             {
@@ -660,7 +662,7 @@ namespace AppsLibrary.Cache
             DateTime dtStart = DateTime.UtcNow;
             CommRequest cReq = CommRequestMgr.SendRequest(req, executeTimeSec);
             executeTimeSec = (int)(DateTime.UtcNow - dtStart).TotalSeconds + 1;
-            if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+            if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                 return false;
             {
                 lock (LockerCacheOrgUnits)
@@ -711,7 +713,7 @@ namespace AppsLibrary.Cache
                 DateTime dtStart = DateTime.UtcNow;
                 CommRequest cReq = CommRequestMgr.SendRequest(req, executeTimeSec);
                 executeTimeSec = (int)(DateTime.UtcNow - dtStart).TotalSeconds + 1;
-                if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+                if (cReq == null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                     return false;
 
                 {
@@ -759,7 +761,7 @@ namespace AppsLibrary.Cache
                     ii = CFChanges.Count - 2; // skip first one
                     while (ii > 0)
                     {
-                        if (CFChanges[ii].CardFile == CardFiles.Device)
+                        if (CFChanges[ii].CardFile == CardFiles.Devices)
                             CFChanges.RemoveAt(ii);
                         ii--;
                     }
@@ -785,7 +787,7 @@ namespace AppsLibrary.Cache
         {
             ParametersListRequests req = new ParametersListRequests();
             CommRequest cReq = CommRequestMgr.SendRequest(req);
-            if(cReq ==null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+            if(cReq ==null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                 return;
 
             lock (LockerCacheParams)
@@ -799,14 +801,14 @@ namespace AppsLibrary.Cache
 
 
                 CacheParams.Write(CacheDirClient);
-                Log.Logs.Log(Log.Logs.LogLevel.Debug2, "RefreshParametersCache(cnt:{0})", CacheParams.Params.Count);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, "RefreshParametersCache(cnt:{0})", CacheParams.Params.Count);
             }
         }
         private static void RefreshDeviceCache()
         {
             DevicesListRequest req = new DevicesListRequest();
             CommRequest cReq = CommRequestMgr.SendRequest(req);
-            if(cReq ==null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.rcOK)
+            if(cReq ==null || cReq.RequestResult != ReqResult.Ok || cReq.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                 return;
 
             lock (LockerCacheDevices)
@@ -819,7 +821,7 @@ namespace AppsLibrary.Cache
 
 
                 CacheDevices.Write(CacheDirClient);
-                Log.Logs.Log(Log.Logs.LogLevel.Debug2, "RefreshDeviceCache(cnt:{0})", CacheDevices.Devices.Count);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, "RefreshDeviceCache(cnt:{0})", CacheDevices.Devices.Count);
             }
         }
 

@@ -12,6 +12,7 @@ using FentaTo.Log;
 using AppsLibrary.Communication;
 using Newtonsoft.Json.Linq;
 using FentaTo;
+using ModTypes = Torlafen.DataTypes.ModTypes;
 
 namespace AppsLibrary.Cache
 {
@@ -40,7 +41,7 @@ namespace AppsLibrary.Cache
             bool haveChanges;
             lock (LockerCFChanges)
             {
-                haveChanges = (CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.eDevices2);
+                haveChanges = (CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.Devices);
             }
             #endregion
             #region No Devices
@@ -70,7 +71,7 @@ namespace AppsLibrary.Cache
                 // at least 1 second back; a 2.7 second call reports 3.
                 executeTimeSec = (int)(DateTime.UtcNow - exeStart).TotalSeconds + 1;
 
-                if (response== null || response.RequestResult != ReqResult.Ok || response.ResultCode != Results.OK)
+                if (response== null || response.RequestResult != ReqResult.Ok || response.ResultCode != ResultCodes.Ok)
                 {
                     return false;
                 }
@@ -103,9 +104,9 @@ namespace AppsLibrary.Cache
                     // Only the leading run of eDevices2 entries is read; a device change queued
                     // behind another card file waits for a later call. Deletes are not fetched,
                     // and an id listed several times is requested once.
-                    for (int i = 0; (i < CFChanges.Count) && (CFChanges[i].CardFile == Torlafen.DataTypes.CardFiles.eDevices2); i++)
+                    for (int i = 0; (i < CFChanges.Count) && (CFChanges[i].CardFile == Torlafen.DataTypes.CardFiles.Devices); i++)
                     {
-                        if ((CFChanges[i].Operation != ChangeTypes.Delete) && (!listAdded.Contains(CFChanges[i].IdRecord)))
+                        if ((CFChanges[i].Operation != (byte)ModTypes.DelRecord) && (!listAdded.Contains(CFChanges[i].IdRecord)))
                         {
                             devicesListRequest.IDs.Add(CFChanges[i].IdRecord);
                             listAdded.Add(CFChanges[i].IdRecord);
@@ -119,7 +120,7 @@ namespace AppsLibrary.Cache
                     // No timeout is passed here, unlike the full-list request, so executeTimeSec
                     // is left unchanged on this path.
                     CommRequest response = CommRequestMgr.SendRequest(devicesListRequest);
-                    if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != Results.OK)
+                    if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != ResultCodes.Ok)
                     {
                         // The change queue is left untouched on failure, so the same run is
                         // retried on the next call.
@@ -152,9 +153,9 @@ namespace AppsLibrary.Cache
                     // This drains the same leading run that was just scanned, so fetched records
                     // and removed queue entries stay in step. Deleting after the merge means a
                     // delete queued later in the run wins over an earlier update for the same id.
-                    while ((CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.eDevices2))
+                    while ((CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.Devices))
                     {
-                        if (CFChanges[0].Operation == ChangeTypes.Delete)
+                        if (CFChanges[0].Operation == (byte)ModTypes.DelRecord)
                         {
                             lock (LockerCacheDevices)
                             {
@@ -226,13 +227,13 @@ namespace AppsLibrary.Cache
 
             if (response == null)
             {
-                Logs.Log(Logs.LogLevel.eError, "UpdateAlarmsCnt() ERROR: CommRequest is null");
+                Logs.Log(Logs.LogLevel.Error, "UpdateAlarmsCnt() ERROR: CommRequest is null");
                 return false;
             }
 
-            if (response.RequestResult != ReqResult.Ok || response.ResultCode != Results.OK)
+            if (response.RequestResult != ReqResult.Ok || response.ResultCode != ResultCodes.Ok)
             {
-                Logs.Log(Logs.LogLevel.eError, "UpdateAlarmsCnt() ERROR: reqResult:{0} code:{1} ", response.RequestResult, response.ResultCode);
+                Logs.Log(Logs.LogLevel.Error, "UpdateAlarmsCnt() ERROR: reqResult:{0} code:{1} ", response.RequestResult, response.ResultCode);
                 return false;
             }
             
@@ -278,14 +279,14 @@ namespace AppsLibrary.Cache
                 if (person.HavePhoto && (!CacheImages.CheckDriverPhoto(person.IdPerson)))
 
                 {
-                    Logs.Log(Logs.LogLevel.eDebug, "Trying download Image for: PersonId:{0} ", person.IdPerson);
+                    Logs.Log(Logs.LogLevel.Debug, "Trying download Image for: PersonId:{0} ", person.IdPerson);
 
                     var photoBytes = DownloadPhoto(person.IdPerson);
                     if (photoBytes == null)
                     {
                         break;
                     }
-                    Logs.Log(Logs.LogLevel.eDebug, "CacheImages.SetDriverPhoto <ok> for: PersonId:{0} ", person.IdPerson);
+                    Logs.Log(Logs.LogLevel.Debug, "CacheImages.SetDriverPhoto <ok> for: PersonId:{0} ", person.IdPerson);
 
                     CacheImages.SetDriverPhoto(person.IdPerson, photoBytes);
                     break;
@@ -345,7 +346,7 @@ namespace AppsLibrary.Cache
             {
                 lock (LockerAlarmsList)
                 {
-                    foreach (var alarmObj in GetAlarmList(AlarmUserType.eAll).Alarms)
+                    foreach (var alarmObj in GetAlarmList(AlarmUserType.Area).Alarms)
                     {
                         CachedMapInfo cachedMapInfo = new CachedMapInfo(alarmObj.Latitude, alarmObj.Longitude);
                         if (!cachedMapInfo.IsNull())
@@ -354,7 +355,7 @@ namespace AppsLibrary.Cache
                         }
                     }
 
-                    foreach (var alarmObj in GetAlarmList(AlarmUserType.eMyFleet).Alarms)
+                    foreach (var alarmObj in GetAlarmList(AlarmUserType.Alerts).Alarms)
                     {
                         CachedMapInfo cachedMapInfo = new CachedMapInfo(alarmObj.Latitude, alarmObj.Longitude);
                         if (!cachedMapInfo.IsNull())
@@ -363,7 +364,7 @@ namespace AppsLibrary.Cache
                         }
                     }
 
-                    foreach (var alarmObj in GetAlarmList(AlarmUserType.eOut).Alarms)
+                    foreach (var alarmObj in GetAlarmList(AlarmUserType.Notice).Alarms)
                     {
                         CachedMapInfo cachedMapInfo = new CachedMapInfo(alarmObj.Latitude, alarmObj.Longitude);
                         if (!cachedMapInfo.IsNull())
@@ -453,7 +454,7 @@ namespace AppsLibrary.Cache
                 }
                 {
                     if (mapImageCommRequest.RequestResult != ReqResult.Ok
-                   || mapImageCommRequest.ResultCode != Results.OK)
+                   || mapImageCommRequest.ResultCode != ResultCodes.Ok)
                     {
                         return;
                     }
@@ -490,7 +491,7 @@ namespace AppsLibrary.Cache
             bool haveChanges;
             lock (LockerCFChanges)
             {
-                haveChanges = (CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.eTriggers);
+                haveChanges = (CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.Triggers);
             }
             #endregion
             #region No Triggers
@@ -515,11 +516,11 @@ namespace AppsLibrary.Cache
                 CommRequest response = CommRequestMgr.SendRequest(triggersListRequest, executeTimeSec);
                 executeTimeSec = (int)(DateTime.UtcNow - exeStart).TotalSeconds + 1;
 
-                if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != Results.OK)
+                if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != ResultCodes.Ok)
                 {
                     if (response != null)
                     {
-                        Logs.Log(Logs.LogLevel.eError, "TriggersListRequest ERROR: reqResult:{0} code:{1} ", response.RequestResult, response.ResultCode);
+                        Logs.Log(Logs.LogLevel.Error, "TriggersListRequest ERROR: reqResult:{0} code:{1} ", response.RequestResult, response.ResultCode);
                     }
                     return false;
                 } 
@@ -539,7 +540,7 @@ namespace AppsLibrary.Cache
                     }
 
                     CacheTriggers.Write(CacheDirClientUser);
-                    Logs.Log(Logs.LogLevel.eError, "SendRequest-TriggersListRequest and Write to file - count:{0}", CacheTriggers.Trigers.Count);
+                    Logs.Log(Logs.LogLevel.Error, "SendRequest-TriggersListRequest and Write to file - count:{0}", CacheTriggers.Trigers.Count);
                 }
 
                 return true;
@@ -554,9 +555,9 @@ namespace AppsLibrary.Cache
                 {
                     // Only the leading eTriggers run of the queue is collected. Delete entries and
                     // repeated ids are not requested.
-                    for (int i = 0; (i < CFChanges.Count) && (CFChanges[i].CardFile == Torlafen.DataTypes.CardFiles.eTriggers); i++)
+                    for (int i = 0; (i < CFChanges.Count) && (CFChanges[i].CardFile == Torlafen.DataTypes.CardFiles.Triggers); i++)
                     {
-                        if ((CFChanges[i].Operation != ChangeTypes.Delete) && (!listAdded.Contains(CFChanges[i].IdRecord)))
+                        if ((CFChanges[i].Operation != (byte)ModTypes.DelRecord) && (!listAdded.Contains(CFChanges[i].IdRecord)))
                         {
                             triggersListRequest.IDs.Add(CFChanges[i].IdRecord);
                             listAdded.Add(CFChanges[i].IdRecord);
@@ -570,7 +571,7 @@ namespace AppsLibrary.Cache
                 {
                     CommRequest response = CommRequestMgr.SendRequest(triggersListRequest);
 
-                    if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != Results.OK)
+                    if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != ResultCodes.Ok)
                     {
                         return false;
                     }
@@ -584,12 +585,12 @@ namespace AppsLibrary.Cache
                             if (index < 0)
                             {
                                 CacheTriggers.Trigers.Add(triger);
-                                Logs.Log(Logs.LogLevel.eDebug, "UpdateTriggers() - add triger :{0}", triger.IdTrigger);
+                                Logs.Log(Logs.LogLevel.Debug, "UpdateTriggers() - add triger :{0}", triger.IdTrigger);
 
                             }
                             else
                             {
-                                Logs.Log(Logs.LogLevel.eDebug, "UpdateTriggers() - something  modified in triger :{0}", triger.IdTrigger);
+                                Logs.Log(Logs.LogLevel.Debug, "UpdateTriggers() - something  modified in triger :{0}", triger.IdTrigger);
                                 CacheTriggers.Trigers[index] = triger;
                             }
                         }
@@ -601,17 +602,17 @@ namespace AppsLibrary.Cache
                 {
                     // Deletes are applied after the fetched records are merged, so a delete later
                     // in the run removes a record even if it was updated earlier in the run.
-                    while ((CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.eTriggers))
+                    while ((CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.Triggers))
                     {
                         
-                        if (CFChanges[0].Operation == ChangeTypes.Delete)
+                        if (CFChanges[0].Operation == (byte)ModTypes.DelRecord)
                         {
                             lock (LockerCacheTriggers)
                             {
                                 int index = CacheTriggers.Trigers.FindIndex(i1 => CFChanges[0].IdRecord == i1.IdTrigger);
                                 if (index >= 0)
                                 {
-                                    Logs.Log(Logs.LogLevel.eDebug, "UpdateTriggers() - delete triger :{0}  ", CFChanges[0].IdRecord);
+                                    Logs.Log(Logs.LogLevel.Debug, "UpdateTriggers() - delete triger :{0}  ", CFChanges[0].IdRecord);
                                     CacheTriggers.Trigers.RemoveAt(index);
                                 }
                             }
@@ -646,7 +647,7 @@ namespace AppsLibrary.Cache
 
             lock (LockerCacheTriggers)
             {
-                Logs.Log(Logs.LogLevel.eError, "LoadNewUserTrrigersCache()");
+                Logs.Log(Logs.LogLevel.Error, "LoadNewUserTrrigersCache()");
                 CacheTriggers.Trigers.Clear();
                 CacheTriggers = new CObjTriggers();
             }
@@ -676,7 +677,7 @@ namespace AppsLibrary.Cache
             bool haveChanges;
             lock (LockerCFChanges)
             {
-                haveChanges = (CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.eAreaTags);
+                haveChanges = (CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.AreaTags);
             }
             #endregion
             #region No AreaTags
@@ -701,7 +702,7 @@ namespace AppsLibrary.Cache
                 CommRequest response = CommRequestMgr.SendRequest(areaTagsListRequest, executeTimeSec);
                 executeTimeSec = (int)(DateTime.UtcNow - exeStart).TotalSeconds + 1;
 
-                if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != Results.OK)
+                if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != ResultCodes.Ok)
                 {
                     return false;
                 }
@@ -730,9 +731,9 @@ namespace AppsLibrary.Cache
 
                 lock (LockerCFChanges)
                 {
-                    for (int i = 0; (i < CFChanges.Count) && (CFChanges[i].CardFile == Torlafen.DataTypes.CardFiles.eAreaTags); i++)
+                    for (int i = 0; (i < CFChanges.Count) && (CFChanges[i].CardFile == Torlafen.DataTypes.CardFiles.AreaTags); i++)
                     {
-                        if ((CFChanges[i].Operation != ChangeTypes.Delete) && (!listAdded.Contains(CFChanges[i].IdRecord)))
+                        if ((CFChanges[i].Operation != (byte)ModTypes.DelRecord) && (!listAdded.Contains(CFChanges[i].IdRecord)))
                         {
                             areaTagsListRequest.IDs.Add(CFChanges[i].IdRecord);
                             listAdded.Add(CFChanges[i].IdRecord);
@@ -745,7 +746,7 @@ namespace AppsLibrary.Cache
                 {
                     CommRequest response = CommRequestMgr.SendRequest(areaTagsListRequest);
 
-                    if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != Results.OK)
+                    if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != ResultCodes.Ok)
                     {
                         return false;
                     }
@@ -775,9 +776,9 @@ namespace AppsLibrary.Cache
                 {
                     // Drains the leading eAreaTags run that was collected above and advances
                     // LastCFChangeTime to the final entry in it.
-                    while ((CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.eAreaTags))
+                    while ((CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.AreaTags))
                     {
-                        if (CFChanges[0].Operation == ChangeTypes.Delete)
+                        if (CFChanges[0].Operation == (byte)ModTypes.DelRecord)
                         {
                             lock (LockerCacheAreaTags)
                             {
@@ -838,7 +839,7 @@ namespace AppsLibrary.Cache
             bool haveChanges;
             lock (LockerCFChanges)
             {
-                haveChanges = (CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.eRoutesTargets);
+                haveChanges = (CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.RoutesTargets);
             }
             #endregion
             #region No RoutesTargets
@@ -863,7 +864,7 @@ namespace AppsLibrary.Cache
                 CommRequest response = CommRequestMgr.SendRequest(routesTargetsListRequest, executeTimeSec);
                 executeTimeSec = (int)(DateTime.UtcNow - exeStart).TotalSeconds + 1;
 
-                if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != Results.OK)
+                if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != ResultCodes.Ok)
                 {
                     return false;
                 }
@@ -892,9 +893,9 @@ namespace AppsLibrary.Cache
 
                 lock (LockerCFChanges)
                 {
-                    for (int i = 0; (i < CFChanges.Count) && (CFChanges[i].CardFile == Torlafen.DataTypes.CardFiles.eRoutesTargets); i++)
+                    for (int i = 0; (i < CFChanges.Count) && (CFChanges[i].CardFile == Torlafen.DataTypes.CardFiles.RoutesTargets); i++)
                     {
-                        if ((CFChanges[i].Operation != ChangeTypes.Delete) && (!listAdded.Contains(CFChanges[i].IdRecord)))
+                        if ((CFChanges[i].Operation != (byte)ModTypes.DelRecord) && (!listAdded.Contains(CFChanges[i].IdRecord)))
                         {
                             routesTargetsListRequest.IDs.Add(CFChanges[i].IdRecord);
                             listAdded.Add(CFChanges[i].IdRecord);
@@ -907,7 +908,7 @@ namespace AppsLibrary.Cache
                 {
                     CommRequest response = CommRequestMgr.SendRequest(routesTargetsListRequest);
 
-                    if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != Results.OK)
+                    if (response == null || response.RequestResult != ReqResult.Ok || response.ResultCode != ResultCodes.Ok)
                     {
                         return false;
                     }
@@ -937,9 +938,9 @@ namespace AppsLibrary.Cache
                 {
                     // Drains the leading eRoutesTargets run that was collected above and advances
                     // LastCFChangeTime to the final entry in it.
-                    while ((CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.eRoutesTargets))
+                    while ((CFChanges.Count > 0) && (CFChanges[0].CardFile == Torlafen.DataTypes.CardFiles.RoutesTargets))
                     {
-                        if (CFChanges[0].Operation == ChangeTypes.Delete)
+                        if (CFChanges[0].Operation == (byte)ModTypes.DelRecord)
                         {
                             lock (LockerCacheRoutesTargets)
                             {

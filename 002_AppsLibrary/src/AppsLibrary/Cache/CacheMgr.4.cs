@@ -357,7 +357,7 @@ namespace AppsLibrary.Cache
 			param[2] = password;
 			param[3] = token;
 			param[4] = deviceType.ToString();
-			FentaTo.Log.Logs.Log(Logs.LogLevel.Info, "--------------------:Login to system myCar Biznes: Client:{0} Login: {1}-------------------------", clientID, login);
+			FentaTo.Log.Logs.Log(Logs.LogLevel.Information, "--------------------:Login to system myCar Biznes: Client:{0} Login: {1}-------------------------", clientID, login);
 			CacheRequest req = new CacheRequest(CacheRequest.CacheRequestType.Login, param, resultFN, 15);
 			AddUserRequest(req);
 			return req;
@@ -409,7 +409,7 @@ namespace AppsLibrary.Cache
 				CommRequest comreq = CommRequestMgr.SendRequest(loginRequest, prepareTimeout);
 				if (comreq == null)
 				{
-					req.SetReply(null, ReqResult.Fail, ResultCodes.NO_ANSWER);
+					req.SetReply(null, ReqResult.Fail, ResultCodes.Fail);
 					return;
 				}
 
@@ -589,7 +589,7 @@ namespace AppsLibrary.Cache
 			}
 			else
 			{
-				req.SetReply(null, ReqResult.Fail, ResultCodes.InvalidLogin);
+				req.SetReply(null, ReqResult.Fail, ResultCodes.WebAPILoginFail);
 			}
 		}
 
@@ -652,8 +652,8 @@ namespace AppsLibrary.Cache
 
 		private static void InitializeCachesFail(CacheRequest req, string logInfo)
 		{
-			FentaTo.Log.Logs.Log(Logs.LogLevel.Info, logInfo);
-			req.SetReply(null, ReqResult.Fail, ResultCodes.CacheInitializationFail);
+			FentaTo.Log.Logs.Log(Logs.LogLevel.Information, logInfo);
+			req.SetReply(null, ReqResult.Fail, ResultCodes.LO_InitializeCachesFail);
 		}
 
 		public static CacheRequest Logout()
@@ -674,12 +674,12 @@ namespace AppsLibrary.Cache
 
 			LogoutRequest logoutRequest = new LogoutRequest();
 			CommRequest comreq = CommRequestMgr.SendRequest(logoutRequest, 5);
-			req.SetReply(comreq?.AReply, ReqResult.Ok, ResultCodes.Result_OK);
+			req.SetReply(comreq?.AReply, ReqResult.Ok, ResultCodes.Ok);
 		}
 
 		public static CacheRequest PasswordChangeAsync(PasswordChangeRequest aReq, Request.DResultFn resultFN)
 		{
-			FentaTo.Log.Logs.Log(Logs.LogLevel.Info, "PasswordChangeAsync");
+			FentaTo.Log.Logs.Log(Logs.LogLevel.Information, "PasswordChangeAsync");
 			CacheRequest req = new CacheRequest(CacheRequest.CacheRequestType.PasswordChange, aReq, resultFN, 30);
 			AddUserRequest(req);
 			return req;
@@ -691,7 +691,7 @@ namespace AppsLibrary.Cache
 			if (comreq == null)
 			{
 				FentaTo.Log.Logs.Log(Logs.LogLevel.Error, "ProcessPasswordChangeRequest() ERROR: req=null ");
-				req.SetReply(null, ReqResult.Fail, ResultCodes.NO_ANSWER);
+				req.SetReply(null, ReqResult.Fail, ResultCodes.Fail);
 				return;
 			}
 			if ((comreq.RequestResult != ReqResult.Ok) || (comreq.ResultCode != 0))
@@ -726,7 +726,7 @@ namespace AppsLibrary.Cache
 			{
 				list = CacheAlarms.Clone();
 			}
-			req.SetReply(list, ReqResult.Ok, ResultCodes.Result_OK);
+			req.SetReply(list, ReqResult.Ok, ResultCodes.Ok);
 		}
 
 		public static CacheRequest GetAlarmsCntAsync(Request.DResultFn resultFN)
@@ -745,7 +745,7 @@ namespace AppsLibrary.Cache
 				// to record only errors.
 				FentaTo.Log.Logs.Log(Logs.LogLevel.Error, "GetAlarmsCnt: AL:{0}, ArA:{1}, N:{2}", list.Reply.Alarms, list.Reply.AreaAlarms, list.Reply.Notifications);
 			}
-			req.SetReply(list, ReqResult.Ok, ResultCodes.Result_OK);
+			req.SetReply(list, ReqResult.Ok, ResultCodes.Ok);
 		}
 		public static CObjAlarmsCnt GetAlarmsCnt()
 		{
@@ -776,7 +776,7 @@ namespace AppsLibrary.Cache
 			AlarmsListRequest aReq = (AlarmsListRequest)req.RequestParams;
 			FentaTo.Log.Logs.Log(Logs.LogLevel.Error, "GetAlarmsListRequest() TimeFrom:{0}, ListType:{1} ", DataObjects.Tools.FromMyCarTimeLong(aReq.TimeFrom), aReq.ListType);
 			List<AlarmObj> resList = null;
-			ResultCodes resCode = ResultCodes.NO_ANSWER;
+			ResultCodes resCode = ResultCodes.Fail;
 			// Reading from disk, loading the new items, trimming old data and writing back all
 			// happen under one lock, so two list requests cannot overwrite each other's file. The
 			// expected count from the server sets how much LoadList fetches.
@@ -801,10 +801,10 @@ namespace AppsLibrary.Cache
 			{
 				switch (type)
 				{
-					case AlarmUserType.Undefined: return 0;
+					case AlarmUserType.Unknown: return 0;
 					case AlarmUserType.Area: return CacheAlarmsCnt.Reply.AreaAlarms;
-					case AlarmUserType.User: return CacheAlarmsCnt.Reply.Alarms;
-					case AlarmUserType.Notification: return CacheAlarmsCnt.Reply.Notifications;
+					case AlarmUserType.Alerts: return CacheAlarmsCnt.Reply.Alarms;
+					case AlarmUserType.Notice: return CacheAlarmsCnt.Reply.Notifications;
 					default: return 0;
 				}
 			}
@@ -815,11 +815,11 @@ namespace AppsLibrary.Cache
 			switch (type)
 			{
 				// Undefined or unknown types return null, and callers below call Read on the
-				// result without checking, so the list type must be Area, User or Notification.
-				case AlarmUserType.Undefined: return null;
+				// result without checking, so the list type must be Area, Alerts or Notice.
+				case AlarmUserType.Unknown: return null;
 				case AlarmUserType.Area: list = AlarmsList_Area; break;
-				case AlarmUserType.User: list = AlarmsList_Alert; break;
-				case AlarmUserType.Notification: list = AlarmsList_Notice; break;
+				case AlarmUserType.Alerts: list = AlarmsList_Alert; break;
+				case AlarmUserType.Notice: list = AlarmsList_Notice; break;
 				default: return null;
 			}
 			return list;
@@ -839,7 +839,7 @@ namespace AppsLibrary.Cache
 
 			if ((comreq == null) || (comreq.RequestResult != ReqResult.Ok) || (comreq.ResultCode != 0))
 			{
-				ResultCodes resultCode = ResultCodes.NO_ANSWER;
+				ResultCodes resultCode = ResultCodes.Fail;
 				if (comreq != null)
 				{
 					resultCode = comreq.ResultCode;

@@ -28,12 +28,12 @@ namespace AppsLibrary.Cache
             // all count as failure.
             if ((commRequest == null) ||
                 (commRequest.RequestResult != ReqResult.Ok ||
-                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.Fail;
                 // With no CommRequest there is no server code to pass on, so CANT_EXEC_REQ stands
                 // in for it.
                 if (commRequest != null)
@@ -80,7 +80,7 @@ namespace AppsLibrary.Cache
                 // delete from another request.
                 retAreas = CacheAreas.Clone();
             }
-            req.SetReply(retAreas, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+            req.SetReply(retAreas, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
         }
 
         /// <summary>
@@ -133,12 +133,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 // On failure the reply value is -1, not null, because the success reply carries an
                 // int id.
                 req.SetReply(-1, ReqResult.Fail, rCode);
@@ -157,7 +157,7 @@ namespace AppsLibrary.Cache
                 // The cache is saved to disk after every successful change, so a restart sees the
                 // latest state.
                 CacheAreas.Write(CacheDirClient);
-                req.SetReply(p.IdArea, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(p.IdArea, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -193,12 +193,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 // Mod and delete have no result value, so both failure and success reply with
                 // null.
                 req.SetReply(null, ReqResult.Fail, rCode);
@@ -211,7 +211,7 @@ namespace AppsLibrary.Cache
                 // edits the server rejected.
                 CacheAreas.Mod(p);
                 CacheAreas.Write(CacheDirClient);
-                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -247,12 +247,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 req.SetReply(null, ReqResult.Fail, rCode);
                 return;
             }
@@ -262,7 +262,7 @@ namespace AppsLibrary.Cache
                 // Removed locally only after the server confirms the delete.
                 CacheAreas.Remove(id);
                 CacheAreas.Write(CacheDirClient);
-                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -308,12 +308,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                 (commRequest.RequestResult != ReqResult.Ok ||
-                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.Fail;
                 if (commRequest != null)
                     rCode = commRequest.ResultCode;
                 req.SetReply(null, ReqResult.Fail, rCode);
@@ -357,7 +357,7 @@ namespace AppsLibrary.Cache
             {
                 areaTags = CacheAreaTags.Clone();
             }
-            req.SetReply(areaTags, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+            req.SetReply(areaTags, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
         }
 
         /// <summary>
@@ -392,12 +392,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 // -1 marks a failed add, since the success reply carries the new tag id as an int.
                 req.SetReply(-1, ReqResult.Fail, rCode);
                 return;
@@ -448,12 +448,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 req.SetReply(null, ReqResult.Fail, rCode);
                 return;
             }
@@ -498,12 +498,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 req.SetReply(null, ReqResult.Fail, rCode);
                 return;
             }
@@ -512,7 +512,7 @@ namespace AppsLibrary.Cache
                 // Local removal and the disk write happen only after the server confirms.
                 CacheAreaTags.Remove(id);
                 CacheAreaTags.Write(CacheDirClient);
-                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -557,7 +557,7 @@ namespace AppsLibrary.Cache
             {
                 retRT = CacheRoutesTargets.Clone();
             }
-            req.SetReply(retRT, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+            req.SetReply(retRT, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
         }
 
         /// <summary>
@@ -592,12 +592,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 // -1 signals a failed add, matching the int id returned on success.
                 req.SetReply(-1, ReqResult.Fail, rCode);
                 return;
@@ -647,12 +647,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 req.SetReply(null, ReqResult.Fail, rCode);
                 return;
             }
@@ -696,12 +696,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 req.SetReply(null, ReqResult.Fail, rCode);
                 return;
             }
@@ -712,7 +712,7 @@ namespace AppsLibrary.Cache
                 // rewritten.
                 CacheRoutesTargets.Remove(id);
                 CacheRoutesTargets.Write(CacheDirClient);
-                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -758,7 +758,7 @@ namespace AppsLibrary.Cache
                 // set consistent with each other.
                 retOU = CacheOrgUnits.Clone(CacheOrgUnitsAccess);
             }
-            req.SetReply(retOU, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+            req.SetReply(retOU, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
         }
 
         /// <summary>
@@ -792,12 +792,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 // -1 marks a failed add. The success reply is the new IdOwner.
                 req.SetReply(-1, ReqResult.Fail, rCode);
                 return;
@@ -817,7 +817,7 @@ namespace AppsLibrary.Cache
                 // Only CacheOrgUnits is written here. CacheOrgUnitsAccess is changed in memory
                 // only.
                 CacheOrgUnits.Write(CacheDirClient);
-                req.SetReply(p.IdOwner, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(p.IdOwner, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -852,12 +852,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 req.SetReply(null, ReqResult.Fail, rCode);
                 return;
             }
@@ -866,7 +866,7 @@ namespace AppsLibrary.Cache
             {
                 CacheOrgUnits.Mod(p);
                 CacheOrgUnits.Write(CacheDirClient);
-                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -901,12 +901,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 req.SetReply(null, ReqResult.Fail, rCode);
                 return;
             }
@@ -917,7 +917,7 @@ namespace AppsLibrary.Cache
                 // is not changed here.
                 CacheOrgUnits.Remove(id);
                 CacheOrgUnits.Write(CacheDirClient);
-                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
         #endregion
@@ -964,7 +964,7 @@ namespace AppsLibrary.Cache
             {
                 retPersons = CachePersons.Clone(CachePersonsAccess);
             }
-            req.SetReply(retPersons, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+            req.SetReply(retPersons, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
         }
 
         /// <summary>
@@ -1016,12 +1016,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 // -1 marks a failed add. The success reply is the new person id.
                 req.SetReply(-1, ReqResult.Fail, rCode);
                 return;
@@ -1039,7 +1039,7 @@ namespace AppsLibrary.Cache
                 // GetPersonsAsync.
                 CachePersonsAccess.Add(p.IdPerson);
                 CachePersons.Write(CacheDirClient);
-                req.SetReply(p.IdPerson, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(p.IdPerson, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -1074,12 +1074,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 req.SetReply(null, ReqResult.Fail, rCode);
                 return;
             }
@@ -1088,7 +1088,7 @@ namespace AppsLibrary.Cache
             {
                 CachePersons.Mod(p);
                 CachePersons.Write(CacheDirClient);
-                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -1123,12 +1123,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 req.SetReply(null, ReqResult.Fail, rCode);
                 return;
             }
@@ -1139,7 +1139,7 @@ namespace AppsLibrary.Cache
                 // entry.
                 CachePersons.Remove(id);
                 CachePersons.Write(CacheDirClient);
-                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.SUCCESS);
+                req.SetReply(null, ReqResult.Ok, Galtavan.Requests.ResultCodes.Ok);
             }
         }
 
@@ -1182,7 +1182,7 @@ namespace AppsLibrary.Cache
             // Any failure returns null, the same as a person with no photo, so callers cannot tell
             // the two apart.
             if (commRequest == null || commRequest.RequestResult != ReqResult.Ok ||
-                commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS)
+                commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok)
                 return null;
 
             byte[] data = null;
@@ -1230,12 +1230,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                (commRequest.RequestResult != ReqResult.Ok ||
-                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                 commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = commRequest != null ? commRequest.ResultCode : Galtavan.Requests.ResultCodes.Fail;
                 // -1 signals failure. Success replies with 0.
                 req.SetReply(-1, ReqResult.Fail, rCode);
                 return;
@@ -1254,7 +1254,7 @@ namespace AppsLibrary.Cache
                 // persons lock.
                 lock(LockerCachePersons)
                 {
-                    FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.Info,
+                    FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.Information,
                         "I'm changing a photo (add or mod or del) for person:{0} My id: {1}", request.IdPerson, IdLoggedUser);
                     // A null Photo clears the flag. Any non-null array sets it, even an empty one.
                     CachePersons.ModHavePhoto(request.IdPerson, havePhoto);
@@ -1290,12 +1290,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                 (commRequest.RequestResult != ReqResult.Ok ||
-                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.Fail;
                 if (commRequest != null)
                     rCode = commRequest.ResultCode;
                 req.SetReply(null, ReqResult.Fail, rCode);
@@ -1333,12 +1333,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                 (commRequest.RequestResult != ReqResult.Ok ||
-                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.Fail;
                 if (commRequest != null)
                     rCode = commRequest.ResultCode;
                 req.SetReply(null, ReqResult.Fail, rCode);
@@ -1384,12 +1384,12 @@ namespace AppsLibrary.Cache
 
             if ((commRequest == null) ||
                 (commRequest.RequestResult != ReqResult.Ok ||
-                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.SUCCESS))
+                  commRequest.ResultCode != Galtavan.Requests.ResultCodes.Ok))
             {
                 //
                 //  Something wrong
                 //
-                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.CANT_EXEC_REQ;
+                Galtavan.Requests.ResultCodes rCode = Galtavan.Requests.ResultCodes.Fail;
                 if (commRequest != null)
                     rCode = commRequest.ResultCode;
                 req.SetReply(null, ReqResult.Fail, rCode);

@@ -156,7 +156,7 @@ namespace AppsLibrary.Cache
 		{
 			CommRequest commRequest= CommRequestMgr.SendRequest((RoutesMailRequest)req.RequestParams);
 
-			if (commRequest == null || commRequest.RequestResult!=ReqResult.Ok || commRequest.ResultCode!=ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult!=ReqResult.Ok || commRequest.ResultCode!=ResultCodes.Ok)
 			{
 				// A null CommRequest means no reply arrived, so it is reported with the Timeout
 				// code cast to ResultCodes. Otherwise the server's own code is passed on.
@@ -192,7 +192,7 @@ namespace AppsLibrary.Cache
 		{
 			CommRequest commRequest = CommRequestMgr.SendRequest((RoutesPersonMailRequest)req.RequestParams);
 
-			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
 				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
 				if (commRequest != null)
@@ -350,10 +350,10 @@ namespace AppsLibrary.Cache
 				// log shows the visible count against the full count.
 				vehs = CacheVehicles.Clone(CacheVehiclesAccess);
 
-				Logs.Log(Logs.LogLevel.DEBUG, "Showed vehicles: {0}, All:{1}", vehs.Vehicles.Count, CacheVehicles.Vehicles.Count);
+				Logs.Log(Logs.LogLevel.Debug, "Showed vehicles: {0}, All:{1}", vehs.Vehicles.Count, CacheVehicles.Vehicles.Count);
 			}
 
-			req.SetReply(vehs, ReqResult.Ok, ResultCodes.RequestOk);
+			req.SetReply(vehs, ReqResult.Ok, ResultCodes.Ok);
 		}
 
 
@@ -393,7 +393,7 @@ namespace AppsLibrary.Cache
 		{
 			CommRequest commRequest = CommRequestMgr.SendRequest((AddVehicleAndDeviceRequest)req.RequestParams);
 
-			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
 				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
 				if (commRequest != null)
@@ -486,7 +486,7 @@ namespace AppsLibrary.Cache
 			// cache request.
 			CommRequest commRequest = CommRequestMgr.SendRequest((ConnectDevice2CarRequest)req.RequestParams, 50);
 
-			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
 				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
 				if (commRequest != null)
@@ -541,7 +541,7 @@ namespace AppsLibrary.Cache
 		{
 			CommRequest commRequest = CommRequestMgr.SendRequest((DisconnectDeviceRequest)req.RequestParams);
 
-			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
 				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
 				if (commRequest != null)
@@ -579,7 +579,7 @@ namespace AppsLibrary.Cache
 		{
 			CommRequest commRequest = CommRequestMgr.SendRequest((ModVehicleRequest)req.RequestParams, 30);
 
-			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
 				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
 				if (commRequest != null)
@@ -618,7 +618,7 @@ namespace AppsLibrary.Cache
 			DelVehicleRequest r= (DelVehicleRequest)req.RequestParams;
 			CommRequest commRequest = CommRequestMgr.SendRequest(r, 30);
 
-			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
 				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
 				if (commRequest != null)
@@ -685,16 +685,16 @@ namespace AppsLibrary.Cache
 			// A capacity already held in memory is answered at once, without a server round trip.
 			if(MaxFuels.TryGetValue(r.IdVehicle, out double fuelCapacity))
 			{
-				GetFuelCapacityReply rp = new GetFuelCapacityReply(ResultCodes.RequestOk);
+				GetFuelCapacityReply rp = new GetFuelCapacityReply(ResultCodes.Ok);
 				rp.Value = fuelCapacity;
-				req.SetReply(rp, ReqResult.Ok, ResultCodes.RequestOk);
+				req.SetReply(rp, ReqResult.Ok, ResultCodes.Ok);
 
 				return;
 			}
 
 			CommRequest commRequest = CommRequestMgr.SendRequest(r);
 
-			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
 				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
 				if (commRequest != null)
@@ -710,7 +710,7 @@ namespace AppsLibrary.Cache
 			GetFuelCapacityReply re = (GetFuelCapacityReply)commRequest.AReply;
 
 			//ulozeni do cache
-			if (re.ResultCode == ResultCodes.RequestOk && re.Value > 0)
+			if (re.ResultCode == ResultCodes.Ok && re.Value > 0)
 			{
 				MaxFuels.Add(r.IdVehicle, re.Value);
 			}
@@ -738,10 +738,10 @@ namespace AppsLibrary.Cache
 			{
 				devs = CacheDevices.Clone();
 
-				Logs.Log(Logs.LogLevel.DEBUG, "Get devices: {0}, All:{1}", devs.Devices.Count, CacheDevices.Devices.Count);
+				Logs.Log(Logs.LogLevel.Debug, "Get devices: {0}, All:{1}", devs.Devices.Count, CacheDevices.Devices.Count);
 			}
 
-			req.SetReply(devs, ReqResult.Ok, ResultCodes.RequestOk);
+			req.SetReply(devs, ReqResult.Ok, ResultCodes.Ok);
 		}
 		#endregion
 
@@ -815,7 +815,7 @@ namespace AppsLibrary.Cache
 
 			CommRequest commRequest = CommRequestMgr.SendRequest(bs);
 
-			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
 				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
 				if (commRequest != null)
@@ -861,7 +861,7 @@ namespace AppsLibrary.Cache
 
 			CommRequest commRequest = CommRequestMgr.SendRequest(r);
 
-			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
 				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
 				if (commRequest != null)
@@ -910,10 +910,10 @@ namespace AppsLibrary.Cache
 			{
 				triggers = CacheTriggers.Clone();
 
-				Logs.Log(Logs.LogLevel.DEBUG, "Showed triggers: {0}, All:{1}", triggers.Trigers.Count, CacheTriggers.Trigers.Count);
+				Logs.Log(Logs.LogLevel.Debug, "Showed triggers: {0}, All:{1}", triggers.Trigers.Count, CacheTriggers.Trigers.Count);
 			}
 
-			req.SetReply(triggers, ReqResult.Ok, ResultCodes.RequestOk);
+			req.SetReply(triggers, ReqResult.Ok, ResultCodes.Ok);
 		}
 
 
@@ -941,7 +941,7 @@ namespace AppsLibrary.Cache
 				{
 					// -1 is the reply value for failure. On success the reply is the new trigger
 					// id.
-					req.SetReply(-1, ReqResult.Fail, ResultCodes.TriggerAlreadyExists);
+					req.SetReply(-1, ReqResult.Fail, ResultCodes.TriggerExists);
 					return;
 				}
 			}
@@ -949,21 +949,21 @@ namespace AppsLibrary.Cache
 
 			AddTriggerRequest r = new AddTriggerRequest();
 			r.Trigger = trigger;
-			Logs.Log(Logs.LogLevel.DEBUG, "AddTriggerRequest - send request - TriggerType:{0}", r.Trigger.Type);
+			Logs.Log(Logs.LogLevel.Debug, "AddTriggerRequest - send request - TriggerType:{0}", r.Trigger.Type);
 
 			CommRequest commRequest = CommRequestMgr.SendRequest(r);
 
 			if (commRequest == null)
 			{
-				Logs.Log(Logs.LogLevel.DEBUG, "AddTriggerRequest - ERROR - TriggerType:{0}", r.Trigger.Type);
+				Logs.Log(Logs.LogLevel.Debug, "AddTriggerRequest - ERROR - TriggerType:{0}", r.Trigger.Type);
 
-				req.SetReply(-1, ReqResult.Fail, ResultCodes.RequestTimeout);
+				req.SetReply(-1, ReqResult.Fail, ResultCodes.Fail);
 				return;
 			}
 
-			if (commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				Logs.Log(Logs.LogLevel.DEBUG, "AddTriggerRequest - ERROR - TriggerType:{0},  RequestResult:{1},  ResultCode:{2}", r.Trigger.Type, commRequest.RequestResult, commRequest.ResultCode);
+				Logs.Log(Logs.LogLevel.Debug, "AddTriggerRequest - ERROR - TriggerType:{0},  RequestResult:{1},  ResultCode:{2}", r.Trigger.Type, commRequest.RequestResult, commRequest.ResultCode);
 
 				req.SetReply(-1, commRequest.RequestResult, commRequest.ResultCode);
 				return;
@@ -985,7 +985,7 @@ namespace AppsLibrary.Cache
 				CacheTriggers.Trigers.Add(trigger);
 				CacheTriggers.Write(CacheDirClientUser);
 
-				Logs.Log(Logs.LogLevel.DEBUG, "AddTriggerRequest - OK - IdTrigger:{0}", trigger.IdTrigger);
+				Logs.Log(Logs.LogLevel.Debug, "AddTriggerRequest - OK - IdTrigger:{0}", trigger.IdTrigger);
 				req.SetReply(trigger.IdTrigger, commRequest.RequestResult, commRequest.ResultCode);
 			}
 		}
@@ -1019,7 +1019,7 @@ namespace AppsLibrary.Cache
 				// Modification runs the same duplicate check as adding a trigger.
 				if (trigger.SimilarTriggerExists(CacheTriggers.Clone().Trigers))
 				{
-					req.SetReply(-1, ReqResult.Fail, ResultCodes.TriggerAlreadyExists);
+					req.SetReply(-1, ReqResult.Fail, ResultCodes.TriggerExists);
 					return;
 				}
 			}
@@ -1028,25 +1028,25 @@ namespace AppsLibrary.Cache
 			r.Trigger = trigger;
 			CommRequest commRequest = CommRequestMgr.SendRequest(r);
 
-			Logs.Log(Logs.LogLevel.DEBUG, "ModTriggerRequest - send request - IdTrigger:{0}", r.Trigger.IdTrigger);
+			Logs.Log(Logs.LogLevel.Debug, "ModTriggerRequest - send request - IdTrigger:{0}", r.Trigger.IdTrigger);
 
 			if (commRequest == null)
 			{
-				Logs.Log(Logs.LogLevel.DEBUG, "ModTriggerRequest - ERROR - IdTrigger:{0}", r.Trigger.IdTrigger);
+				Logs.Log(Logs.LogLevel.Debug, "ModTriggerRequest - ERROR - IdTrigger:{0}", r.Trigger.IdTrigger);
 
-				req.SetReply(null, ReqResult.Fail, ResultCodes.RequestTimeout);
+				req.SetReply(null, ReqResult.Fail, ResultCodes.Fail);
 				return;
 			}
 
-			if (commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.RequestOk)
+			if (commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				Logs.Log(Logs.LogLevel.DEBUG, "ModTriggerRequest - ERROR -  - IdTrigger:{0},  - RequestResult:{1},  ResultCode:{2}", r.Trigger.IdTrigger, commRequest.RequestResult, commRequest.ResultCode);
+				Logs.Log(Logs.LogLevel.Debug, "ModTriggerRequest - ERROR -  - IdTrigger:{0},  - RequestResult:{1},  ResultCode:{2}", r.Trigger.IdTrigger, commRequest.RequestResult, commRequest.ResultCode);
 
 				req.SetReply(null, commRequest.RequestResult, commRequest.ResultCode);
 				return;
 			}
 
-			Logs.Log(Logs.LogLevel.DEBUG, "ModTriggerRequest - OK - IdTrigger:{0}", r.Trigger.IdTrigger);
+			Logs.Log(Logs.LogLevel.Debug, "ModTriggerRequest - OK - IdTrigger:{0}", r.Trigger.IdTrigger);
 
 			lock (LockerCacheTriggers)
 			{

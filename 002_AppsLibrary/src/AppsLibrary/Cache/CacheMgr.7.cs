@@ -32,7 +32,7 @@ namespace AppsLibrary.Cache
             Galtavan.Requests.DelTriggerRequest r = new DelTriggerRequest();
             r.IdTrigger = idTrigger;
 
-            FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "DelTriggerRequest - send request - IdTrigger:{0}", r.IdTrigger);
+            FentaTo.Log.Logs.Log(LogLevel.Trace, "DelTriggerRequest - send request - IdTrigger:{0}", r.IdTrigger);
 
             CommRequest cr = CommRequestMgr.SendRequest(r);
 
@@ -40,20 +40,20 @@ namespace AppsLibrary.Cache
             // ServerError.
             if (cr == null)
             {
-                FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "DelTriggerRequest - ERROR - IdTrigger:{0}", r.IdTrigger);
-                req.SetReply(null, ReqResult.Fail, ResultCodes.ServerError);  
+                FentaTo.Log.Logs.Log(LogLevel.Trace, "DelTriggerRequest - ERROR - IdTrigger:{0}", r.IdTrigger);
+                req.SetReply(null, ReqResult.Fail, ResultCodes.Fail);  
                 return;
             }
 
-            if(cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if(cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "DelTriggerRequest - ERROR - IdTrigger:{0}  RequestResult:{1},  ResultCode:{2}", r.IdTrigger, cr.RequestResult, cr.ResultCode);
+                FentaTo.Log.Logs.Log(LogLevel.Trace, "DelTriggerRequest - ERROR - IdTrigger:{0}  RequestResult:{1},  ResultCode:{2}", r.IdTrigger, cr.RequestResult, cr.ResultCode);
                 // RequestResult is forced to Fail here, while the server's own ResultCode is
                 // passed through to the caller.
                 req.SetReply(null, ReqResult.Fail, cr.ResultCode);
                 return;
             }
-            FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "DelTriggerRequest - OK - IdTrigger:{0}", r.IdTrigger);
+            FentaTo.Log.Logs.Log(LogLevel.Trace, "DelTriggerRequest - OK - IdTrigger:{0}", r.IdTrigger);
             // Removing, writing and replying happen under one lock, so no other thread sees the
             // memory cache and the file out of step before the caller is told.
             lock(LockerCacheTriggers)
@@ -62,7 +62,7 @@ namespace AppsLibrary.Cache
                 // Saves the trigger cache to the per-user folder, so the delete also holds after a
                 // restart.
                 CacheTriggers.Write(CacheDirClientUser);
-                req.SetReply(null, ReqResult.Ok, ResultCodes.OK);  
+                req.SetReply(null, ReqResult.Ok, ResultCodes.Ok);  
             }
         }
 
@@ -86,18 +86,18 @@ namespace AppsLibrary.Cache
 
             CommRequest cr = CommRequestMgr.SendRequest(r);
 
-            FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "ChangeTriggerNotifyRequest - send request - IdTrigger:{0}, Notify:{1}  ", r.IdTrigger, r.Notify);
+            FentaTo.Log.Logs.Log(LogLevel.Trace, "ChangeTriggerNotifyRequest - send request - IdTrigger:{0}, Notify:{1}  ", r.IdTrigger, r.Notify);
 
             if (cr == null)
             {
-                FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "ChangeTriggerNotifyRequest - ERROR - IdTrigger:{0}, Notify:{1}  ", r.IdTrigger, r.Notify);
-                req.SetReply(null, ReqResult.Fail, ResultCodes.ServerError);
+                FentaTo.Log.Logs.Log(LogLevel.Trace, "ChangeTriggerNotifyRequest - ERROR - IdTrigger:{0}, Notify:{1}  ", r.IdTrigger, r.Notify);
+                req.SetReply(null, ReqResult.Fail, ResultCodes.Fail);
                 return;
             }
 
-            if (cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "ChangeTriggerNotifyRequest - ERROR -  - IdTrigger:{0}, Notify:{1}  - RequestResult:{2},  ResultCode:{3}", r.IdTrigger, r.Notify, cr.RequestResult, cr.ResultCode);
+                FentaTo.Log.Logs.Log(LogLevel.Trace, "ChangeTriggerNotifyRequest - ERROR -  - IdTrigger:{0}, Notify:{1}  - RequestResult:{2},  ResultCode:{3}", r.IdTrigger, r.Notify, cr.RequestResult, cr.ResultCode);
                 // Unlike the delete path, this passes the server's RequestResult through as it is,
                 // not a forced Fail.
                 req.SetReply(null, cr.RequestResult, cr.ResultCode);
@@ -108,7 +108,7 @@ namespace AppsLibrary.Cache
 
             lock (LockerCacheTriggers)
             {
-                FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "ChangeTriggerNotifyRequest - OK - IdTrigger:{0}, Notify:{1}  ", r.IdTrigger, r.Notify);
+                FentaTo.Log.Logs.Log(LogLevel.Trace, "ChangeTriggerNotifyRequest - OK - IdTrigger:{0}, Notify:{1}  ", r.IdTrigger, r.Notify);
                 // ModNotify and Write run under LockerCacheTriggers, the same lock GetTriggerByID
                 // takes, so readers never see a half-applied change.
                 CacheTriggers.ModNotify(r.IdTrigger, r.Notify);
@@ -155,7 +155,7 @@ namespace AppsLibrary.Cache
 
             lock (LockerCacheStatus)
             {
-                FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "App prosi o status dla: ProcessGetFullStatusRequest(idVehicle={0}) ", idVehicle);
+                FentaTo.Log.Logs.Log(LogLevel.Trace, "App prosi o status dla: ProcessGetFullStatusRequest(idVehicle={0}) ", idVehicle);
                 // An id of zero or below keeps the vehicle already selected, so callers can
                 // refresh the current vehicle without knowing its id.
                 if (idVehicle > 0)
@@ -166,12 +166,12 @@ namespace AppsLibrary.Cache
                 // zawsze aktualizujemy dane
                 UpdateStatus(true);
 
-                if (CacheStatus.ResultCode == ResultCodes.OK)
+                if (CacheStatus.ResultCode == ResultCodes.Ok)
                 {
                     // A clone is returned, so the caller's copy does not change when the timer
                     // refreshes CacheStatus later.
                     objStatus = CacheStatus.Clone();
-                    req.SetReply(objStatus, ReqResult.Ok, ResultCodes.OK);
+                    req.SetReply(objStatus, ReqResult.Ok, ResultCodes.Ok);
                 }
                 else
                 {
@@ -208,7 +208,7 @@ namespace AppsLibrary.Cache
 
             lock (LockerCacheStatus)
             {
-                FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "App prosi o status dla: ProcessGetShortStatusRequest(idVehicle={0}) ", idVehicle);
+                FentaTo.Log.Logs.Log(LogLevel.Trace, "App prosi o status dla: ProcessGetShortStatusRequest(idVehicle={0}) ", idVehicle);
                 if (idVehicle > 0)
                 {
                     CacheStatus.IdVehicle = idVehicle;
@@ -217,13 +217,13 @@ namespace AppsLibrary.Cache
                 // zawsze aktualizujemy dane
                 UpdateStatus(true);
 
-                if (CacheStatus.ResultCode == ResultCodes.OK)
+                if (CacheStatus.ResultCode == ResultCodes.Ok)
                 {
                     // GetShortStatus takes LockerCacheStatus again, which works because Monitor
                     // locks are re-entrant on the same thread. It then takes LockerCachePersons,
                     // so the lock order here is status first, then persons.
                     ShortStatus sObj = GetShortStatus();
-                    req.SetReply(sObj, ReqResult.Ok, ResultCodes.OK);
+                    req.SetReply(sObj, ReqResult.Ok, ResultCodes.Ok);
                 }
                 else
                 {
@@ -266,16 +266,16 @@ namespace AppsLibrary.Cache
 
         public static void SetStatusTimerOn(bool start)
         {
-            FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "Zmiana stanu timera do odświeżania statusu. Właczony = {0} ", start);
+            FentaTo.Log.Logs.Log(LogLevel.Trace, "Zmiana stanu timera do odświeżania statusu. Właczony = {0} ", start);
             // Turning the timer off does not stop it. It sets a 10-day interval instead, so the
             // same timeout object keeps working and can be switched back on.
             if (start == true)
             {
-                TimeoutUpdateStatus.ChangeTimeToOut(mStatusInterval, FentaTo.Timeout.ETimeUnit.Seconds);
+                TimeoutUpdateStatus.ChangeTimeToOut(mStatusInterval, FentaTo.Timeout.ETimeUnit.SEC);
             }
             else
             {
-                TimeoutUpdateStatus.ChangeTimeToOut(10, FentaTo.Timeout.ETimeUnit.Days);
+                TimeoutUpdateStatus.ChangeTimeToOut(10, FentaTo.Timeout.ETimeUnit.DAY);
             }
 
             // Reset is needed for the new interval to start counting now rather than from the
@@ -310,9 +310,9 @@ namespace AppsLibrary.Cache
             if (cached.Vehicles.Count == 0)
             {
                 CommRequest r = CommRequestMgr.SendRequest(new VehiclesStatusRequest());
-                if (r == null || r.RequestResult != ReqResult.Ok || r.ResultCode != ResultCodes.OK)
+                if (r == null || r.RequestResult != ReqResult.Ok || r.ResultCode != ResultCodes.Ok)
                 {
-                    ResultCodes resCode = ResultCodes.ServerError;
+                    ResultCodes resCode = ResultCodes.Fail;
                     if (r != null) { resCode = r.ResultCode; }
                     // On failure the caller still gets the cached snapshot, with an empty vehicle
                     // list, marked Fail.
@@ -325,7 +325,7 @@ namespace AppsLibrary.Cache
                     VehiclesStatusReply reply = (VehiclesStatusReply)r.AReply;
                     // The result is marked OK together with the new list, so later clones carry a
                     // consistent code.
-                    CacheStatusVehicles.ResultCode = ResultCodes.OK;
+                    CacheStatusVehicles.ResultCode = ResultCodes.Ok;
                     CacheStatusVehicles.Vehicles = reply.Vehicles;
                     cached = CacheStatusVehicles.Clone();
                 }
@@ -333,7 +333,7 @@ namespace AppsLibrary.Cache
             }
 
             // wysyłamy wszystkie pojazdy z ostanich
-            req.SetReply(cached, ReqResult.Ok, ResultCodes.OK);
+            req.SetReply(cached, ReqResult.Ok, ResultCodes.Ok);
         }
         #endregion GetStatusVehicles
 
@@ -364,14 +364,14 @@ namespace AppsLibrary.Cache
             // The statistics call uses a 30-second communication timeout, the same as the
             // CacheRequest timeout.
             CommRequest cr = CommRequestMgr.SendRequest(new DriversStatsRequest(), 30);
-            FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "GetStatisticsAsync() - DriversStatsRequest - send request");
+            FentaTo.Log.Logs.Log(LogLevel.Trace, "GetStatisticsAsync() - DriversStatsRequest - send request");
 
-            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if(cr != null) { resCode = cr.ResultCode; }
                 req.SetReply(null, ReqResult.Fail, resCode);
-                FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "GetStatisticsAsync() - DriversStatsRequest - ERROR: {0}", resCode.ToString());
+                FentaTo.Log.Logs.Log(LogLevel.Trace, "GetStatisticsAsync() - DriversStatsRequest - ERROR: {0}", resCode.ToString());
                 return;
             }
 
@@ -380,7 +380,7 @@ namespace AppsLibrary.Cache
             // communication layer's reply.
             stat.Statistics = reply.Statistics.Clone();
             req.SetReply(stat.Statistics, cr.RequestResult, cr.ResultCode);
-            FentaTo.Log.Logs.Log(LogLevel.DEBUG_LOW, "GetStatisticsAsync() - DriversStatsRequest - OK, time:{0}", Tools.FromMyCarTime(stat.Statistics.GenerateTime));
+            FentaTo.Log.Logs.Log(LogLevel.Trace, "GetStatisticsAsync() - DriversStatsRequest - OK, time:{0}", Tools.FromMyCarTime(stat.Statistics.GenerateTime));
         }
         #endregion GetStatistics
 
@@ -399,9 +399,9 @@ namespace AppsLibrary.Cache
             SendMailRequest r = (SendMailRequest)req.RequestParams;
             CommRequest cr = CommRequestMgr.SendRequest(r, 61);
 
-            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                 req.SetReply(null, ReqResult.Fail, resCode);
                 return;
@@ -428,9 +428,9 @@ namespace AppsLibrary.Cache
             SendChartParamsMailRequest r = (SendChartParamsMailRequest)req.RequestParams;
             CommRequest cr = CommRequestMgr.SendRequest(r, 61);
 
-            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                 req.SetReply(null, ReqResult.Fail, resCode);
                 return;
@@ -466,13 +466,13 @@ namespace AppsLibrary.Cache
             mFirstRefresh = true;
             // Active polling runs every 3 seconds, and DeactivateVehiclesStatus slows it to 120
             // seconds. Reset makes the new period take effect at once.
-            TimeoutUpdateStatusVehicles.ChangeTimeToOut(3, FentaTo.Timeout.ETimeUnit.Seconds);
+            TimeoutUpdateStatusVehicles.ChangeTimeToOut(3, FentaTo.Timeout.ETimeUnit.SEC);
             TimeoutUpdateStatusVehicles.Reset();
         }
 
         public static void DeactivateVehiclesStatus()
         {
-            TimeoutUpdateStatusVehicles.ChangeTimeToOut(120, FentaTo.Timeout.ETimeUnit.Seconds);
+            TimeoutUpdateStatusVehicles.ChangeTimeToOut(120, FentaTo.Timeout.ETimeUnit.SEC);
             TimeoutUpdateStatusVehicles.Reset();
         }
 
@@ -653,7 +653,7 @@ namespace AppsLibrary.Cache
             // Ok, carrying that code, and callers must inspect it.
             if (cr == null || cr.RequestResult != ReqResult.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                 req.SetReply(null, ReqResult.Fail, resCode);
                 return;
@@ -683,7 +683,7 @@ namespace AppsLibrary.Cache
             // reply.
             if (cr == null || cr.RequestResult != ReqResult.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                 req.SetReply(null, ReqResult.Fail, resCode);
                 return;
@@ -713,9 +713,9 @@ namespace AppsLibrary.Cache
             CreateAccountRequest r = (CreateAccountRequest)req.RequestParams;
             CommRequest cr = CommRequestMgr.SendRequest(r);
 
-            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
 
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -748,11 +748,11 @@ namespace AppsLibrary.Cache
 
             if (cr == null)
             {
-                req.SetReply(null, ReqResult.Fail, ResultCodes.ServerError);
+                req.SetReply(null, ReqResult.Fail, ResultCodes.Fail);
                 return;
             }
 
-            if (cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
                 // Here the server's RequestResult is passed on, not forced to Fail.
                 req.SetReply(null, cr.RequestResult, cr.ResultCode);
@@ -780,11 +780,11 @@ namespace AppsLibrary.Cache
 
             if (cr == null)
             {
-                req.SetReply(null, ReqResult.Fail, ResultCodes.ServerError);
+                req.SetReply(null, ReqResult.Fail, ResultCodes.Fail);
                 return;
             }
 
-            if (cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
                 req.SetReply(null, cr.RequestResult, cr.ResultCode);
                 return;
@@ -814,11 +814,11 @@ namespace AppsLibrary.Cache
 
             if (cr == null)
             {
-                req.SetReply(null, ReqResult.Fail, ResultCodes.ServerError);
+                req.SetReply(null, ReqResult.Fail, ResultCodes.Fail);
                 return;
             }
 
-            if (cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
                 req.SetReply(null, cr.RequestResult, cr.ResultCode);
                 return;
@@ -849,9 +849,9 @@ namespace AppsLibrary.Cache
             RepVatMailRequest r = (RepVatMailRequest)req.RequestParams;
             CommRequest cr = CommRequestMgr.SendRequest(r);
 
-            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                 req.SetReply(null, ReqResult.Fail, resCode);
                 return;
@@ -882,7 +882,7 @@ namespace AppsLibrary.Cache
             // reaches the caller with an Ok result.
             if (cr == null || cr.RequestResult != ReqResult.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                 req.SetReply(null, ReqResult.Fail, resCode);
                 return;
@@ -912,7 +912,7 @@ namespace AppsLibrary.Cache
             // Ok reply.
             if (cr == null || cr.RequestResult != ReqResult.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                 req.SetReply(null, ReqResult.Fail, resCode);
                 return;
@@ -939,9 +939,9 @@ namespace AppsLibrary.Cache
             GlobalCfgReadRequest r = (GlobalCfgReadRequest)req.RequestParams;
             CommRequest cr = CommRequestMgr.SendRequest(r);
 
-            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -965,9 +965,9 @@ namespace AppsLibrary.Cache
             GlobalCfgSaveRequest r = (GlobalCfgSaveRequest)req.RequestParams;
             CommRequest cr = CommRequestMgr.SendRequest(r);
 
-            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                 
                 req.SetReply(null, ReqResult.Fail, resCode);
@@ -992,9 +992,9 @@ namespace AppsLibrary.Cache
             RepVatModRecRequest r = (RepVatModRecRequest)req.RequestParams;
             CommRequest cr = CommRequestMgr.SendRequest(r);
 
-            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) 
                 { 
                     resCode = cr.ResultCode; 
@@ -1023,9 +1023,9 @@ namespace AppsLibrary.Cache
             SetVatPeriodRequest r = (SetVatPeriodRequest)req.RequestParams;
             CommRequest cr = CommRequestMgr.SendRequest(r);
 
-            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.OK)
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
             {
-                ResultCodes resCode = ResultCodes.ServerError;
+                ResultCodes resCode = ResultCodes.Fail;
                 if (cr != null) { resCode = cr.ResultCode; }
                 req.SetReply(null, ReqResult.Fail, resCode);
                 return;

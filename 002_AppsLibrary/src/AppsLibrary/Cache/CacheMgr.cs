@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using FentaTo;
+using ModTypes = Torlafen.DataTypes.ModTypes;
 using FentaTo.Log;
 
 namespace AppsLibrary.Cache
@@ -128,7 +129,7 @@ namespace AppsLibrary.Cache
         /// </summary>
         public static void LoadCacheObjects()
         {
-            Logs.Log(Logs.LogLevel.Normal, "LoadCacheObjects()");
+            Logs.Log(Logs.LogLevel.Information, "LoadCacheObjects()");
             MapQueue1P.Clear();
             MapQueue2P.Clear();
             MaxFuels.Clear();
@@ -176,7 +177,7 @@ namespace AppsLibrary.Cache
             {
                 CacheDevices = new CObjDevices();
                 CacheDevices.Read(CacheDirClient);
-                Logs.Log(Logs.LogLevel.Normal, "CacheDevices.Read from file - count:{0}", CacheDevices.Devices.Count);
+                Logs.Log(Logs.LogLevel.Information, "CacheDevices.Read from file - count:{0}", CacheDevices.Devices.Count);
             }
             lock (LockerCacheAreaTags)
             {
@@ -188,7 +189,7 @@ namespace AppsLibrary.Cache
             {
                 CacheRoutesTargets = new CObjRoutesTargets();
                 CacheRoutesTargets.Read(CacheDirClient);
-                Logs.Log(Logs.LogLevel.Normal, "CacheRoutesTargets.Read from file - count:{0}", CacheRoutesTargets.RoutesTargets.Count);
+                Logs.Log(Logs.LogLevel.Information, "CacheRoutesTargets.Read from file - count:{0}", CacheRoutesTargets.RoutesTargets.Count);
             }
         }
 
@@ -201,7 +202,7 @@ namespace AppsLibrary.Cache
         {
             BackgroundThreadStop = false;
             // The per-step time totals are logged and reset about every 10.2 seconds.
-            FentaTo.Timeout TOStat = new FentaTo.Timeout(10.2, FentaTo.Timeout.ETimeUnit.Sec);
+            FentaTo.Timeout TOStat = new FentaTo.Timeout(10.2, FentaTo.Timeout.ETimeUnit.SEC, false);
             DateTime Start;
             DateTime TOLoop = DateTime.UtcNow;
             TimeSpan span = TimeSpan.Zero;
@@ -544,7 +545,7 @@ namespace AppsLibrary.Cache
                 }
             }
             var rq = CommRequestMgr.SendRequest(r);
-            if ((rq == null) || (rq.RequestResult != ReqResult.Ok) || (rq.ResultCode != ErrorCodes.sukces))
+            if ((rq == null) || (rq.RequestResult != ReqResult.Ok) || (rq.ResultCode != ResultCodes.Ok))
                 return;
             // The queue is locked again after the reply arrives because the update steps may have
             // consumed entries while the request was in flight. lastProccessedChangeTime is
@@ -579,7 +580,7 @@ namespace AppsLibrary.Cache
                 {
                     // Only these card files are queued. Changes for any other card file are
                     // dropped, and LastCFChangeTime never advances past them.
-                    if (cfc.CardFile == CardFiles.Vehicle || cfc.CardFile == CardFiles.Routes || cfc.CardFile == CardFiles.Trigger || cfc.CardFile == CardFiles.Area || cfc.CardFile == CardFiles.MeasureObject || cfc.CardFile == CardFiles.Person || cfc.CardFile == CardFiles.Devices || cfc.CardFile == CardFiles.OrgUnit)
+                    if (cfc.CardFile == CardFiles.Vehicle || cfc.CardFile == CardFiles.Routes || cfc.CardFile == CardFiles.Triggers || cfc.CardFile == CardFiles.Areas || cfc.CardFile == CardFiles.MeasureObject || cfc.CardFile == CardFiles.Persons || cfc.CardFile == CardFiles.Devices || cfc.CardFile == CardFiles.OrgUnits)
                     {
                         // Anything not newer than the last queued entry is skipped. For example,
                         // if the queue ends at 500, a returned change at 500 or 480 is ignored.
@@ -606,9 +607,9 @@ namespace AppsLibrary.Cache
         {
             switch (op)
             {
-                case (byte)SqlOperation.Add: return "Add";
-                case (byte)SqlOperation.Mod: return "Mod";
-                case (byte)SqlOperation.Del: return "Del";
+                case (byte)ModTypes.InsRecord: return "Add";
+                case (byte)ModTypes.ModRecord: return "Mod";
+                case (byte)ModTypes.DelRecord: return "Del";
                 default: return "";
             }
         }
@@ -665,7 +666,7 @@ namespace AppsLibrary.Cache
                 // executeTimeSec is returned as the real elapsed time rounded down plus one
                 // second. For example, a 3.4 s round trip gives 4.
                 executeTimeSec = (int)(DateTime.UtcNow - Start).TotalSeconds + 1;
-                if ((cr == null) || (cr.RequestResult != ReqResult.Ok) || (cr.ResultCode != ErrorCodes.sukces))
+                if ((cr == null) || (cr.RequestResult != ReqResult.Ok) || (cr.ResultCode != ResultCodes.Ok))
                     return false;
                 lock (LockerCacheVehicles)
                 {
@@ -675,7 +676,7 @@ namespace AppsLibrary.Cache
                     if (CacheVehicles.Vehicles.Count == 0)
                         CacheVehicles.Vehicles = reply.Vehicles;
                     CacheVehicles.Write(CacheDirClient);
-                    Logs.Log(Logs.LogLevel.Normal, "SendRequest-VehicleListRequest and Write to file - count:{0}", CacheVehicles.Vehicles.Count);
+                    Logs.Log(Logs.LogLevel.Information, "SendRequest-VehicleListRequest and Write to file - count:{0}", CacheVehicles.Vehicles.Count);
                 }
             }
             else if (change)
@@ -690,7 +691,7 @@ namespace AppsLibrary.Cache
                     // times in the run.
                     for (int i = 0; (i < CFChanges.Count) && (CFChanges[i].CardFile == CardFiles.Vehicle || CFChanges[i].CardFile == CardFiles.Routes); i++)
                     {
-                        if (CFChanges[i].Operation != (byte)SqlOperation.Del)
+                        if (CFChanges[i].Operation != (byte)ModTypes.DelRecord)
                         {
                             if (!hashVehID.Contains(CFChanges[i].IdRecord))
                             {
@@ -698,7 +699,7 @@ namespace AppsLibrary.Cache
                                 Logs.Log(Logs.LogLevel.Debug, "Something  modified in Vehicle :{0}",
                                     CFChanges[i].IdRecord);
                                 hashVehID.Add(CFChanges[i].IdRecord);
-                                if (CFChanges[i].Operation == (byte)SqlOperation.Add)
+                                if (CFChanges[i].Operation == (byte)ModTypes.InsRecord)
                                     newVehicles = true;
                             }
                         }
@@ -710,7 +711,7 @@ namespace AppsLibrary.Cache
                 if (rq.IDs.Count > 0)
                 {
                     CommRequest cr = CommRequestMgr.SendRequest(rq);
-                    if ((cr == null) || (cr.RequestResult != ReqResult.Ok) || (cr.ResultCode != ErrorCodes.sukces))
+                    if ((cr == null) || (cr.RequestResult != ReqResult.Ok) || (cr.ResultCode != ResultCodes.Ok))
                         return false;
 
                     lock (LockerCacheVehicles)
@@ -741,7 +742,7 @@ namespace AppsLibrary.Cache
                     //oflagowane zmiany
                     while ((CFChanges.Count > 0) && (CFChanges[0].CardFile == CardFiles.Vehicle || CFChanges[0].CardFile == CardFiles.Routes))
                     {
-                        if (CFChanges[0].Operation == (byte)SqlOperation.Del)
+                        if (CFChanges[0].Operation == (byte)ModTypes.DelRecord)
                         {
                             lock (LockerCacheVehicles)
                             {

@@ -67,7 +67,7 @@ namespace AppsLibrary.Cache
             private set
             {
                 CurrentVehicleState = value;
-                Log.Logs.Log(Log.Logs.LogLevel.WriteAlways, LogPrefix + "###$ VehState changed to " + CurrentVehicleState);
+                Log.Logs.Log(Log.Logs.LogLevel.Information, LogPrefix + "###$ VehState changed to " + CurrentVehicleState);
                 StatusUpdated.VehicleStateChanged(DataObjects.Tools.FromMyCarTime(CurrentVehicleState.Time).ToLocalTime(), CurrentVehicleState);
                 ManageTimerInterval();
             }
@@ -79,7 +79,7 @@ namespace AppsLibrary.Cache
             private set
             {
                 CurrentStartStopNotifyState = value;
-                Log.Logs.Log(Log.Logs.LogLevel.WriteAlways, LogPrefix + "###$ AlarmState changed to " + CurrentStartStopNotifyState);
+                Log.Logs.Log(Log.Logs.LogLevel.Information, LogPrefix + "###$ AlarmState changed to " + CurrentStartStopNotifyState);
                 StatusUpdated.AlarmStateChanged(CurrentStartStopNotifyState);
                 ManageTimerInterval();
             }
@@ -106,7 +106,7 @@ namespace AppsLibrary.Cache
                     else
                         CheckAlarmStateTimer.Interval = value;
 
-                    Log.Logs.Log(Log.Logs.LogLevel.WriteAlways, LogPrefix + "TimerInterval changed to " + value);
+                    Log.Logs.Log(Log.Logs.LogLevel.Information, LogPrefix + "TimerInterval changed to " + value);
                 }
             }
         }
@@ -122,7 +122,7 @@ namespace AppsLibrary.Cache
                 IdVehicle = value;
                 Initialized = false;
                 Initialize();
-                Log.Logs.Log(Log.Logs.LogLevel.WriteAlways, LogPrefix + "IdVehicle changed to " + value);
+                Log.Logs.Log(Log.Logs.LogLevel.Information, LogPrefix + "IdVehicle changed to " + value);
             }
         }
 
@@ -150,7 +150,7 @@ namespace AppsLibrary.Cache
             CacheMgr.StatusRefreshEvent += UpdateState_Event;
 
             CacheMgr.SetStatusTimerOn(true);
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "VehicleStateManager Started.");
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "VehicleStateManager Started.");
             Started = true;
         }
 
@@ -162,7 +162,7 @@ namespace AppsLibrary.Cache
             CacheMgr.StatusRefreshEvent -= UpdateState_Event;
 
             CacheMgr.SetStatusTimerOn(false);
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "VehicleStateManager Stopped.");
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "VehicleStateManager Stopped.");
             Started = false;
         }
 
@@ -184,7 +184,7 @@ namespace AppsLibrary.Cache
         {
             CacheMgr.StartStopNotifyAsync(IdVehicle, StartStopNotifyState.Unknown, CheckAlarmStateComplete);
             LastAction = CheckAlarmState;
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "CheckAlarmState request");
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "CheckAlarmState request");
         }
 
         /// <summary>
@@ -195,12 +195,12 @@ namespace AppsLibrary.Cache
             CacheRequest chr = (CacheRequest)request;
             if (request.RequestResult == ReqResult.Timeout)
             {
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "CheckAlarmStateComplete result " + ReqResult.Timeout);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "CheckAlarmStateComplete result " + ReqResult.Timeout);
             }
-            else if (request.ResultCode == Cache.CacheResult.Ok)
+            else if (request.ResultCode == Galtavan.Requests.ResultCodes.Ok)
             {
                 Galtavan.Requests.StartStopNotifyReply str = (Galtavan.Requests.StartStopNotifyReply)chr.RequestReply;
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "CheckAlarmStateComplete result " + Cache.CacheResult.Ok + " - ActualState = " + str.ActualState);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "CheckAlarmStateComplete result " + Galtavan.Requests.ResultCodes.Ok + " - ActualState = " + str.ActualState);
                 // Assigning only on a difference avoids an extra UI callback and timer
                 // re-evaluation every poll.
                 if (AlarmState != str.ActualState)
@@ -210,7 +210,7 @@ namespace AppsLibrary.Cache
             }
             else
             {
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "CheckAlarmStateComplete result " + chr.ResultCode);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "CheckAlarmStateComplete result " + chr.ResultCode);
             }
         }
 
@@ -223,18 +223,18 @@ namespace AppsLibrary.Cache
             StartStopNotifyState RequestState = StartStopNotifyState.Unknown;
             switch (CurrentStartStopNotifyState)
             {
-                case StartStopNotifyState.Start:
-                case StartStopNotifyState.Intermediate:
-                    RequestState = StartStopNotifyState.Stop;
+                case StartStopNotifyState.NotifySTART:
+                case StartStopNotifyState.NotifySTOP:
+                    RequestState = StartStopNotifyState.Disabled;
                     break;
-                case StartStopNotifyState.Stop:
+                case StartStopNotifyState.Disabled:
                     switch (CurrentVehicleState.State)
                     {
-                        case VehicleState.Parking:
-                            RequestState = StartStopNotifyState.Start;
+                        case VehicleState.Stopped:
+                            RequestState = StartStopNotifyState.NotifySTART;
                             break;
-                        case VehicleState.Driving:
-                            RequestState = StartStopNotifyState.Intermediate;
+                        case VehicleState.Move:
+                            RequestState = StartStopNotifyState.NotifySTOP;
                             break;
                         default:
                             // Neither parked nor driving, so no alarm mode fits; the user is told
@@ -248,7 +248,7 @@ namespace AppsLibrary.Cache
             if (RequestState != StartStopNotifyState.Unknown)
             {
                 CacheMgr.StartStopNotifyAsync(IdVehicle, RequestState, ChangeAlarmStateComplete);
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "###$ ButtonSMS click. Change alarm to " + RequestState + " request (Current state - " + CurrentStartStopNotifyState + ")");
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "###$ ButtonSMS click. Change alarm to " + RequestState + " request (Current state - " + CurrentStartStopNotifyState + ")");
                 LastAction = ChangeAlarmState;
                 StatusUpdated.ShowIndicator();
             }
@@ -261,12 +261,12 @@ namespace AppsLibrary.Cache
             if (request.RequestResult == ReqResult.Timeout)
             {
                 StatusUpdated.ErrorMessageReceved(ReqResult.Timeout.ToString(), LastAction);
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "ChangeAlarmStateComplete result " + ReqResult.Timeout);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "ChangeAlarmStateComplete result " + ReqResult.Timeout);
             }
-            else if (request.ResultCode == Cache.CacheResult.Ok)
+            else if (request.ResultCode == Galtavan.Requests.ResultCodes.Ok)
             {
                 Galtavan.Requests.StartStopNotifyReply str = (Galtavan.Requests.StartStopNotifyReply)chr.RequestReply;
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "ChangeAlarmStateComplete result " + Cache.CacheResult.Ok + " - ActualState = " + str.ActualState);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "ChangeAlarmStateComplete result " + Galtavan.Requests.ResultCodes.Ok + " - ActualState = " + str.ActualState);
                 // The backing field is written directly, so ManageTimerInterval is not re-run here
                 // and the polling rate stays as it was until the next state change.
                 CurrentStartStopNotifyState = str.ActualState;
@@ -275,7 +275,7 @@ namespace AppsLibrary.Cache
             else
             {
                 StatusUpdated.ErrorMessageReceved(chr.ResultCode.ToString(), LastAction);
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "ChangeAlarmStateComplete result " + chr.ResultCode);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "ChangeAlarmStateComplete result " + chr.ResultCode);
             }
         }
 
@@ -285,11 +285,11 @@ namespace AppsLibrary.Cache
             // applied.
             if (idVehicle != IdVehicle)
             {
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "Incorrect idVehicle (" + idVehicle + ")");
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "Incorrect idVehicle (" + idVehicle + ")");
                 return;
             }
             ShortStatus refreshedVehicleState = CacheMgr.GetShortStatus();
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "###$ NewVehicleState form CacheEvent \n" + refreshedVehicleState);
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "###$ NewVehicleState form CacheEvent \n" + refreshedVehicleState);
             // The status time acts as a version: an unchanged time means nothing new to report.
             if (VehState.Time != refreshedVehicleState.Time)
             {
@@ -305,8 +305,8 @@ namespace AppsLibrary.Cache
         private void ManageTimerInterval()
         {
             if ((AlarmState == StartStopNotifyState.Unknown) ||
-                (AlarmState == StartStopNotifyState.Start && VehState.State == VehicleState.Driving) ||
-                (AlarmState == StartStopNotifyState.Intermediate && VehState.State == VehicleState.Parking))
+                (AlarmState == StartStopNotifyState.NotifySTART && VehState.State == VehicleState.Move) ||
+                (AlarmState == StartStopNotifyState.NotifySTOP && VehState.State == VehicleState.Stopped))
             {
                 CheckAlarmStateTimerInterval = ShortInterval;
                 if (!CheckAlarmStateTimer.Enabled)
@@ -315,7 +315,7 @@ namespace AppsLibrary.Cache
                     CheckAlarmState();
                 }
             }
-            else if (AlarmState == StartStopNotifyState.Start || AlarmState == StartStopNotifyState.Intermediate)
+            else if (AlarmState == StartStopNotifyState.NotifySTART || AlarmState == StartStopNotifyState.NotifySTOP)
             {
                 CheckAlarmStateTimerInterval = LongInterval;
                 if (!CheckAlarmStateTimer.Enabled)
@@ -375,7 +375,7 @@ namespace AppsLibrary.Cache
             LastAction = GetNewVehicleState;
             CacheMgr.GetShortStatusAsync(IdVehicle, GetNewVehicleStateComplete);
             StatusUpdated.ShowIndicator();
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewVehicleState request");
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewVehicleState request");
         }
 
         private void GetNewVehicleStateComplete(Request request)
@@ -385,15 +385,15 @@ namespace AppsLibrary.Cache
             {
                 StatusUpdated.HideIndicator();
                 StatusUpdated.ErrorMessageReceved(ReqResult.Timeout.ToString(), LastAction);
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewVehicleStateComplete result " + ReqResult.Timeout);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewVehicleStateComplete result " + ReqResult.Timeout);
                 // Start is still called after a failure so cache refresh events can recover the
                 // status later.
                 Start();
             }
-            else if (chr.ResultCode == CacheResult.Ok)
+            else if (chr.ResultCode == Galtavan.Requests.ResultCodes.Ok)
             {
                 VehState = (ShortStatus)chr.RequestReply;
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewVehicleStateComplete result \n" + VehState);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewVehicleStateComplete result \n" + VehState);
                 // The alarm is fetched only after the status succeeds, keeping the two requests
                 // sequential as GetNewAlarmState requires.
                 GetNewAlarmState();
@@ -402,7 +402,7 @@ namespace AppsLibrary.Cache
             {
                 StatusUpdated.HideIndicator();
                 StatusUpdated.ErrorMessageReceved(chr.ResultCode.ToString(), LastAction);
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewVehicleStateComplete result " + chr.ResultCode);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewVehicleStateComplete result " + chr.ResultCode);
                 Start();
             }
         }
@@ -412,7 +412,7 @@ namespace AppsLibrary.Cache
             LastAction = GetNewAlarmState;
             CacheMgr.StartStopNotifyAsync(IdVehicle, StartStopNotifyState.Unknown, GetNewAlarmStateComplete);
             StatusUpdated.ShowIndicator();
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewAlarmState request");
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewAlarmState request");
         }
 
         private void GetNewAlarmStateComplete(Request request)
@@ -421,21 +421,21 @@ namespace AppsLibrary.Cache
             if (chr.RequestResult == ReqResult.Timeout)
             {
                 StatusUpdated.ErrorMessageReceved(ReqResult.Timeout.ToString(), LastAction);
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewAlarmStateComplete result " + ReqResult.Timeout);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewAlarmStateComplete result " + ReqResult.Timeout);
             }
-            else if (chr.ResultCode == CacheResult.Ok)
+            else if (chr.ResultCode == Galtavan.Requests.ResultCodes.Ok)
             {
                 Galtavan.Requests.StartStopNotifyReply str = (Galtavan.Requests.StartStopNotifyReply)chr.RequestReply;
                 AlarmState = str.ActualState;
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewAlarmStateComplete result " + CacheResult.Ok + " - ActualState = " + AlarmState);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewAlarmStateComplete result " + Galtavan.Requests.ResultCodes.Ok + " - ActualState = " + AlarmState);
                 // Initialized becomes true only when both the status and the alarm state loaded.
                 Initialized = true;
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, "VehicleStateManager Initialized.");
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, "VehicleStateManager Initialized.");
             }
             else
             {
                 StatusUpdated.ErrorMessageReceved(chr.ResultCode.ToString(), LastAction);
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewAlarmStateComplete result " + chr.ResultCode);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewAlarmStateComplete result " + chr.ResultCode);
             }
             // Runs on every outcome so the manager always ends up started and the indicator
             // hidden.
@@ -505,7 +505,7 @@ namespace AppsLibrary.Cache
             CacheMgr.StatusRefreshEvent += UpdateState_Event;
 
             CacheMgr.SetStatusTimerOn(true);
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "VehicleStateManager Started.");
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "VehicleStateManager Started.");
             Started = true;
         }
 
@@ -515,7 +515,7 @@ namespace AppsLibrary.Cache
             CacheMgr.StatusRefreshEvent -= UpdateState_Event;
 
             CacheMgr.SetStatusTimerOn(false);
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "VehicleStateManager Stopped.");
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "VehicleStateManager Stopped.");
             Started = false;
         }
 
@@ -529,12 +529,12 @@ namespace AppsLibrary.Cache
         {
             if (idVehicle != IdVehicle)
             {
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "Incorrect idVehicle (" + idVehicle + ")");
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "Incorrect idVehicle (" + idVehicle + ")");
                 return;
             }
             // The cache holds the latest full status; the time check below filters out repeats.
             FullStatus refreshedVehicleState = CacheMgr.GetFullStatus().Status.FullStatus;
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "NewVehicleState form CacheEvent \n" + refreshedVehicleState);
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "NewVehicleState form CacheEvent \n" + refreshedVehicleState);
             if (VehState.Time != refreshedVehicleState.Time)
             {
                 VehState = refreshedVehicleState;
@@ -555,7 +555,7 @@ namespace AppsLibrary.Cache
          
             CacheMgr.GetFullStatusAsync(IdVehicle, GetNewVehicleStateComplete);
             StatusUpdated.ShowIndicator();
-            Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewFullVehicleState request");
+            Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewFullVehicleState request");
         }
 
         private void GetNewVehicleStateComplete(Request request)
@@ -565,20 +565,20 @@ namespace AppsLibrary.Cache
             {
 
                 StatusUpdated.ErrorMessageReceved(ReqResult.Timeout.ToString(), LastAction);
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewVehicleStateComplete result " + ReqResult.Timeout);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewVehicleStateComplete result " + ReqResult.Timeout);
             }
-            else if (chr.ResultCode == CacheResult.Ok)
+            else if (chr.ResultCode == Galtavan.Requests.ResultCodes.Ok)
             {
                 CObjStatus status = (CObjStatus)chr.RequestReply;
                 VehState = status.Status.FullStatus;
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewVehicleStateComplete result \n" + VehState);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewVehicleStateComplete result \n" + VehState);
                 Initialized = true;
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, "VehicleStateManager Initialized.");
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, "VehicleStateManager Initialized.");
             }
             else
             {
                 StatusUpdated.ErrorMessageReceved(chr.ResultCode.ToString(), LastAction);
-                Log.Logs.Log(Log.Logs.LogLevel.WriteSystem, LogPrefix + "GetNewVehicleStateComplete result " + chr.ResultCode);
+                Log.Logs.Log(Log.Logs.LogLevel.Debug, LogPrefix + "GetNewVehicleStateComplete result " + chr.ResultCode);
             }
             // Started regardless of outcome so later refresh events can still deliver a status.
             Start();

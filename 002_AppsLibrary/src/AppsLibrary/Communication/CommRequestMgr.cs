@@ -134,8 +134,7 @@ namespace AppsLibrary.Communication
             ResultCodes rc;
 
             // ---------------- InitializeRequest ------------------
-            if (cr.ARequest.Type == RequestType.InitializeRequest || cr.ARequest.Type == RequestType.LoginRequest ||
-                cr.ARequest.Type == RequestType.PingAliveRequest || cr.ARequest.Type == RequestType.GetDispatcherInfo)
+            if (cr.ARequest.Type == RequestType.Initialize)
             {
                 GaltavanReply reply = SendRequestToAPI_B(cr.ARequest, DispatcherUrl, out rc);
 
@@ -182,7 +181,7 @@ namespace AppsLibrary.Communication
             }
 
             // Session recover required
-            if (replyX.ResultCode == ResultCodes.SessionDoesNotExist)
+            if (replyX.ResultCode == ResultCodes.SessionNotFound)
             {
                 LoginRequest loginReq = new LoginRequest();
                 loginReq.ClientID = ClientID;
@@ -225,7 +224,7 @@ namespace AppsLibrary.Communication
         /// </summary>
         private static GaltavanReply SendRequestToAPI_B(GaltavanRequest request, string apiUrl, out ResultCodes resultCode)
         {
-            resultCode = ResultCodes.OtherErrorRetryLater;
+            resultCode = ResultCodes.Fail;
 
             try
             {
@@ -238,7 +237,7 @@ namespace AppsLibrary.Communication
                 }
                 catch
                 {
-                    resultCode = ResultCodes.RequestSerialisationError;
+                    resultCode = ResultCodes.AR_SerializeRequestFail;
                     throw;
                 }
 
@@ -267,7 +266,7 @@ namespace AppsLibrary.Communication
                 }
                 catch
                 {
-                    resultCode = ResultCodes.ReplyDeserialisationError;
+                    resultCode = ResultCodes.AR_DeserializeReplyFail;
                     throw;
                 }
 
@@ -277,7 +276,7 @@ namespace AppsLibrary.Communication
             }
             catch (Exception ex)
             {
-                if (resultCode == ResultCodes.OtherErrorRetryLater) resultCode = ResultCodes.CommunicationError;
+                if (resultCode == ResultCodes.Fail) resultCode = ResultCodes.AR_SendingRequestFail;
                 Logs.Log(Logs.LogLevel.Error, ex);
                 return null;
             }
@@ -302,11 +301,11 @@ namespace AppsLibrary.Communication
             // Update required - show error to user.
             if (re != null && req.AppVersion < (re.ApiClientActualVersio - 1))
             {
-                re.ResultCode = ResultCodes.UpdateAppRequired;
+                re.ResultCode = ResultCodes.ApiIncorectVersion;
                 return re;
             }
 
-            if (re != null && re.ResultCode == ResultCodes.OK)
+            if (re != null && re.ResultCode == ResultCodes.Ok)
             {
                 APIUrl = re.SrvAddress;
                 if (APIUrl.IndexOf("http") < 0) APIUrl = "http://" + re.SrvAddress;
@@ -319,7 +318,7 @@ namespace AppsLibrary.Communication
         /// <returns>LoginReply (error if null).</returns>
         private static LoginReply SendLogin(string clientID, string login, string pass, bool forceInitialize, out ResultCodes resultCode)
         {
-            resultCode = ResultCodes.OtherErrorRetryLater;
+            resultCode = ResultCodes.Fail;
 
             SetClientID(clientID);
 
@@ -329,14 +328,14 @@ namespace AppsLibrary.Communication
                 InitializeReply initReply = SendInitialize();
 
                 // Request error (timeout etc.)
-                if (initReply == null) { resultCode = ResultCodes.ClientIDNotAccessibleException; return null; }
+                if (initReply == null) { resultCode = ResultCodes.BI_Fail; return null; }
 
-                if (initReply.ResultCode == ResultCodes.ClientIDUnknown) { resultCode = ResultCodes.ClientIDLogNoGoodException; return null; }
-                if (initReply.ResultCode == ResultCodes.ClientIDUnauthentised) { resultCode = ResultCodes.ClietnIDBadRecordException; return null; }
-                if (initReply.ResultCode == ResultCodes.UpdateApiRequired) { resultCode = ResultCodes.UpdateApiRequiredException; return null; }
-                if (initReply.ResultCode == ResultCodes.UpdateAppRequired) { resultCode = ResultCodes.UpdateAppRequiredException; return null; }
+                if (initReply.ResultCode == ResultCodes.ClientNotFound) { resultCode = ResultCodes.BI_ClientNotFound; return null; }
+                if (initReply.ResultCode == ResultCodes.LicenceExpired) { resultCode = ResultCodes.BI_LicenceExpired; return null; }
+                if (initReply.ResultCode == ResultCodes.ApiNotFound) { resultCode = ResultCodes.BL_ApiNotFound; return null; }
+                if (initReply.ResultCode == ResultCodes.ApiIncorectVersion) { resultCode = ResultCodes.BL_ApiIncorectVersion; return null; }
 
-                if (initReply.ResultCode != ResultCodes.OK || APIUrl == "") { resultCode = ResultCodes.ClientIDNotAccessibleException; return null; }
+                if (initReply.ResultCode != ResultCodes.Ok || APIUrl == "") { resultCode = ResultCodes.BI_Fail; return null; }
                 ApiActualClientVer = initReply.ApiClientActualVersio;
             }
 
@@ -351,16 +350,16 @@ namespace AppsLibrary.Communication
             LoginReply loginReply = SendRequestToAPI_B(loginReq, APIUrl, out resultCode) as LoginReply;
 
             // Request error (timeout etc.)
-            if (loginReply == null) { resultCode = ResultCodes.LoginCommunicationFailed; return null; }
+            if (loginReply == null) { resultCode = ResultCodes.BL_Fail; return null; }
             loginReply.ApiClientActualVersio = ApiActualClientVer;
 
-            if (loginReply.ResultCode == ResultCodes.PasswordIncorrect) { resultCode = ResultCodes.LoginPasswordIncorrectException; return null; }
-            if (loginReply.ResultCode == ResultCodes.AccountNotActive) { resultCode = ResultCodes.LoginAccountNotActiveException; return null; }
-            if (loginReply.ResultCode == ResultCodes.AccountLocked) { resultCode = ResultCodes.LoginAccountLockedException; return null; }
-            if (loginReply.ResultCode == ResultCodes.AccountAlreadyLogged) { resultCode = ResultCodes.LoginAlredyLoggedException; return null; }
-            if (loginReply.ResultCode == ResultCodes.UpdateAppRequired) { resultCode = ResultCodes.UpdateAppRequiredException; return null; }
+            if (loginReply.ResultCode == ResultCodes.UserNotFound) { resultCode = ResultCodes.BL_UserNotFound; return null; }
+            if (loginReply.ResultCode == ResultCodes.LicenceExpired) { resultCode = ResultCodes.BL_LicenceExpired; return null; }
+            if (loginReply.ResultCode == ResultCodes.AccessDenied) { resultCode = ResultCodes.BL_AccessDenied; return null; }
+            if (loginReply.ResultCode == ResultCodes.LimitReached) { resultCode = ResultCodes.BL_LimitReached; return null; }
+            if (loginReply.ResultCode == ResultCodes.ApiIncorectVersion) { resultCode = ResultCodes.BL_ApiIncorectVersion; return null; }
 
-            if (loginReply.ResultCode != ResultCodes.OK) { resultCode = ResultCodes.LoginCommunicationFailed; return null; }
+            if (loginReply.ResultCode != ResultCodes.Ok) { resultCode = ResultCodes.BL_Fail; return null; }
             LastLogin = login; // remember login for reconnections
             LastPass = pass;
             SessionID = loginReply.SessionID;

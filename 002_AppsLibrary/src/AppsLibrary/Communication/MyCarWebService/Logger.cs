@@ -22,7 +22,7 @@ namespace AppsLibrary.Communication.MyCarWebService
 			Console.WriteLine("WWWWWWWWWWWWWWWSSSSSSSSSSSSSSSS   " + info);
 			if (IsEnabled)
 			{
-				Logs.Log(Logs.LogLevel.Info, string.Format("[Info] {0}", info));
+				Logs.Log(Logs.LogLevel.Information, string.Format("[Info] {0}", info));
 			}
 		}
 
