@@ -1,0 +1,145 @@
+// Stand-in for the fleet server's database (not in the repository): one client's card files,
+// read from the JSON data file the stand-in ships (galtavan-data.json) and kept in memory.
+// Writes change what later reads return and are recorded as card file changes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+using DataObjects;
+using MyCarWebAPIsrv.API;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Torlafen.DataTypes;
+
+namespace GaltavanServer
+{
+    /// <summary>A login of the client: its password, its User record and the records it may see.</summary>
+    public class Account
+    {
+        public string Password = "";
+        public User User = new User();
+        public List<int> Vehicles = new List<int>();
+        public List<int> Persons = new List<int>();
+        public List<int> OrgUnits = new List<int>();
+        public List<string> Modules = new List<string>();
+    }
+
+    /// <summary>The data file: one client with its accounts and card files.</summary>
+    public class ServerData
+    {
+        public string ClientID = "";
+        public int StatusInterval = 10;
+        public List<Account> Accounts = new List<Account>();
+        public List<Vehicle> Vehicles = new List<Vehicle>();
+        public List<Device> Devices = new List<Device>();
+        public List<Parameter> Parameters = new List<Parameter>();
+        public List<Person> Persons = new List<Person>();
+        public List<OrgUnit> OrgUnits = new List<OrgUnit>();
+        public List<Area> Areas = new List<Area>();
+        public List<AreaTag> AreaTags = new List<AreaTag>();
+        public List<RoutesTarget> RoutesTargets = new List<RoutesTarget>();
+        /// <summary>Each trigger is an object with its "Type" (TriggerType) and that type's fields.</summary>
+        public List<JObject> Triggers = new List<JObject>();
+        public List<FullStatus> Statuses = new List<FullStatus>();
+        public List<RouteSegment> Routes = new List<RouteSegment>();
+        public List<AlarmObj> Alarms = new List<AlarmObj>();
+        public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
+
+        public static ServerData Load(string path)
+        {
+            return JsonConvert.DeserializeObject<ServerData>(File.ReadAllText(path));
+        }
+    }
+
+    /// <summary>
+    /// The card files in memory. Every public member locks the store; lists handed out are copies.
+    /// </summary>
+    public class DataStore
+    {
+        private readonly object Locker = new object();
+        public readonly ServerData Data;
+        public readonly List<Trigger> Triggers = new List<Trigger>();
+        private readonly List<CardFileChange> Changes = new List<CardFileChange>();
+        private long LastChangeTime;
+
+        /// <summary>Operation codes of a card file change (001 ModTypes).</summary>
+        public const byte OpAdd = (byte)ModTypes.InsRecord, OpMod = (byte)ModTypes.ModRecord, OpDel = (byte)ModTypes.DelRecord;
+
+        public DataStore(ServerData data)
+        {
+            Data = data;
+            foreach (JObject jt in data.Triggers)
+            {
+                Trigger t = TriggerFactory.CreateTrigger((TriggerType)jt.Value<int>("Type"));
+                JsonConvert.PopulateObject(jt.ToString(), t);
+                Triggers.Add(t);
+            }
+        }
+
+        public Account FindAccount(string clientID, string login)
+        {
+            if (clientID != Data.ClientID) return null;
+            return Data.Accounts.FirstOrDefault(a => a.User.Login == login);
+        }
+
+        /// <summary>Records from a list: all of them when ids is empty, else those with the ids.</summary>
+        public List<T> Select<T>(List<T> list, Func<T, int> id, List<int> ids)
+        {
+            lock (Locker)
+                return list.Where(x => ids == null || ids.Count == 0 || ids.Contains(id(x))).ToList();
+        }
+
+        /// <summary>Adds a record with the next free id, records the change and returns the id.</summary>
+        public int Add<T>(List<T> list, Func<T, int> id, Action<T, int> setId, CardFiles cardFile, T item)
+        {
+            lock (Locker)
+            {
+                int newId = list.Count == 0 ? 1 : list.Max(id) + 1;
+                setId(item, newId);
+                list.Add(item);
+                AddChange(cardFile, newId, OpAdd);
+                return newId;
+            }
+        }
+
+        /// <summary>Replaces the record with the same id; false if there is none.</summary>
+        public bool Mod<T>(List<T> list, Func<T, int> id, CardFiles cardFile, T item)
+        {
+            lock (Locker)
+            {
+                int idx = list.FindIndex(x => id(x) == id(item));
+                if (idx < 0) return false;
+                list[idx] = item;
+                AddChange(cardFile, id(item), OpMod);
+                return true;
+            }
+        }
+
+        /// <summary>Removes the record with the id; false if there is none.</summary>
+        public bool Del<T>(List<T> list, Func<T, int> id, CardFiles cardFile, int recordId)
+        {
+            lock (Locker)
+            {
+                if (list.RemoveAll(x => id(x) == recordId) == 0) return false;
+                AddChange(cardFile, recordId, OpDel);
+                return true;
+            }
+        }
+
+        /// <summary>Changes made after the given time (ms since 2000-01-01).</summary>
+        public List<CardFileChange> ChangesAfter(long lastChange)
+        {
+            lock (Locker)
+                return Changes.Where(c => c.LastChange > lastChange).Select(c => c.Clone()).ToList();
+        }
+
+        private void AddChange(CardFiles cardFile, int idRecord, byte operation)
+        {
+            // Each change gets its own time, so changes made within one millisecond keep their order.
+            long now = Tools.ToMyCarTimeLong(DateTime.UtcNow);
+            LastChangeTime = Math.Max(now, LastChangeTime + 1);
+            Changes.Add(new CardFileChange { CardFile = cardFile, IdRecord = idRecord, LastChange = LastChangeTime, Operation = operation });
+        }
+    }
+}
