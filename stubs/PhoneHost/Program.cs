@@ -18,11 +18,11 @@ namespace PhoneHost
             {
                 ["cache"] = Path.Combine(Directory.GetCurrentDirectory(), "phone-cache"),
                 ["dispatcher"] = "http://127.0.0.1:5080",
-                ["webapi"] = "http://127.0.0.1:5080/api/",
-                ["analytics"] = "http://127.0.0.1:5080/collect",
+                ["webapi"] = "http://127.0.0.1:5082/api/",
+                ["analytics"] = "http://127.0.0.1:5082/collect",
                 ["client"] = "demo",
-                ["login"] = "demo",
-                ["password"] = "demo",
+                ["login"] = "anna",
+                ["password"] = "demo123",
             };
             for (int i = 0; i + 1 < args.Length; i += 2)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using MyCar;
 using PhoneHost;
@@ -13,7 +14,7 @@ namespace MyCar.Tests
     /// </summary>
     public class PhoneFixture : IDisposable
     {
-        public const string Client = "demo", Login = "demo", Password = "demo";
+        public const string Client = "demo", Login = "anna", Password = "demo123";
 
         public readonly PhonePlatformServices Platform = PhonePlatformServices.Init();
         public readonly GaltavanServer.GaltavanServer Server;
@@ -22,7 +23,10 @@ namespace MyCar.Tests
         public PhoneFixture()
         {
             Directory.CreateDirectory(CacheDir);
-            Server = new GaltavanServer.GaltavanServer(GaltavanServer.ServerData.Load(GaltavanServer.GaltavanServer.DefaultDataFile));
+            var data = GaltavanServer.ServerData.Load(GaltavanServer.GaltavanServer.DefaultDataFile);
+            // An archived vehicle, so the vehicle rows' order shows the archived-last rule.
+            data.Vehicles.Single(v => v.IdMeasureObject == 1).Archived = true;
+            Server = new GaltavanServer.GaltavanServer(data);
             Server.Start();
         }
 

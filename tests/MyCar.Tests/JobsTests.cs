@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppsLibrary.Cache;
+using DataObjects;
+using Galtavan.Requests;
+using MyCar.ViewModels;
+using MyCarWebAPIsrv.API;
+using PhoneHost;
+using Xunit;
+
+namespace MyCar.Tests
+{
+    /// <summary>
+    /// The app's own jobs, each run after the app has started and logged in to the fleet-server
+    /// stand-in.
+    /// </summary>
+    [Collection("Phone")]
+    public class JobsTests
+    {
+        readonly PhoneFixture Phone;
+
+        public JobsTests(PhoneFixture phone)
+        {
+            Phone = phone;
+            Phone.StartApp(new PhoneParamStore(null));
+        }
+
+        [Fact]
+        public void TachoListStartFillsTheRowsFromTheWebSocketWithDriverNamesFromCachedPersons()
+        {
+            var list = new TachoListViewModel();
+            TachoViewModel row = Assert.Single(list.TachoVehicles);
+            Assert.Equal("Ciężarówka 1", row.VehicleName);
+            Assert.Equal("Trwa pobieranie danych", row.DriverName);
+
+            Assert.True(list.Start().Wait(TimeSpan.FromSeconds(60)) && list.Started);
+            try
+            {
+                Phone.Server.PushTachoStatus(new WSTachoStatus
+                {
+                    IdVehicle = 1,
+                    Time = DateTime.UtcNow,
+                    Slot1 = new WSTachoSlotDetails { IDCard = 9876543210987, State = (int)TachoViewModel.ETachoStatus.Drive, DayTime_Drive = 5400, DayTime_Rest = 600, Act_DaysInWeek = 3, Rest_45min = -1 },
+                    Slot2 = new WSTachoSlotDetails { IDCard = 1234567890123, State = (int)TachoViewModel.ETachoStatus.Rest, DayTime_Rest = 90000 },
+                });
+                PhoneFixture.WaitFor(() => row.DriverName == "Wiśniewski Piotr", "tacho status");
+
+                Assert.Equal(TachoViewModel.ETachoStatus.Drive, row.State);
+                Assert.Equal("1:30 h", row.CurrentStateTime);
+                TachoSlotViewModel slot1 = row.Slot1Model, slot2 = row.Slot2Model;
+                Assert.Equal("Karta 9876543210987", slot1.IDCard);
+                Assert.Equal("Jazda", slot1.StateName);
+                Assert.Equal("01:30", slot1.DayTime_DriveDetails);
+                Assert.Equal("10 min", slot1.DayTime_Rest);
+                Assert.Equal("Brak", slot1.DayTime_WorkDetails);
+                Assert.Equal("3 d", slot1.Act_DaysInWeek);
+                Assert.Equal("-", slot1.Rest_45min);
+                Assert.Equal("-", slot1.StartDay);
+                Assert.Equal("Kowalski Jan", slot2.DriverName);
+                Assert.Equal("Odpoczynek", slot2.StateName);
+                Assert.Equal("1 d 1 h", slot2.CurrentStateTime);
+
+                // A card no cached person holds shows its number; an empty slot 1 leaves no driver.
+                Phone.Server.PushTachoStatus(new WSTachoStatus
+                {
+                    IdVehicle = 1,
+                    Time = DateTime.UtcNow,
+                    Slot1 = new WSTachoSlotDetails { IDCard = 0 },
+                    Slot2 = new WSTachoSlotDetails { IDCard = 555, State = 7 },
+                });
+                PhoneFixture.WaitFor(() => row.DriverName == "Brak karty w tachografie", "second tacho status");
+                Assert.Equal(TachoViewModel.ETachoStatus.Empty, row.State);
+                Assert.Equal("-", row.CurrentStateTime);
+                Assert.Equal("555", slot2.DriverName);
+                Assert.Equal("-", slot2.StateName);
+            }
+            finally
+            {
+                list.Stop();
+            }
+        }
+
+        [Fact]
+        public void EcoRowsComeFromTheEcoReportWithVehicleNamesAndRatings()
+        {
+            var request = new RepEcoRequest { From = 0, To = int.MaxValue, ReqType = RepEcoRequest.EcoRequestType.Vehicles };
+            CacheRequest cr = CacheMgr.GetRepEcoAsync(request, null);
+            cr.WaitForResult(60);
+            Assert.Equal(ResultCodes.Ok, cr.ResultCode);
+
+            List<EcoListObject> rows = ((RepEcoReply)cr.RequestReply).VehiclesRecords.Select(r => new EcoListObject(r)).ToList();
+            EcoListObject row = rows.Single(r => r.Id == 1);
+            Assert.Equal("Ciężarówka 1", row.VehName);
+            Assert.Equal("WA 12345", row.RegNum);
+            Assert.InRange(row.SafeRating, 0, 100);
+            Assert.InRange(row.EcoRating1, 0, 100);
+        }
+
+        [Fact]
+        public void EcoRowMarksMissingCountsAsNoData()
+        {
+            var row = new EcoListObject(new RepEcoRecord { IdVehicle = 2, TurnsCnt = -1, BrakingCnt = 3, SpeedLimitCnt = 1, RoutesLen = 100, AccIntensitySum = -1 });
+
+            Assert.Equal("Dostawczy 2", row.VehName);
+            Assert.Equal((double?)-2, row.TurnsCnt100km);
+            Assert.Equal(-2, row.SafeRating);
+            Assert.Equal(-2, row.EcoRating1);
+            Assert.Equal(-2, row.Source.AvgAcceleration);
+        }
+
+        [Fact]
+        public void VehicleRowsComeFromTheFleetStatusSortedByVehicleComparer()
+        {
+            CacheRequest cr = CacheMgr.GetStatusVehiclesAsync(null);
+            cr.WaitForResult(60);
+            Assert.Equal(ResultCodes.Ok, cr.ResultCode);
+            var status = (CObjStatusVehicles)cr.RequestReply;
+
+            List<Vehicle> vehicles = CacheMgr.GetVehicles().Vehicles;
+            vehicles.Sort(new VehicleComparer());
+            List<VehicleLisObject> rows = vehicles.Select(v => new VehicleLisObject(status.Vehicles.FirstOrDefault(s => s.IdVehicle == v.IdMeasureObject), v)).ToList();
+
+            // Vehicle 1 is archived in the fixture's data, so it goes last.
+            Assert.Equal(new[] { "Dostawczy 2", "Osobowy 3", "Ciężarówka 1" }, rows.Select(r => r.ModelName));
+            Assert.Equal("KR 54321", rows[0].RegistrationNumber);
+            Assert.Equal("Kraków", rows[0].ShortAddress);
+            Assert.Equal(2, rows[0].IdVehicle);
+            Assert.Equal("Warszawa, Marszałkowska 1", rows[2].Address);
+            Assert.Null(rows[1].Address);
+        }
+
+        [Fact]
+        public void MobileMeasurementEventsReachTheAnalyticsCollector()
+        {
+            MobileMeasurement.StatusAvatarClick();
+
+            PhoneFixture.WaitFor(() => { lock (Phone.Server.CollectHits) return Phone.Server.CollectHits.Any(h => h.Contains("ea=Kliknięcie zdjęcia kierowcy")); }, "analytics hit");
+            string hit;
+            lock (Phone.Server.CollectHits) hit = Phone.Server.CollectHits.Last(h => h.Contains("ea=Kliknięcie zdjęcia kierowcy"));
+            Assert.Contains("ec=Status", hit);
+        }
+    }
+}
