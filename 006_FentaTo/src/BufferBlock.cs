@@ -5,7 +5,7 @@ namespace FentaTo
 {
     class BufferBlock<T>
     {
-        Semaphore _pool = new Semaphore(0, 100);
+        Semaphore _pool = new Semaphore(0, int.MaxValue);
         volatile Queue<T> _queue = new Queue<T>();
 
         public BufferBlock() 

@@ -13,7 +13,7 @@ namespace FentaTo.Communication
     #region SrvMgr
     public class SrvMgr
     {
-        public uint ServerVersion { get; set; }
+        public uint ServerVersion { get { return ServerVersion_; } set { ServerVersion_ = value; } }
         public int LowPrioritySendingDelayMS { get; set; }
 
         private TcpListener TCPListener;
