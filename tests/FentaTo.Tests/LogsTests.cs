@@ -42,6 +42,7 @@ namespace FentaTo.Tests
                 text = new StreamReader(fs).ReadToEnd();
             Assert.Contains("Warning \r\n", text);
             Assert.Contains("file entry " + token + "\r\n", text);
+            Directory.Delete(dir, true);
         }
 
         [Fact]
