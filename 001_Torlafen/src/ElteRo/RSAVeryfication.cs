@@ -2,7 +2,6 @@ namespace ElteRo
 {
   using System.Security.Cryptography;
   using System.Text;
-  using Utils;
 
   public static class RSAVeryfication
   {

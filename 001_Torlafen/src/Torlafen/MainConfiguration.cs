@@ -1,4 +1,5 @@
 using ElteRo.GlobalConfiguration.Connections;
+using Torlafen.Utils.GlobalConfiguration.Connections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;

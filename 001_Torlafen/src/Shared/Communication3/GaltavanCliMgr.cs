@@ -42,7 +42,7 @@ namespace Shared.Communication3
         /// <summary>
         /// Called by the base manager during authorisation. The first call after connecting sends
         /// the hello packet and later calls wait for MSG_HelloReplyNew. A null message while
-        /// waiting keeps the state Ok, and any other message is treated as bad authorisation.
+        /// waiting keeps the state Initialization, and any other message is treated as bad authorisation.
         /// </summary>
         CommClient.EState ExtendedAuthorization(MsgBase msg, CommClient commClient)
         {
@@ -55,17 +55,17 @@ namespace Shared.Communication3
                 helloPacket.S_Login = Login;
                 commClient.AddToSendingQueue(helloPacket);
                 AuthProgress = EAuthorizationProgess.WaitForHellowNewReply;
-                return CommClient.EState.Ok;
+                return CommClient.EState.Initialization;
             }
             else if (msg == null)
-                return CommClient.EState.Ok;
+                return CommClient.EState.Initialization;
             else if (AuthProgress == EAuthorizationProgess.WaitForHellowNewReply && msg is MSG_HelloReplyNew)
             {
                 // The server version is copied onto the client before the status is checked, so it
                 // is set even when login is refused.
                 AuthorizationState = (msg as MSG_HelloReplyNew).Status;
                 commClient.ServerVersion = (int)(msg as MSG_HelloReplyNew).S_Version;
-                if (AuthorizationState == AuthorizationStatus.OK)
+                if (AuthorizationState == AuthorizationStatus.Accepted)
                 {
                     // NewConnectionAccepted runs on its own thread because IsConnected is likely
                     // not yet true while this handshake call is still running.
@@ -73,17 +73,17 @@ namespace Shared.Communication3
                     OnConnectionAcceptedTh.AddLoopFunction(OnConnectionAcceptedTF);
                     OnConnectionAcceptedTh.Init(true);
                     AuthProgress = EAuthorizationProgess.Connected;
-                    return CommClient.EState.AuthorisationAccepted;
+                    return CommClient.EState.Connected;
                 }
                 else
                 {
                     // Going back to None means the next attempt sends a fresh hello packet.
                     AuthProgress = EAuthorizationProgess.None;
-                    return CommClient.EState.BadAuthorisation;
+                    return CommClient.EState.Disposed;
                 }
             }
 
-            return CommClient.EState.BadAuthorisation;
+            return CommClient.EState.Disposed;
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Shared.Communication3
         /// </summary>
         void OnConnectionAcceptedTF()
         {
-            Timeout OnAcceptTout = new Timeout(0.5);
+            FentaTo.Timeout OnAcceptTout = new FentaTo.Timeout(0.5, FentaTo.Timeout.ETimeUnit.SEC, false);
             while (!IsConnected && !OnAcceptTout.IsTimeout())
                 Thread.Sleep(10);
             if (IsConnected)

@@ -1,6 +1,5 @@
 using FentaTo.Communication;
 using Torlafen.DataTypes;
-using ElteRo.UTF82;
 
 namespace Shared.Communication3
 {

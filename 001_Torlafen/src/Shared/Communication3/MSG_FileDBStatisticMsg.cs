@@ -1,7 +1,6 @@
 using System;
 using FentaTo.Communication;
 using Torlafen.DataTypes;
-using ElteRo.UTF82;
 
 namespace Shared.Communication3
 {

@@ -9,6 +9,8 @@ namespace Torlafen.Cache
 
   using FentaTo.Log;
   using Torlafen.DataTypes;
+  using ICache = FentaTo.ICache;
+  using CacheRefreshType = FentaTo.CacheRefreshType;
 
 
   /// <summary>

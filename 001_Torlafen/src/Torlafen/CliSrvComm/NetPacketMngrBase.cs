@@ -212,7 +212,7 @@ namespace Torlafen.CliSrvComm
             catch (Exception e)
             {
                 if (mLogs != null)
-                    mLogs.Log(LogLevel.Info, e, string.Format("NetPacketMngr: Possible read timeout\r\nInfo: len={0}; type={1}; dtype={2};", dataLength, packetType, packetDataType));
+                    mLogs.Log(LogLevel.Information, e, string.Format("NetPacketMngr: Possible read timeout\r\nInfo: len={0}; type={1}; dtype={2};", dataLength, packetType, packetDataType));
 
                 Dispose();
                 throw new ConnCloseException(); //Remote host close connection

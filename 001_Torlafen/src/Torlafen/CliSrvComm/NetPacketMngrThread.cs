@@ -74,7 +74,7 @@ namespace Torlafen.CliSrvComm
                     {
                         mQueueMaxSize = SendPacketQueue.Count;
                         if (Log != null)
-                            Log.Log(LogLevel.Info, "DiagClient {0} - Queue max size reached: {1}", RemoteAddr, mQueueMaxSize);
+                            Log.Log(LogLevel.Information, "DiagClient {0} - Queue max size reached: {1}", RemoteAddr, mQueueMaxSize);
                     }
                     else if (mNextClearTime < DateTime.Now)
                     {
@@ -130,7 +130,7 @@ namespace Torlafen.CliSrvComm
             mStatus = Status.Discard;
 
             if (mLogs != null)
-                mLogs.Log(LogLevel.Info, "NetPacketMngr: Thread stack from client: {0}", RemoteAddr);            
+                mLogs.Log(LogLevel.Information, "NetPacketMngr: Thread stack from client: {0}", RemoteAddr);            
         }
         #endregion
 

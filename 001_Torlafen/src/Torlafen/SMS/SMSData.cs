@@ -37,11 +37,11 @@ namespace Torlafen.SMS
         /// entry whose bit is set in the received flags.
         /// </summary>
         private static Dictionary<SMSType, SMSFlags> SMSTypeToFlagMap = new Dictionary<SMSType, SMSFlags>{
-                                                                {SMSType.Config, SMSFlags.ConfigMessage},
-                                                                {SMSType.Monitoring, SMSFlags.MonitoringMessage},
-                                                                {SMSType.Powerline, SMSFlags.PowerLineMessage},
-                                                                {SMSType.Refuel, SMSFlags.RefuelMessage},
-                                                                {SMSType.Disposal, SMSFlags.DisposalMessage}};
+                                                                {SMSType.Alarm, SMSFlags.Alarm},
+                                                                {SMSType.UserSMS, SMSFlags.UserSMS},
+                                                                {SMSType.DriverReply, SMSFlags.DriverReply},
+                                                                {SMSType.Notice, SMSFlags.Notice},
+                                                                {SMSType.DeviceConfig, SMSFlags.DeviceConfig}};
         bool mConfirmed;
         SMSType TypeValue;
         SMSFlags FlagValue;
@@ -93,7 +93,7 @@ namespace Torlafen.SMS
             if ((FlagValue & SMSFlags.WaitEternity) == SMSFlags.WaitEternity &&
                 (FlagValue & SMSFlags.WaitForReply) == 0)
             {
-                FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.INFO, "Korekta flag od klienta");
+                FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.Information, "Korekta flag od klienta");
                 SetSMSFlag(SMSFlags.WaitForReply, true);
             }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElteRo.CliSrvComm.DeviceData;
 using ElteRo.CommonClasses.Fleet;
 
 namespace ElteRo.CommonClasses.Orlen
