@@ -56,7 +56,7 @@ namespace AppsLibrary
             // and no person matches, IdDriver keeps its default.
             if (fs.State != VehicleState.NoActive)
             {
-                sStat.RFID = (Int64)GetValue(fs.Status, pList, ParamTypes.RFIDkey);
+                sStat.RFID = (Int64)GetValue(fs.Status, pList, ParamTypes.RFID);
                 if (sStat.RFID > 0)
                 {
                     Person per = FindPerson(personList, sStat.RFID);
@@ -72,11 +72,11 @@ namespace AppsLibrary
 
             // GetValue returns a boxed double for non-RFID types, so the value has to be unboxed
             // as double before the int cast.
-            sStat.Rotation = (int)(double)GetValue(fs.Status, pList, ParamTypes.Rotation);
+            sStat.Rotation = (int)(double)GetValue(fs.Status, pList, ParamTypes.RPM);
             sStat.Speed = (int)(double)GetValue(fs.Status, pList, ParamTypes.EngineSpeed);
-            sStat.Voltage = Math.Round((double)GetValue(fs.Status, pList, ParamTypes.VoltageOfSupply), 1);
+            sStat.Voltage = Math.Round((double)GetValue(fs.Status, pList, ParamTypes.Voltage), 1);
             sStat.Direction = (short)Math.Round((double)GetValue(fs.Status, pList, ParamTypes.Direction), 0);
-            sStat.Satellites = (int)Math.Round((double)GetValue(fs.Status, pList, ParamTypes.NumberOfGPSSatellites), 0);
+            sStat.Satellites = (int)Math.Round((double)GetValue(fs.Status, pList, ParamTypes.VisibleSatellites), 0);
             // Satellite count is mapped to 0 to 4 bars, with -1 left as is. For example, 1-2 give
             // 1, 3-5 give 2, and 9 or more give 4.
             if (sStat.Satellites >= 0)
@@ -84,7 +84,7 @@ namespace AppsLibrary
             if (sStat.Satellites > 4)
                 sStat.Satellites = 4;
 
-            sStat.GSMLevel = (int)Math.Round((double)GetValue(fs.Status, pList, ParamTypes.GSMSignalLevel), 0);
+            sStat.GSMLevel = (int)Math.Round((double)GetValue(fs.Status, pList, ParamTypes.GSMLevel), 0);
             // GSM level is mapped to 0 to 4 bars in steps of 8. For example, 7 gives 1, 8 gives 2,
             // and 24 or more give 4.
             if (sStat.GSMLevel >= 0)
@@ -92,7 +92,7 @@ namespace AppsLibrary
             if (sStat.GSMLevel > 4)
                 sStat.GSMLevel = 4;
 
-            sStat.Fuel = Math.Round((double)GetFuelValue(fs.Status, pList, ParamTypes.FuelLevel), 1);
+            sStat.Fuel = Math.Round((double)GetFuelValue(fs.Status, pList, ParamTypes.Fuel), 1);
 
             return sStat;
         }
@@ -103,7 +103,7 @@ namespace AppsLibrary
         /// </summary>
         private object GetValue(List<ParamValue> values, List<Parameter> pList, ParamTypes pType)
         {
-            bool isRFID = (pType == ParamTypes.RFIDkey);
+            bool isRFID = (pType == ParamTypes.RFID);
             Parameter p = pList.Find(op => op.IdParamType == (int)pType);
             if (p == null)
             {

@@ -158,9 +158,9 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult!=ReqResult.Ok || commRequest.ResultCode!=ResultCodes.Ok)
 			{
-				// A null CommRequest means no reply arrived, so it is reported with the Timeout
-				// code cast to ResultCodes. Otherwise the server's own code is passed on.
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				// A null CommRequest means no reply arrived, so it is reported as Fail.
+				// Otherwise the server's own code is passed on.
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -194,7 +194,7 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -231,7 +231,7 @@ namespace AppsLibrary.Cache
 			// accepted as success and forwarded to the caller with the reply.
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -395,7 +395,7 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -488,7 +488,7 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -543,7 +543,7 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -581,7 +581,7 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -620,7 +620,7 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -696,7 +696,7 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -705,7 +705,6 @@ namespace AppsLibrary.Cache
 				req.SetReply(null, ReqResult.Fail, rc);
 				return;
 			}
-			req.SetReply(null, ReqResult.Ok, commRequest.ResultCode);
 
 			GetFuelCapacityReply re = (GetFuelCapacityReply)commRequest.AReply;
 
@@ -817,7 +816,7 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;
@@ -863,7 +862,7 @@ namespace AppsLibrary.Cache
 
 			if (commRequest == null || commRequest.RequestResult != ReqResult.Ok || commRequest.ResultCode != ResultCodes.Ok)
 			{
-				ResultCodes rc = (ResultCodes)CommRequest.CommRequestResultCode.Timeout;
+				ResultCodes rc = ResultCodes.Fail;
 				if (commRequest != null)
 				{
 					rc = commRequest.ResultCode;

@@ -347,6 +347,26 @@ namespace AppsLibrary.Cache
             AddUserRequest(cr);
             return cr;
         }
+
+        private static void ProcessGetStartStopNotifyRequest(CacheRequest req)
+        {
+            object[] p = (object[])req.RequestParams;
+            StartStopNotifyRequest r = new StartStopNotifyRequest();
+            r.IdVehicle = (int)p[0];
+            r.State = (StartStopNotifyState)p[1];
+            CommRequest cr = CommRequestMgr.SendRequest(r);
+
+            if (cr == null || cr.RequestResult != ReqResult.Ok || cr.ResultCode != ResultCodes.Ok)
+            {
+                ResultCodes resCode = ResultCodes.Fail;
+                if (cr != null) { resCode = cr.ResultCode; }
+                req.SetReply(null, ReqResult.Fail, resCode);
+                return;
+            }
+
+            // The reply carries the state the vehicle's notification is in now.
+            req.SetReply((StartStopNotifyReply)cr.AReply, cr.RequestResult, cr.ResultCode);
+        }
         #endregion StartStopMotor notify
 
         #region GetStatistics
