@@ -59,7 +59,7 @@ namespace AppsLibrary
             ParamsValuesRequest prv = (ParamsValuesRequest)req.RequestParams;
             CObjParamsValues cache = new CObjParamsValues();
             List<ParamsValuesRequest> prvList = DivideToRanges(prv);
-            ResultCodes resCode = ResultCodes.None;
+            ResultCodes resCode = ResultCodes.Ok;
             // An empty slice list means From is not before To, which is reported as an invalid
             // parameter.
             if (prvList.Count == 0)
@@ -77,7 +77,7 @@ namespace AppsLibrary
             {
                 j++;
                 resCode = LoadOnePeriod(pr, req);
-                if (resCode != ResultCodes.None)
+                if (resCode != ResultCodes.Ok)
                 {
                     req.SetReply(this, ReqResult.Fail, resCode);
                     return;
@@ -86,14 +86,14 @@ namespace AppsLibrary
                 if (j != prvList.Count)
                     req.AddProgressStep(step);
             }
-            req.SetReply(this, ReqResult.Ok, ResultCodes.None);
+            req.SetReply(this, ReqResult.Ok, ResultCodes.Ok);
         }
 
         private ResultCodes LoadOnePeriod(ParamsValuesRequest pr, CacheRequest req)
         {
             CommRequest commRes = CommRequestMgr.SendRequest(pr, 60);
 
-            if ((commRes == null) || (commRes.RequestResult != ReqResult.Ok) || (commRes.ResultCode != ResultCodes.None))
+            if ((commRes == null) || (commRes.RequestResult != ReqResult.Ok) || (commRes.ResultCode != ResultCodes.Ok))
             {
                 ResultCodes errCode = ResultCodes.DataFail;
                 if (commRes != null)

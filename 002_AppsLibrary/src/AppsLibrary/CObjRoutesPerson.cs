@@ -149,22 +149,22 @@ namespace AppsLibrary
             int t1 = rReq.From;
             int t2 = rReq.To;
             if (t1 >= t2)
-                return ResultCodes.None;
+                return ResultCodes.Ok;
             SetCacheRange();
 
             Logs.Log(Logs.LogLevel.Information, "RoutesPerson Update(). t1: {0}   t2:{1}  F1:{2}  F2:{3}", Tools.FromMyCarTime(t1), Tools.FromMyCarTime(t2), Tools.FromMyCarTime(F1), Tools.FromMyCarTime(F2));
 
-            ResultCodes retCode = ResultCodes.None;
+            ResultCodes retCode = ResultCodes.Ok;
             if ((F1 < 0) && (F2 < 0))
                 retCode = UpdRoutes(t1, t2, 0);
             else
             {
                 // The progress share for each side is weighted by the length of the other side, so
                 // the two fetches together add up to about 100.
-                if (retCode == ResultCodes.None)
+                if (retCode == ResultCodes.Ok)
                     retCode = UpdRoutes(t1, F1, t2 - F2);
 
-                if (retCode == ResultCodes.None)
+                if (retCode == ResultCodes.Ok)
                     retCode = UpdRoutes(F2, t2, F1 -  t1);
             }
 
@@ -210,14 +210,14 @@ namespace AppsLibrary
         private ResultCodes UpdRoutes(int t1, int t2, int otherRange)
         {
             if (t1 >= t2)
-                return ResultCodes.None;
+                return ResultCodes.Ok;
             // Computed before splitting so that each slice's progress step is a fraction of this
             // range's share.
             double percent = GetPercent(t1, t2, otherRange);
             List<RoutesPersonRequest> reqs = DivideToRanges(t1, t2);
-            ResultCodes retCode = ResultCodes.None;
+            ResultCodes retCode = ResultCodes.Ok;
 
-            // A request that has already timed out returns None rather than an error, so the
+            // A request that has already timed out returns Ok rather than an error, so the
             // caller sees no failure code.
             if (mReq.RequestResult == ReqResult.Timeout)
             {
@@ -239,7 +239,7 @@ namespace AppsLibrary
                     return retCode;
                 }
 
-                if (retCode != ResultCodes.None)
+                if (retCode != ResultCodes.Ok)
                     return retCode;
 
                 // The progress step is skipped after the last slice, as in the parameter loader.
@@ -258,7 +258,7 @@ namespace AppsLibrary
         {
             CommRequest commReq = CommRequestMgr.SendRequest(aReq, 30);
 
-            if ((commReq == null) || (commReq.RequestResult != ReqResult.Ok) || (commReq.ResultCode != ResultCodes.None))
+            if ((commReq == null) || (commReq.RequestResult != ReqResult.Ok) || (commReq.ResultCode != ResultCodes.Ok))
             {
                 ResultCodes errCode = ResultCodes.DataFail;
                 if (commReq != null)
@@ -348,7 +348,7 @@ namespace AppsLibrary
         public List<RouteSegment> GetNotCompletedRoutes(RoutesPersonNotCompleteRequest aReq)
         {
             CommRequest commReq = CommRequestMgr.SendRequest(aReq, 200);
-            if ((commReq == null) || (commReq.RequestResult != ReqResult.Ok) || (commReq.ResultCode != ResultCodes.None))
+            if ((commReq == null) || (commReq.RequestResult != ReqResult.Ok) || (commReq.ResultCode != ResultCodes.Ok))
             {
                 return null;
             }

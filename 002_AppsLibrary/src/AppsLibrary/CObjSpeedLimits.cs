@@ -132,18 +132,18 @@ namespace AppsLibrary
             int t1 = rReq.From;
             int t2 = rReq.To;
             if (t1 >= t2)
-                return ResultCodes.None;
+                return ResultCodes.Ok;
             SetCacheRange();
 
-            ResultCodes retCode = ResultCodes.None;
+            ResultCodes retCode = ResultCodes.Ok;
             if ((F1 < 0) && (F2 < 0))
                 retCode = UpdLimits(t1, t2, 0);
             else
             {
-                if (retCode == ResultCodes.None)
+                if (retCode == ResultCodes.Ok)
                     retCode = UpdLimits(t1, F1, t2 - F2);
 
-                if (retCode == ResultCodes.None)
+                if (retCode == ResultCodes.Ok)
                     retCode = UpdLimits(F2, t2, F1 - t1);
             }
 
@@ -187,10 +187,10 @@ namespace AppsLibrary
         private ResultCodes UpdLimits(int t1, int t2, int otherRange)
         {
             if (t1 >= t2)
-                return ResultCodes.None;
+                return ResultCodes.Ok;
             double percent = GetPercent(t1, t2, otherRange);
             List<SpeedLimitsRequest> reqs = DivideToRanges(t1, t2);
-            ResultCodes retCode = ResultCodes.None;
+            ResultCodes retCode = ResultCodes.Ok;
 
             double step = percent / reqs.Count;
             int j = 0;
@@ -217,7 +217,7 @@ namespace AppsLibrary
             Logs.Log(Logs.LogLevel.Debug, "-----------------------------------");
             Logs.Log(Logs.LogLevel.Debug, "IdVehicle: {0}, start: {1}, stop: {2}", new object[]{aReq1.IdVehicle, Tools.FromMyCarTime(aReq1.From), Tools.FromMyCarTime(aReq1.To)});
             
-            if ((commReq == null) || (commReq.RequestResult != ReqResult.Ok) || (commReq.ResultCode != ResultCodes.None))
+            if ((commReq == null) || (commReq.RequestResult != ReqResult.Ok) || (commReq.ResultCode != ResultCodes.Ok))
             {
                 ResultCodes errCode = ResultCodes.DataFail;
                 if (commReq != null)

@@ -25,7 +25,21 @@ namespace AppsLibrary.Communication.MyCarWebService
         private const string DefaultApiUrl = "https://api-mobile.example/api/";
 
         private string APIurl = DefaultApiUrl;
-        private readonly string WebSocketURL = "wss://api-mobile.example/ws?SessionId=";
+        /// <summary>
+        /// The web socket follows the web API address: same host and port, path "ws"; https gives
+        /// wss and http gives ws.
+        /// </summary>
+        private string WebSocketURL
+        {
+            get
+            {
+                UriBuilder ub = new UriBuilder(APIurl);
+                ub.Scheme = ub.Scheme == Uri.UriSchemeHttps ? "wss" : "ws";
+                ub.Path = "ws";
+                ub.Query = "SessionId=";
+                return ub.Uri.AbsoluteUri;
+            }
+        }
 
         private HttpClient _Client;
         private readonly CancellationTokenSource _WebSocketCancellationToken = new CancellationTokenSource();
