@@ -22,6 +22,7 @@ using MyCarWebApi.Presentation.Http.UserPermissions;
 using MyCarWebApi.Presentation.Http.UserSession;
 using Newtonsoft.Json;
 using Torlafen.DataTypes;
+using Vehicle = DataObjects.Vehicle;
 
 namespace GaltavanServer
 {

@@ -11,6 +11,7 @@ using MyCarWebAPIsrv.API;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Torlafen.DataTypes;
+using Vehicle = DataObjects.Vehicle;
 
 namespace GaltavanServer
 {
