@@ -202,6 +202,7 @@ namespace AppsLibrary.Communication
                     return;
                 }
 
+                cr.ARequest.SessionID = SessionID;
                 replyX = SendRequestToAPI_B(cr.ARequest, APIUrl, out rc);
 
                 // Request error (timeout etc.)
