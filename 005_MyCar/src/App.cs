@@ -64,7 +64,7 @@ namespace MyCar
             CommRequestMgr.SetDispatcherUrl(DispatcherUrl);
             MyCarWebService.Instance.SetWebApiUrl(WebApiUrl);
             MeasurementSender.EndPoint = AnalyticsUrl;
-            MyCarMeasurement.Initialize(Guid.NewGuid().ToString(), Galtavan.Requests.MyCarVersion.Version, "MyCar", CultureInfo.CurrentCulture.Name);
+            MyCarMeasurement.Initialize(Guid.NewGuid().ToString(), Galtavan.Requests.MyCarVersion.Version.ToString(), "MyCar", CultureInfo.CurrentCulture.Name);
             CacheMgr.LoginAsync(Client, Login, Password, "", NotificationDeviceType.None, LoginComplete);
         }
 
