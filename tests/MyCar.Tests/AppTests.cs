@@ -8,6 +8,7 @@ using MyCar.Shared.Firebase;
 using MyCar.ViewModels;
 using PhoneHost;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace MyCar.Tests

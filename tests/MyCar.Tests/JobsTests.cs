@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AppsLibrary;
 using AppsLibrary.Cache;
 using DataObjects;
 using Galtavan.Requests;
 using MyCar.ViewModels;
 using MyCarWebAPIsrv.API;
 using PhoneHost;
+using Vehicle = DataObjects.Vehicle;
 using Xunit;
 
 namespace MyCar.Tests
@@ -121,13 +123,14 @@ namespace MyCar.Tests
             vehicles.Sort(new VehicleComparer());
             List<VehicleLisObject> rows = vehicles.Select(v => new VehicleLisObject(status.Vehicles.FirstOrDefault(s => s.IdVehicle == v.IdMeasureObject), v)).ToList();
 
-            // Vehicle 1 is archived in the fixture's data, so it goes last.
-            Assert.Equal(new[] { "Dostawczy 2", "Osobowy 3", "Ciężarówka 1" }, rows.Select(r => r.ModelName));
-            Assert.Equal("KR 54321", rows[0].RegistrationNumber);
-            Assert.Equal("Kraków", rows[0].ShortAddress);
-            Assert.Equal(2, rows[0].IdVehicle);
-            Assert.Equal("Warszawa, Marszałkowska 1", rows[2].Address);
-            Assert.Null(rows[1].Address);
+            Assert.Equal(new[] { "autobus 3", "Ciężarówka 1", "Dostawczy 2" }, rows.Select(r => r.ModelName));
+            Assert.Equal("KR 54321", rows[2].RegistrationNumber);
+            Assert.Equal("Kraków", rows[2].ShortAddress);
+            Assert.Equal(2, rows[2].IdVehicle);
+            Assert.Equal("Warszawa, Marszałkowska 1", rows[1].Address);
+            // Vehicle 3 has no status: its row keeps the names only.
+            Assert.Equal("WA 77777", rows[0].RegistrationNumber);
+            Assert.Null(rows[0].Address);
         }
 
         [Fact]

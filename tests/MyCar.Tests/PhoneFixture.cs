@@ -24,8 +24,8 @@ namespace MyCar.Tests
         {
             Directory.CreateDirectory(CacheDir);
             var data = GaltavanServer.ServerData.Load(GaltavanServer.GaltavanServer.DefaultDataFile);
-            // An archived vehicle, so the vehicle rows' order shows the archived-last rule.
-            data.Vehicles.Single(v => v.IdMeasureObject == 1).Archived = true;
+            // A lower-case name, so the vehicle rows' order shows the case-blind comparison.
+            data.Vehicles.Single(v => v.IdMeasureObject == 3).UniqName = "autobus 3";
             Server = new GaltavanServer.GaltavanServer(data);
             Server.Start();
         }
