@@ -43,6 +43,8 @@ namespace GaltavanServer
         public readonly List<RequestType> Received = new List<RequestType>();
         /// <summary>Bodies of the analytics hits received on /collect.</summary>
         public readonly List<string> CollectHits = new List<string>();
+        /// <summary>Ratings the app sent.</summary>
+        public readonly List<UserRatingRequest> Ratings = new List<UserRatingRequest>();
         /// <summary>Push tokens registered through the web API.</summary>
         public readonly List<string> NotificationTokens = new List<string>();
 
@@ -256,6 +258,16 @@ namespace GaltavanServer
             On<AddTriggerRequest>((r, a) => new AddTriggerReply { IdTrigger = Store.Add(Store.Triggers, x => x.IdTrigger, (x, id) => x.IdTrigger = id, CardFiles.Triggers, r.Trigger) });
             On<ModTriggerRequest>((r, a) => Written(RequestType.ModTrigger, Store.Mod(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.Trigger)));
             On<DelTriggerRequest>((r, a) => Written(RequestType.DelTrigger, Store.Del(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.IdTrigger)));
+            // The app's rating and the eco report (records of the data file, for the user's vehicles).
+            On<UserRatingRequest>((r, a) =>
+            {
+                lock (Ratings) Ratings.Add(r);
+                return new UserRatingReply();
+            });
+            On<RepEcoRequest>((r, a) => new RepEcoReply
+            {
+                VehiclesRecords = d.EcoRecords.Where(x => a.Vehicles.Contains(x.IdVehicle) && (r.VehiclesIDs.Count == 0 || r.VehiclesIDs.Contains(x.IdVehicle))).ToList()
+            });
         }
 
         private static GaltavanReply Written(RequestType type, bool done)

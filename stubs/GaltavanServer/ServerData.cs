@@ -44,6 +44,7 @@ namespace GaltavanServer
         public List<JObject> Triggers = new List<JObject>();
         public List<FullStatus> Statuses = new List<FullStatus>();
         public List<RouteSegment> Routes = new List<RouteSegment>();
+        public List<RepEcoRecord> EcoRecords = new List<RepEcoRecord>();
         public List<AlarmObj> Alarms = new List<AlarmObj>();
         public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
 

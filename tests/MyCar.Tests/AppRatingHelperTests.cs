@@ -18,8 +18,7 @@ namespace MyCar.Tests
         }
 
         [Theory]
-        [InlineData(200, false)]
-        [InlineData(365, false)]     // exactly a year ago still waits
+        [InlineData(365, false)]     // a year ago, not more: still waits
         [InlineData(366, true)]
         public void AUserWhoRatedIsAskedAgainOnlyAfterMoreThanAYear(int daysSinceRating, bool expected)
         {

@@ -85,7 +85,10 @@ namespace MyCar.Tests
             Click(page, "BtnSend");
 
             PhoneFixture.WaitFor(() => Phone.OnMain(() => app.MainPage.Navigation.ModalStack.Count) == 0, "rating page closed");
-            Assert.Contains(RequestType.UserRating, Phone.Server.Received);
+            UserRatingRequest sent;
+            lock (Phone.Server.Ratings) sent = Phone.Server.Ratings.Last();
+            Assert.Equal(4, sent.Rating);
+            Assert.Equal("Dobra aplikacja", sent.Review);
             Assert.NotNull(store[App.LastRateDateKey]);
             Assert.False(vm.IsBusy);
         }

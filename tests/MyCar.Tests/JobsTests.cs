@@ -92,11 +92,22 @@ namespace MyCar.Tests
             Assert.Equal(ResultCodes.Ok, cr.ResultCode);
 
             List<EcoListObject> rows = ((RepEcoReply)cr.RequestReply).VehiclesRecords.Select(r => new EcoListObject(r)).ToList();
+            Assert.Equal(new[] { 1, 2 }, rows.Select(r => r.Id).OrderBy(i => i));
             EcoListObject row = rows.Single(r => r.Id == 1);
             Assert.Equal("Ciężarówka 1", row.VehName);
             Assert.Equal("WA 12345", row.RegNum);
-            Assert.InRange(row.SafeRating, 0, 100);
-            Assert.InRange(row.EcoRating1, 0, 100);
+            Assert.Equal(5, row.TurnsCnt100km.Value, 6);
+            Assert.Equal(75, row.TurnsRating, 6);
+            Assert.Equal(50, row.BrakingRating, 6);
+            Assert.Equal(100, row.SpeedLimitRating, 6);
+            Assert.Equal(70, row.SafeRating, 6);
+            Assert.Equal(61.25, row.EcoRating1, 6);
+
+            // No route length: no per-100-km counts, so the safety ratings show no data.
+            EcoListObject noRoutes = rows.Single(r => r.Id == 2);
+            Assert.Null(noRoutes.TurnsCnt100km);
+            Assert.Equal(-2, noRoutes.TurnsRating);
+            Assert.Equal(0, noRoutes.EcoRating1, 6);
         }
 
         [Fact]
@@ -130,7 +141,8 @@ namespace MyCar.Tests
             Assert.Equal("Warszawa, Marszałkowska 1", rows[1].Address);
             // Vehicle 3 has no status: its row keeps the names only.
             Assert.Equal("WA 77777", rows[0].RegistrationNumber);
-            Assert.Null(rows[0].Address);
+            Assert.Equal(0, rows[0].IdVehicle);
+            Assert.Equal("", rows[0].Address);
         }
 
         [Fact]

@@ -26,6 +26,9 @@ namespace MyCar.Tests
             var data = GaltavanServer.ServerData.Load(GaltavanServer.GaltavanServer.DefaultDataFile);
             // A lower-case name, so the vehicle rows' order shows the case-blind comparison.
             data.Vehicles.Single(v => v.IdMeasureObject == 3).UniqName = "autobus 3";
+            // Eco report records: one with full data, one with no route length.
+            data.EcoRecords.Add(new DataObjects.RepEcoRecord { IdVehicle = 1, RoutesCount = 4, RoutesLen = 200, TurnsCnt = 10, BrakingCnt = 20, SpeedLimitCnt = 0, AvgDeceleration = 0.12, AvgAcceleration = 0.08, OverSpeedLen = 30, AccIntensitySum = 7000 });
+            data.EcoRecords.Add(new DataObjects.RepEcoRecord { IdVehicle = 2, RoutesLen = 0, TurnsCnt = 1, BrakingCnt = 0, SpeedLimitCnt = 0, AvgDeceleration = 0.3, AvgAcceleration = 0.18, OverSpeedLen = 60, AccIntensitySum = 12000 });
             Server = new GaltavanServer.GaltavanServer(data);
             Server.Start();
         }
