@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DataTypes = Torlafen.DataTypes;
 
 namespace ElteRo.DeviceSharedObj
 {

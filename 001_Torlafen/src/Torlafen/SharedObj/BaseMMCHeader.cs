@@ -8,6 +8,9 @@ namespace Torlafen.SharedObj
     /// </summary>
     public class BaseMMCHeader
     {
+        public const int BUFFER_HEADER_SIZE1 = 1024;   // naglowek karty, dane zaczynaja sie za nim
+        public const int BUFFER_HEADER_SIZE2 = 512;    // poczatek opisu urzadzenia w naglowku
+
         protected DeviceType mDevType;
         protected string mSerialNumberFull;
         protected byte[] mHeader;
@@ -35,6 +38,11 @@ namespace Torlafen.SharedObj
 
             mHeader = buff;
             return true;
+        }
+
+        public virtual bool Parse()
+        {
+            return mHeader != null;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using Torlafen.SharedObj;
+using DataTypes = Torlafen.DataTypes;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -192,6 +193,13 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021
                 default:
                     return null;
             }
+        }
+
+        public bool GetConfirmationFrame(out byte[] frame)
+        {
+            var confirmation = GetConfirmationFrame();
+            frame = confirmation == null ? null : confirmation.Buffer;
+            return frame != null;
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Torlafen.SharedObj;
 using System.Collections.Generic;
 
 namespace ElteRo.DeviceSharedObj.Teltonika2021

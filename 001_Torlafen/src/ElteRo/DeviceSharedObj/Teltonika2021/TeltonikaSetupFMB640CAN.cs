@@ -937,7 +937,7 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021
         /// The two null arguments are passed unchanged, and only the values given here differ from
         /// the base entries.
         /// </summary>
-        protected override void InitializeTekomOverrides()
+        protected override void InitializeLannobexOverrides()
         {
             // The raw value is in metres; scale 0.001 turns it into kilometres. For example,
             // 123456 m is shown as 123.456 km.

@@ -215,6 +215,19 @@ namespace Torlafen.SharedObj.GosafeTK
 			return true;
 		}
 
+		/// <summary>
+		/// Header and data frames are answered with the manager's accept frames; other types get none.
+		/// </summary>
+		public bool GetConfirmationFrame(out byte[] frame)
+		{
+			frame = null;
+			if (mFrameType == FrameType.Header)
+				frame = new GosafeTKFrameMgr().MFAcceptHeader();
+			else if (mFrameType == FrameType.Data)
+				frame = new GosafeTKFrameMgr().MFAcceptData(mFrameNR);
+			return frame != null;
+		}
+
 		#region IIFrame implementation
 
 		/// <summary>

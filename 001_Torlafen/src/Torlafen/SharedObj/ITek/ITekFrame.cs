@@ -394,6 +394,16 @@ namespace Torlafen.SharedObj.ITek
             mBuff = rd.ReadBytes(buffLen);
         }
 
+        public bool GetConfirmationFrame(out byte[] frame)
+        {
+            frame = null;
+            if (mFrameType == FrameType.Header)
+                frame = ITekFrameMgr.MFAcceptHeader();
+            else if (mFrameType == FrameType.Data)
+                frame = ITekFrameMgr.MFAcceptData(mFrameNR, mFrameNR);
+            return frame != null;
+        }
+
         public DateTime CreationTime
         {
             get { return mCreateTime; }

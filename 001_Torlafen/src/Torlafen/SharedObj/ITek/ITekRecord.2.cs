@@ -509,11 +509,11 @@ namespace Torlafen.SharedObj.ITek
                     if (mModBusRTU[id - 240] != null) SetTValue(tValue, false, ETelemetricValueType.Signed, mModBusRTU[id - 240].Value, mModBusRTU[id - 240].Value, false);
                     return nBytesRd;
                 case 248:
-                    mCANTruckLannobex = CANTruckInfo.Parse(buff, startIdx, out nBytesRd);
+                    mCANTruckTekom = CANTruckInfo.Parse(buff, startIdx, out nBytesRd);
                     // Same pattern as the Bluetooth sensors: the placeholder is dropped, and the
                     // block's own values replace it only when parsing succeeded.
                     TeleValues.RemoveAt(TeleValues.Count - 1);
-                    if (mCANTruckLannobex != null) TeleValues.AddRange(mCANTruckLannobex.GetTelemetricValues(id));
+                    if (mCANTruckTekom != null) TeleValues.AddRange(mCANTruckTekom.GetTelemetricValues(id));
                     return nBytesRd;
                 case 249:
                     mCANTruckFormula = CANTruckInfo.Parse(buff, startIdx, out nBytesRd);
@@ -521,9 +521,9 @@ namespace Torlafen.SharedObj.ITek
                     if (mCANTruckFormula != null) TeleValues.AddRange(mCANTruckFormula.GetTelemetricValues(id));
                     return nBytesRd;
                 case 250:
-                    mCANTachoLannobex = CANTachoInfo.Parse(buff, startIdx, out nBytesRd);
+                    mCANTachoTekom = CANTachoInfo.Parse(buff, startIdx, out nBytesRd);
                     TeleValues.RemoveAt(TeleValues.Count - 1);
-                    if (mCANTachoLannobex != null) TeleValues.AddRange(mCANTachoLannobex.GetTelemetricValues(id));
+                    if (mCANTachoTekom != null) TeleValues.AddRange(mCANTachoTekom.GetTelemetricValues(id));
                     return nBytesRd;
                 case 251:
                     mCANTachoFormula = CANTachoInfo.Parse(buff, startIdx, out nBytesRd);
@@ -531,9 +531,9 @@ namespace Torlafen.SharedObj.ITek
                     if (mCANTachoFormula != null) TeleValues.AddRange(mCANTachoFormula.GetTelemetricValues(id));
                     return nBytesRd;
                 case 252:
-                    mCANStdLannobex = CANStdInfo.Parse(buff, startIdx, out nBytesRd);
+                    mCANStdTekom = CANStdInfo.Parse(buff, startIdx, out nBytesRd);
                     TeleValues.RemoveAt(TeleValues.Count - 1);
-                    if (mCANStdLannobex != null) TeleValues.AddRange(mCANStdLannobex.GetTelemetricValues(id));
+                    if (mCANStdTekom != null) TeleValues.AddRange(mCANStdTekom.GetTelemetricValues(id));
                     return nBytesRd;
                 case 253:
                     mCANStdFormula = CANStdInfo.Parse(buff, startIdx, out nBytesRd);

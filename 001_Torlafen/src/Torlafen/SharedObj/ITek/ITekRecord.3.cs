@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ElteRo.DeviceSharedObj.ITekV2;
+using TelemetricDataDescription = ElteRo.DeviceSharedObj.ITekV2.TelemetricDataDescription;
 using ElteRo.DeviceSharedObj;
 
 namespace Torlafen.SharedObj.ITek

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ElteRo.DeviceSharedObj;
 using ElteRo.DeviceSharedObj.ITekV2;
+using TelemetricDataDescription = ElteRo.DeviceSharedObj.ITekV2.TelemetricDataDescription;
 
 namespace Torlafen.SharedObj.ITek
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Utils;
-using Torlafen.SharedObj.Ebu;
 
 namespace Torlafen.SharedObj.ITek
 {
@@ -25,6 +23,22 @@ namespace Torlafen.SharedObj.ITek
 
         public partial class Diagnostic
         {
+            /// <summary>
+            /// Numery parametrów spoza ramki (tabela w Initialize): czas, status, pozycja GPS,
+            /// numer ramki (bajty 4-7) i flagi statusowe (bajty 14-15).
+            /// </summary>
+            public enum SCATS_Params : ushort
+            {
+                DateTime = 1001,
+                DeviceState = 1003,
+                Longitude = 1004,
+                Latitude = 1005,
+                MaxSpeed = 1006,
+                DrivenDistance = 1007,
+                PowerVoltage = 1008,
+                StatusFlags = 1009
+            }
+
             /// <summary>
             /// Представляет информацию о параметре ДИР, включая его индифицирующие данные и описание (короткое & полное).
             /// </summary>

@@ -115,30 +115,34 @@ namespace Torlafen.SharedObj.ITek
                 {
                     Diagnostic.GetParamsData(diagParamsData, ver, buff, out ParseError);
 
-                    Diagnostic.ParamData newParData = new Diagnostic.ParamData() { ParamID = (uint)Diagnostic.SCATS_Params.DateTime, SValue = mRTCDate.ToLocalTime().ToString("yyyy-MM-dd  HH:mm:ss") };
+                    Diagnostic.ParamData newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.DateTime, SValue = mRTCDate.ToLocalTime().ToString("yyyy-MM-dd  HH:mm:ss") };
                     // Dictionary.Add throws on a duplicate key, which turns the whole frame into
                     // ParseError. The table must not already hold these parameter IDs.
                     diagParamsData.Add(newParData.Key, newParData);
 
                     // This reads frStatus after the clock check, so an RTC error shows up here.
-                    newParData = new Diagnostic.ParamData() { ParamID = (uint)Diagnostic.SCATS_Params.DeviceState, SValue = frStatus.ToString() };
+                    newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.DeviceState, SValue = frStatus.ToString() };
                     diagParamsData.Add(newParData.Key, newParData);
 
-                    // Value holds the same scaled integer form the device sent.
-                    newParData = new Diagnostic.ParamData() { ParamID = (uint)Diagnostic.SCATS_Params.Longitude, SValue = mLongitude.Value.ToString("F6"), Value = (long)(mLongitude.Value * 1000000.0f) };
+                    // Value holds the same scaled integer form the device sent. Only type 2
+                    // records carry the position fields; an actual-parameters frame has none.
+                    if (mLongitude.HasValue)
+                    {
+                    newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.Longitude, SValue = mLongitude.Value.ToString("F6"), Value = (long)(mLongitude.Value * 1000000.0f) };
                     diagParamsData.Add(newParData.Key, newParData);
 
-                    newParData = new Diagnostic.ParamData() { ParamID = (uint)Diagnostic.SCATS_Params.Latitude, SValue = mLatitude.Value.ToString("F6"), Value = (long)(mLatitude.Value * 1000000.0f) };
+                    newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.Latitude, SValue = mLatitude.Value.ToString("F6"), Value = (long)(mLatitude.Value * 1000000.0f) };
                     diagParamsData.Add(newParData.Key, newParData);
 
-                    newParData = new Diagnostic.ParamData() { ParamID = (uint)Diagnostic.SCATS_Params.MaxSpeed, SValue = mMaxSpeed.Value.ToString("F1"), Value = (long)(mMaxSpeed.Value * 10) };
+                    newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.MaxSpeed, SValue = mMaxSpeed.Value.ToString("F1"), Value = (long)(mMaxSpeed.Value * 10) };
                     diagParamsData.Add(newParData.Key, newParData);
 
-                    newParData = new Diagnostic.ParamData() { ParamID = (uint)Diagnostic.SCATS_Params.DrivenDistance, SValue = mDistance.Value.ToString("F3"), Value = (long)(mDistance.Value * 1000) };
+                    newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.DrivenDistance, SValue = mDistance.Value.ToString("F3"), Value = (long)(mDistance.Value * 1000) };
                     diagParamsData.Add(newParData.Key, newParData);
+                    }
 
-                    Diagnostic.GetParamData(buff, 4, ver, (uint)Diagnostic.SCATS_Params.PowerVoltage, diagParamsData);
-                    Diagnostic.GetParamData(buff, 14, ver, (uint)Diagnostic.SCATS_Params.StatusFlags, diagParamsData);
+                    Diagnostic.GetParamData(buff, 4, ver, (ushort)Diagnostic.SCATS_Params.PowerVoltage, diagParamsData);
+                    Diagnostic.GetParamData(buff, 14, ver, (ushort)Diagnostic.SCATS_Params.StatusFlags, diagParamsData);
                 }
             }
             catch

@@ -67,7 +67,7 @@ namespace Torlafen.SharedObj.Teltonica
             mPriority = buff[index + 8];
             index += 8 + 1;
             var curTime = DateTime.UtcNow;
-            TelFrameMgr.TMParseTimeAndPriority = TelFrameMgr.TMParseTimeAndPriority + curTime - sTime;
+            TelFrameMgr.TMParseTimeAndPriority = TelFrameMgr.TMParseTimeAndPriority + (curTime - sTime);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Torlafen.SharedObj.Teltonica
             index += 15;
 
             var curTime = DateTime.UtcNow;
-            TelFrameMgr.TMParseGPS = TelFrameMgr.TMParseGPS + curTime - sTime;
+            TelFrameMgr.TMParseGPS = TelFrameMgr.TMParseGPS + (curTime - sTime);
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace Torlafen.SharedObj.Teltonica
             index = currentPos + (1 + 8) * count;
 
             var curTime = DateTime.UtcNow;
-            TelFrameMgr.TMParseIO = TelFrameMgr.TMParseIO + curTime - sTime;
+            TelFrameMgr.TMParseIO = TelFrameMgr.TMParseIO + (curTime - sTime);
         }
 
         private static void EnsureAvailable(byte[] buff, int pos, int length)
@@ -339,7 +339,7 @@ namespace Torlafen.SharedObj.Teltonica
             }
 
             var curTime = DateTime.UtcNow;
-            TelFrameMgr.TMParseCan = TelFrameMgr.TMParseCan + curTime - sTime;
+            TelFrameMgr.TMParseCan = TelFrameMgr.TMParseCan + (curTime - sTime);
         }
 
         /// <summary>
