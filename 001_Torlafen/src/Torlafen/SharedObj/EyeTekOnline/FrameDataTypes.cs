@@ -9,6 +9,8 @@ namespace Torlafen.SharedObj.EyeTekOnline
         Unknown         = 0,
         Initialization  = 1,
         Measure         = 3,
+        InitializationConfirmation = 129,
+        MeasureConfirmation = 131,
         Configuration   = 130,
         Position        = 132,
 

@@ -111,7 +111,7 @@ namespace Torlafen.SharedObj.RPK
                 {
                     RPKRecord rec = RPKRecord.Parse(mBuff, i * 16);
 
-                    if (rec.Status == RecordStatus.TimeStampFail)
+                    if (rec.Status == RPKRecord.RecordStatus.TimeStampFail)
                     {
                         //Nema potrebe da se parsira cel arhiv, ako je prva poruka ostecena. 
                         //Greska u vremenskom zigu oznacava da je to pretposlednji blok u arhivi. 

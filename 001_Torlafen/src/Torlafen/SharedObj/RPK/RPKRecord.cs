@@ -7,7 +7,7 @@ namespace Torlafen.SharedObj.RPK
     {
         public enum RecordStatus : byte
         {
-            Empty=0, Normal=1
+            Empty=0, Normal=1, TimeStampFail=2
         }
 
         /// <summary>
