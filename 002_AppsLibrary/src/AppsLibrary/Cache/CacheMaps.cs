@@ -191,7 +191,7 @@ namespace AppsLibrary.Cache
 
         public bool IsNull()
         {
-            return (Latitude > 360000000 || Latitude > 360000000);
+            return (Latitude > 360000000 || Longitude > 360000000);
         }
 
         public long GetID()
