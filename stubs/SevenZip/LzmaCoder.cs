@@ -62,6 +62,10 @@ namespace SevenZip.Compression.LZMA
 
         public void Code(Stream inStream, Stream outStream, Int64 inSize, Int64 outSize, ICodeProgress progress)
         {
+            // Nothing to decode; LzmaStream would call the 5 range-coder bytes of an empty
+            // stream a data error, where the SDK decoder just reads them.
+            if (outSize == 0)
+                return;
             // Not disposed: disposing a reading LzmaStream would close inStream, which the caller owns.
             var lzma = new LzmaStream(mProperties, inStream, inSize, outSize);
             lzma.CopyTo(outStream);
