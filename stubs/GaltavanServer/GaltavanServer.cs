@@ -253,7 +253,11 @@ namespace GaltavanServer
             On<AddRouteTargetRequest>((r, a) => new AddRouteTargetReply { RouteTargetID = Store.Add(d.RoutesTargets, x => x.IdRoutesTarget, (x, id) => x.IdRoutesTarget = id, CardFiles.RoutesTargets, r.RouteTarget) });
             On<ModRouteTargetRequest>((r, a) => Written(RequestType.ModRouteTarget, Store.Mod(d.RoutesTargets, x => x.IdRoutesTarget, CardFiles.RoutesTargets, r.RouteTarget)));
             On<DelRouteTargetRequest>((r, a) => Written(RequestType.DelRouteTarget, Store.Del(d.RoutesTargets, x => x.IdRoutesTarget, CardFiles.RoutesTargets, r.RouteTargetID)));
-            On<AddTriggerRequest>((r, a) => new AddTriggerReply { IdTrigger = Store.Add(Store.Triggers, x => x.IdTrigger, (x, id) => x.IdTrigger = id, CardFiles.Triggers, r.Trigger) });
+            On<AddTriggerRequest>((r, a) =>
+            {
+                r.Trigger.IdPerson = a.User.IdPerson; // a trigger belongs to the user who adds it
+                return new AddTriggerReply { IdTrigger = Store.Add(Store.Triggers, x => x.IdTrigger, (x, id) => x.IdTrigger = id, CardFiles.Triggers, r.Trigger) };
+            });
             On<ModTriggerRequest>((r, a) => Written(RequestType.ModTrigger, Store.Mod(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.Trigger)));
             On<DelTriggerRequest>((r, a) => Written(RequestType.DelTrigger, Store.Del(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.IdTrigger)));
         }
