@@ -158,5 +158,19 @@ namespace Server.Tests
             Assert.Equal(F.Data.Vehicles.Count, ((VehicleListReply)cr.AReply).Vehicles.Count);
             Assert.True(F.Server.Received.Count(t => t == RequestType.Login) > loginsBefore);
         }
+
+        [Fact]
+        public void WebSocket_PushesTheTachographStatuses()
+        {
+            Assert.Equal(ResultCodes.Ok, F.Login("anna", Anna.Password).ResultCode);
+
+            Assert.True(MyCarWebService.Instance.ConnectToWebSocket().Result);
+
+            var expected = F.Data.TachoStatuses[0];
+            Assert.True(F.WaitFor(() => MyCarWebService.Instance.CachedTachoStatuses.ContainsKey(expected.IdVehicle)));
+            var got = MyCarWebService.Instance.CachedTachoStatuses[expected.IdVehicle];
+            Assert.Equal(expected.Slot1.IDCard, got.Slot1.IDCard);
+            Assert.Equal(expected.Slot1.DayTime_Drive, got.Slot1.DayTime_Drive);
+        }
     }
 }
