@@ -39,12 +39,16 @@ namespace GaltavanServer
         private readonly List<WebSocketConn> Sockets = new List<WebSocketConn>();
         private long NextSessionID = 1000;
 
-        /// <summary>Request types received by the binary API, in order.</summary>
-        public readonly List<RequestType> Received = new List<RequestType>();
-        /// <summary>Bodies of the analytics hits received on /collect.</summary>
-        public readonly List<string> CollectHits = new List<string>();
+        private readonly List<RequestType> ReceivedTypes = new List<RequestType>();
+        private readonly List<string> CollectHits = new List<string>();
+        private readonly List<string> NotificationTokens = new List<string>();
+
+        /// <summary>Request types received by the binary API so far, in order.</summary>
+        public List<RequestType> Received() { lock (ReceivedTypes) return ReceivedTypes.ToList(); }
+        /// <summary>Bodies of the analytics hits received on /collect so far.</summary>
+        public List<string> Collected() { lock (CollectHits) return CollectHits.ToList(); }
         /// <summary>Push tokens registered through the web API.</summary>
-        public readonly List<string> NotificationTokens = new List<string>();
+        public List<string> Tokens() { lock (NotificationTokens) return NotificationTokens.ToList(); }
 
         public int DispatcherPort { get { return Dispatcher.Port; } }
         public int ApiPort { get { return Api.Port; } }
@@ -142,7 +146,7 @@ namespace GaltavanServer
         private HttpAnswer HandleApi(HttpMsg msg)
         {
             RequestType type = TypeOf(msg.Body);
-            lock (Received) Received.Add(type);
+            lock (ReceivedTypes) ReceivedTypes.Add(type);
             Func<byte[], GaltavanReply> handler;
             if (!ApiHandlers.TryGetValue(type, out handler))
             {

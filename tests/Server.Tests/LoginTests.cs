@@ -148,7 +148,7 @@ namespace Server.Tests
         public void RequestAfterTheServerDroppedTheSession_LogsInAgainAndSucceeds()
         {
             Assert.Equal(ResultCodes.Ok, F.Login("anna", Anna.Password).ResultCode);
-            int loginsBefore = F.Server.Received.Count(t => t == RequestType.Login);
+            int loginsBefore = F.Server.Received().Count(t => t == RequestType.Login);
 
             F.Server.DropSessions();
             CommRequest cr = CommRequestMgr.SendRequest(new VehicleListRequest());
@@ -156,7 +156,7 @@ namespace Server.Tests
             Assert.Equal(ReqResult.Ok, cr.RequestResult);
             Assert.Equal(ResultCodes.Ok, cr.ResultCode);
             Assert.Equal(F.Data.Vehicles.Count, ((VehicleListReply)cr.AReply).Vehicles.Count);
-            Assert.True(F.Server.Received.Count(t => t == RequestType.Login) > loginsBefore);
+            Assert.True(F.Server.Received().Count(t => t == RequestType.Login) > loginsBefore);
         }
 
         [Fact]
