@@ -39,14 +39,19 @@ namespace GaltavanServer
         private readonly List<WebSocketConn> Sockets = new List<WebSocketConn>();
         private long NextSessionID = 1000;
 
-        /// <summary>Request types received by the binary API, in order.</summary>
-        public readonly List<RequestType> Received = new List<RequestType>();
-        /// <summary>Bodies of the analytics hits received on /collect.</summary>
-        public readonly List<string> CollectHits = new List<string>();
-        /// <summary>Ratings the app sent.</summary>
-        public readonly List<UserRatingRequest> Ratings = new List<UserRatingRequest>();
+        private readonly List<RequestType> ReceivedTypes = new List<RequestType>();
+        private readonly List<string> CollectHits = new List<string>();
+        private readonly List<string> NotificationTokens = new List<string>();
+        private readonly List<UserRatingRequest> RatingsSent = new List<UserRatingRequest>();
+
+        /// <summary>Request types received by the binary API so far, in order.</summary>
+        public List<RequestType> Received() { lock (ReceivedTypes) return ReceivedTypes.ToList(); }
+        /// <summary>Bodies of the analytics hits received on /collect so far.</summary>
+        public List<string> Collected() { lock (CollectHits) return CollectHits.ToList(); }
+        /// <summary>Ratings the app sent so far.</summary>
+        public List<UserRatingRequest> Ratings() { lock (RatingsSent) return RatingsSent.ToList(); }
         /// <summary>Push tokens registered through the web API.</summary>
-        public readonly List<string> NotificationTokens = new List<string>();
+        public List<string> Tokens() { lock (NotificationTokens) return NotificationTokens.ToList(); }
 
         public int DispatcherPort { get { return Dispatcher.Port; } }
         public int ApiPort { get { return Api.Port; } }
@@ -144,7 +149,7 @@ namespace GaltavanServer
         private HttpAnswer HandleApi(HttpMsg msg)
         {
             RequestType type = TypeOf(msg.Body);
-            lock (Received) Received.Add(type);
+            lock (ReceivedTypes) ReceivedTypes.Add(type);
             Func<byte[], GaltavanReply> handler;
             if (!ApiHandlers.TryGetValue(type, out handler))
             {
@@ -255,13 +260,17 @@ namespace GaltavanServer
             On<AddRouteTargetRequest>((r, a) => new AddRouteTargetReply { RouteTargetID = Store.Add(d.RoutesTargets, x => x.IdRoutesTarget, (x, id) => x.IdRoutesTarget = id, CardFiles.RoutesTargets, r.RouteTarget) });
             On<ModRouteTargetRequest>((r, a) => Written(RequestType.ModRouteTarget, Store.Mod(d.RoutesTargets, x => x.IdRoutesTarget, CardFiles.RoutesTargets, r.RouteTarget)));
             On<DelRouteTargetRequest>((r, a) => Written(RequestType.DelRouteTarget, Store.Del(d.RoutesTargets, x => x.IdRoutesTarget, CardFiles.RoutesTargets, r.RouteTargetID)));
-            On<AddTriggerRequest>((r, a) => new AddTriggerReply { IdTrigger = Store.Add(Store.Triggers, x => x.IdTrigger, (x, id) => x.IdTrigger = id, CardFiles.Triggers, r.Trigger) });
+            On<AddTriggerRequest>((r, a) =>
+            {
+                r.Trigger.IdPerson = a.User.IdPerson; // a trigger belongs to the user who adds it
+                return new AddTriggerReply { IdTrigger = Store.Add(Store.Triggers, x => x.IdTrigger, (x, id) => x.IdTrigger = id, CardFiles.Triggers, r.Trigger) };
+            });
             On<ModTriggerRequest>((r, a) => Written(RequestType.ModTrigger, Store.Mod(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.Trigger)));
             On<DelTriggerRequest>((r, a) => Written(RequestType.DelTrigger, Store.Del(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.IdTrigger)));
             // The app's rating and the eco report (records of the data file, for the user's vehicles).
             On<UserRatingRequest>((r, a) =>
             {
-                lock (Ratings) Ratings.Add(r);
+                lock (RatingsSent) RatingsSent.Add(r);
                 return new UserRatingReply();
             });
             On<RepEcoRequest>((r, a) => new RepEcoReply

@@ -28,7 +28,7 @@ namespace MyCar.Tests
 
             Assert.Equal("1", store[App.LoginCountKey]);
             Assert.NotNull(store[App.FirstLaunchTimeKey]);
-            Assert.Contains(RequestType.Login, Phone.Server.Received);
+            Assert.Contains(RequestType.Login, Phone.Server.Received());
             Assert.NotEmpty(CacheMgr.GetVehicles().Vehicles);
             // The first login is too early to ask for a rating.
             Assert.Empty(Phone.OnMain(() => app.MainPage.Navigation.ModalStack.ToList()));
@@ -85,8 +85,7 @@ namespace MyCar.Tests
             Click(page, "BtnSend");
 
             PhoneFixture.WaitFor(() => Phone.OnMain(() => app.MainPage.Navigation.ModalStack.Count) == 0, "rating page closed");
-            UserRatingRequest sent;
-            lock (Phone.Server.Ratings) sent = Phone.Server.Ratings.Last();
+            UserRatingRequest sent = Phone.Server.Ratings().Last();
             Assert.Equal(4, sent.Rating);
             Assert.Equal("Dobra aplikacja", sent.Review);
             Assert.NotNull(store[App.LastRateDateKey]);

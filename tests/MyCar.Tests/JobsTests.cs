@@ -150,9 +150,8 @@ namespace MyCar.Tests
         {
             MobileMeasurement.StatusAvatarClick();
 
-            PhoneFixture.WaitFor(() => { lock (Phone.Server.CollectHits) return Phone.Server.CollectHits.Any(h => h.Contains("ea=Kliknięcie zdjęcia kierowcy")); }, "analytics hit");
-            string hit;
-            lock (Phone.Server.CollectHits) hit = Phone.Server.CollectHits.Last(h => h.Contains("ea=Kliknięcie zdjęcia kierowcy"));
+            PhoneFixture.WaitFor(() => Phone.Server.Collected().Any(h => h.Contains("ea=Kliknięcie zdjęcia kierowcy")), "analytics hit");
+            string hit = Phone.Server.Collected().Last(h => h.Contains("ea=Kliknięcie zdjęcia kierowcy"));
             Assert.Contains("ec=Status", hit);
         }
     }

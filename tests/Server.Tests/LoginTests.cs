@@ -148,7 +148,7 @@ namespace Server.Tests
         public void RequestAfterTheServerDroppedTheSession_LogsInAgainAndSucceeds()
         {
             Assert.Equal(ResultCodes.Ok, F.Login("anna", Anna.Password).ResultCode);
-            int loginsBefore = F.Server.Received.Count(t => t == RequestType.Login);
+            int loginsBefore = F.Server.Received().Count(t => t == RequestType.Login);
 
             F.Server.DropSessions();
             CommRequest cr = CommRequestMgr.SendRequest(new VehicleListRequest());
@@ -156,7 +156,21 @@ namespace Server.Tests
             Assert.Equal(ReqResult.Ok, cr.RequestResult);
             Assert.Equal(ResultCodes.Ok, cr.ResultCode);
             Assert.Equal(F.Data.Vehicles.Count, ((VehicleListReply)cr.AReply).Vehicles.Count);
-            Assert.True(F.Server.Received.Count(t => t == RequestType.Login) > loginsBefore);
+            Assert.True(F.Server.Received().Count(t => t == RequestType.Login) > loginsBefore);
+        }
+
+        [Fact]
+        public void WebSocket_PushesTheTachographStatuses()
+        {
+            Assert.Equal(ResultCodes.Ok, F.Login("anna", Anna.Password).ResultCode);
+
+            Assert.True(MyCarWebService.Instance.ConnectToWebSocket().Result);
+
+            var expected = F.Data.TachoStatuses[0];
+            Assert.True(F.WaitFor(() => MyCarWebService.Instance.CachedTachoStatuses.ContainsKey(expected.IdVehicle)));
+            var got = MyCarWebService.Instance.CachedTachoStatuses[expected.IdVehicle];
+            Assert.Equal(expected.Slot1.IDCard, got.Slot1.IDCard);
+            Assert.Equal(expected.Slot1.DayTime_Drive, got.Slot1.DayTime_Drive);
         }
     }
 }
