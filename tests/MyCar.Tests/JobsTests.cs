@@ -39,14 +39,13 @@ namespace MyCar.Tests
             Assert.True(list.Start().Wait(TimeSpan.FromSeconds(60)) && list.Started);
             try
             {
-                Phone.Server.PushTachoStatus(new WSTachoStatus
+                Push(new WSTachoStatus
                 {
                     IdVehicle = 1,
                     Time = DateTime.UtcNow,
                     Slot1 = new WSTachoSlotDetails { IDCard = 9876543210987, State = (int)TachoViewModel.ETachoStatus.Drive, DayTime_Drive = 5400, DayTime_Rest = 600, Act_DaysInWeek = 3, Rest_45min = -1 },
                     Slot2 = new WSTachoSlotDetails { IDCard = 1234567890123, State = (int)TachoViewModel.ETachoStatus.Rest, DayTime_Rest = 90000 },
-                });
-                PhoneFixture.WaitFor(() => row.DriverName == "Wiśniewski Piotr", "tacho status");
+                }, () => row.DriverName == "Wiśniewski Piotr");
 
                 Assert.Equal(TachoViewModel.ETachoStatus.Drive, row.State);
                 Assert.Equal("1:30 h", row.CurrentStateTime);
@@ -64,14 +63,13 @@ namespace MyCar.Tests
                 Assert.Equal("1 d 1 h", slot2.CurrentStateTime);
 
                 // A card no cached person holds shows its number; an empty slot 1 leaves no driver.
-                Phone.Server.PushTachoStatus(new WSTachoStatus
+                Push(new WSTachoStatus
                 {
                     IdVehicle = 1,
                     Time = DateTime.UtcNow,
                     Slot1 = new WSTachoSlotDetails { IDCard = 0 },
                     Slot2 = new WSTachoSlotDetails { IDCard = 555, State = 7 },
-                });
-                PhoneFixture.WaitFor(() => row.DriverName == "Brak karty w tachografie", "second tacho status");
+                }, () => row.DriverName == "Brak karty w tachografie");
                 Assert.Equal(TachoViewModel.ETachoStatus.Empty, row.State);
                 Assert.Equal("-", row.CurrentStateTime);
                 Assert.Equal("555", slot2.DriverName);
@@ -81,6 +79,22 @@ namespace MyCar.Tests
             {
                 list.Stop();
             }
+        }
+
+        /// <summary>
+        /// The server stand-in lists a socket only just after its handshake, so the status is
+        /// pushed again until it has arrived.
+        /// </summary>
+        void Push(WSTachoStatus status, Func<bool> arrived)
+        {
+            PhoneFixture.WaitFor(() =>
+            {
+                if (arrived())
+                    return true;
+                Phone.Server.PushTachoStatus(status);
+                System.Threading.Thread.Sleep(200);
+                return arrived();
+            }, "tacho status");
         }
 
         [Fact]
