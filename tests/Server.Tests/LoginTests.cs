@@ -172,5 +172,20 @@ namespace Server.Tests
             Assert.Equal(expected.Slot1.IDCard, got.Slot1.IDCard);
             Assert.Equal(expected.Slot1.DayTime_Drive, got.Slot1.DayTime_Drive);
         }
+
+        [Fact]
+        public void Logout_UnregistersThePushToken_AndEndsTheSessions()
+        {
+            Assert.Equal(ResultCodes.Ok, F.Login("anna", Anna.Password).ResultCode);
+            Assert.True(F.WaitFor(() => F.Param("NotificationToken") == "push-token-1"));
+
+            CacheRequest req = CacheMgr.Logout();
+            req.WaitForResult(30);
+
+            Assert.Equal(ResultCodes.Ok, req.ResultCode);
+            Assert.Equal("", F.Param("NotificationToken"));
+            Assert.DoesNotContain("push-token-1", F.Server.Tokens());
+            Assert.Contains(RequestType.Logout, F.Server.Received());
+        }
     }
 }
