@@ -115,7 +115,7 @@ namespace GaltavanServer
             return new BinaryReader(new MemoryStream(body), Encoding.UTF8);
         }
 
-        /// <summary>The reply the client expects for the type, carrying only a refusal code.</summary>
+        /// <summary>The (empty) reply the client expects for the type, carrying only the result code.</summary>
         private static GaltavanReply Refuse(RequestType type, ResultCodes code)
         {
             GaltavanReply reply = RepliesFactory.CreateReply(type) ?? new GaltavanReply(type, code);
