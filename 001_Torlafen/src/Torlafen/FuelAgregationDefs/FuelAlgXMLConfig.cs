@@ -393,7 +393,7 @@ namespace Torlafen.FuelAgregationDefs
             // GetMoveFilter.
             PutValue("/MainParams/Filters/MoveFilter/MoveId", filter.MoveParamId);
             PutValue("/MainParams/Filters/MoveFilter/IsBinary", filter.MoveBinary);
-            PutValue("/MainParams/Filters/MoveFilter/MoveValue", filter.MoveValue);
+            PutValue("/MainParams/Filters/MoveFilter/MoveValue", filter.MoveValue.ToString(new CultureInfo("pl-PL")));
             PutValue("/MainParams/Filters/MoveFilter/MoveParamType", ((int)filter.ParamType).ToString("D"));
 		}
 
