@@ -26,7 +26,7 @@ using Vehicle = DataObjects.Vehicle;
 
 namespace GaltavanServer
 {
-    public class GaltavanServer
+    public partial class GaltavanServer
     {
         /// <summary>The data file shipped next to the program.</summary>
         public static string DefaultDataFile { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "galtavan-data.json"); } }
@@ -264,7 +264,18 @@ namespace GaltavanServer
             });
             On<ModTriggerRequest>((r, a) => Written(RequestType.ModTrigger, Store.Mod(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.Trigger)));
             On<DelTriggerRequest>((r, a) => Written(RequestType.DelTrigger, Store.Del(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.IdTrigger)));
+
+            RegisterFleetApi();
+            RegisterAreasApi();
+            RegisterStatusApi();
+            RegisterReportsApi();
         }
+
+        // The other requests, one group a file (Api*.cs).
+        partial void RegisterFleetApi();
+        partial void RegisterAreasApi();
+        partial void RegisterStatusApi();
+        partial void RegisterReportsApi();
 
         private static GaltavanReply Written(RequestType type, bool done)
         {
