@@ -26,7 +26,7 @@ using Vehicle = DataObjects.Vehicle;
 
 namespace GaltavanServer
 {
-    public class GaltavanServer
+    public partial class GaltavanServer
     {
         /// <summary>The data file shipped next to the program.</summary>
         public static string DefaultDataFile { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "galtavan-data.json"); } }
@@ -277,7 +277,18 @@ namespace GaltavanServer
             {
                 VehiclesRecords = d.EcoRecords.Where(x => a.Vehicles.Contains(x.IdVehicle) && (r.VehiclesIDs.Count == 0 || r.VehiclesIDs.Contains(x.IdVehicle))).ToList()
             });
+
+            RegisterFleetApi();
+            RegisterAreasApi();
+            RegisterStatusApi();
+            RegisterReportsApi();
         }
+
+        // The other requests, one group a file (Api*.cs).
+        partial void RegisterFleetApi();
+        partial void RegisterAreasApi();
+        partial void RegisterStatusApi();
+        partial void RegisterReportsApi();
 
         private static GaltavanReply Written(RequestType type, bool done)
         {
