@@ -32,7 +32,7 @@ namespace ElteRo.DeviceSharedObj
 				newFrame.S_ReceivedTime = frame.CreationTime;
 				newFrame.S_MeasureTime = record.RTCDate;
 				newFrame.S_FrameGenerateReason = record.RecordCreatingEventIO;
-				newFrame.S_TelemetricValues = new List<Shared.Communication3.MSG_TelemetricValue>();
+				newFrame.S_TelemetricValues = new FentaTo.Communication.MsgList<Shared.Communication3.MSG_TelemetricValue>();
 				foreach (var paramValue in record.GetParamValues())
 				{
 					newFrame.S_TelemetricValues.Add(ToTelemetricValue(paramValue));
@@ -64,7 +64,7 @@ namespace ElteRo.DeviceSharedObj
 			newFrame.S_ReceivedTime = record.CreateTime;
 			newFrame.S_MeasureTime = record.RTCDate;
 			newFrame.S_FrameGenerateReason = record.RecordCreatingEventIO;
-			newFrame.S_TelemetricValues = new List<Shared.Communication3.MSG_TelemetricValue>();
+			newFrame.S_TelemetricValues = new FentaTo.Communication.MsgList<Shared.Communication3.MSG_TelemetricValue>();
 			foreach (var paramValue in record.GetParamValues())
 			{
 				newFrame.S_TelemetricValues.Add(ToTelemetricValue(paramValue));
@@ -109,7 +109,7 @@ namespace ElteRo.DeviceSharedObj
 			newFrame.S_ReceivedTime = frame.CreationTime;
 			newFrame.S_MeasureTime = frame.RecordTime;
 			newFrame.S_FrameGenerateReason = (int)frame.GenerateReason;
-			newFrame.S_TelemetricValues = new List<Shared.Communication3.MSG_TelemetricValue>();
+			newFrame.S_TelemetricValues = new FentaTo.Communication.MsgList<Shared.Communication3.MSG_TelemetricValue>();
 			foreach (var telemetricValue in values)
 			{
 				newFrame.S_TelemetricValues.Add(ToTelemetricValue(telemetricValue));
@@ -154,7 +154,7 @@ namespace ElteRo.DeviceSharedObj
 			newFrame.S_MeasureTime = frame.Record.RTCDate;
 			// A missing generating reason is sent as 0.
 			newFrame.S_FrameGenerateReason = frame.Record.GeneratingDataReason ?? 0;
-			newFrame.S_TelemetricValues = new List<Shared.Communication3.MSG_TelemetricValue>();
+			newFrame.S_TelemetricValues = new FentaTo.Communication.MsgList<Shared.Communication3.MSG_TelemetricValue>();
 			foreach (var telemetricValue in frame.Record.GetTelemetricValues())
 			{
 				newFrame.S_TelemetricValues.Add(ToTelemetricValue(telemetricValue));

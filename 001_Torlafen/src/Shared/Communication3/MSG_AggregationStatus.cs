@@ -96,7 +96,7 @@ namespace Shared.Communication3
 	{
         public static uint ClassID = 673;
 
-		public bool Accepted = true;
+		public bool S_Accepted = true;
         }
 	#endregion
 }

@@ -522,11 +522,10 @@ namespace Shared.Communication3
         public int S_FrameGenerateReason;
 
         /// <summary>
-        /// Plain List, not MsgList, and not initialised; after deserialising a frame without values
-        /// this may be null.
+        /// Not initialised; after deserialising a frame without values this may be null.
         /// </summary>
         [ProtobufMock.ProtoMember(8)]
-        public List<MSG_TelemetricValue> S_TelemetricValues;
+        public MsgList<MSG_TelemetricValue> S_TelemetricValues;
 
         [ProtobufMock.ProtoIgnore]
         public Torlafen.DataTypes.DeviceType DevType { get { return (Torlafen.DataTypes.DeviceType)S_DevType; } set { S_DevType = (int)value; } }
@@ -541,7 +540,7 @@ namespace Shared.Communication3
         /// <summary>
         /// Tells which of the value fields below holds the reading: Unsigned and Signed typically
         /// in S_LValue, Bit in S_BValue, VarChar in S_SValue, Hex in S_Hex. Its int order is on the
-        /// wire, as the enum is serialised directly.
+        /// wire, carried in S_ValueTypeID.
         /// </summary>
         public enum ETeleValueType
         {
@@ -554,32 +553,34 @@ namespace Shared.Communication3
         }
 
         [ProtobufMock.ProtoMember(1)]
-        public int S_ID { get; set; }
+        public int S_ID;
         [ProtobufMock.ProtoMember(2)]
-        public UInt16 S_BitsShift { get; set; }         // bits count shift from beginning of frame
+        public UInt16 S_BitsShift;         // bits count shift from beginning of frame
         [ProtobufMock.ProtoMember(3)]
-        public UInt16 S_BitsCount { get; set; }         // bits count of the value
+        public UInt16 S_BitsCount;         // bits count of the value
 
         [ProtobufMock.ProtoMember(4)]
-        public ETeleValueType S_ValueType { get; set; }
+        public int S_ValueTypeID;
+        [ProtobufMock.ProtoIgnore]
+        public ETeleValueType S_ValueType { get { return (ETeleValueType)S_ValueTypeID; } set { S_ValueTypeID = (int)value; } }
         /// <summary>
         /// When set, the value fields should not be taken as a measurement.
         /// </summary>
         [ProtobufMock.ProtoMember(5)]
-        public bool S_IsNAorErrorValue { get; set; }
+        public bool S_IsNAorErrorValue;
 
         // VAlues 
         [ProtobufMock.ProtoMember(6)]
-        public long S_LValue { get; set; }
+        public long S_LValue;
         [ProtobufMock.ProtoMember(7)]
-        public double S_DValue { get; set; }
+        public double S_DValue;
         [ProtobufMock.ProtoMember(8)]
-        public bool S_BValue { get; set; }
+        public bool S_BValue;
         [ProtobufMock.ProtoMember(9)]
-        public string S_SValue { get; set; }
+        public string S_SValue;
 
         [ProtobufMock.ProtoMember(10)]
-        public byte[] S_Hex { get; set; }
+        public byte[] S_Hex;
     }
     //**** RecordsParser MSGs
 }
