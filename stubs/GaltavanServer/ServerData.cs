@@ -46,6 +46,8 @@ namespace GaltavanServer
         public List<RouteSegment> Routes = new List<RouteSegment>();
         public List<AlarmObj> Alarms = new List<AlarmObj>();
         public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
+        /// <summary>Parameter values recorded with an alarm, by alarm ID.</summary>
+        public Dictionary<int, List<AlarmParam>> AlarmParams = new Dictionary<int, List<AlarmParam>>();
 
         public static ServerData Load(string path)
         {
