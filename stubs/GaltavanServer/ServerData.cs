@@ -47,6 +47,8 @@ namespace GaltavanServer
         public List<RepEcoRecord> EcoRecords = new List<RepEcoRecord>();
         public List<AlarmObj> Alarms = new List<AlarmObj>();
         public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
+        /// <summary>Parameter values recorded with an alarm, by alarm ID.</summary>
+        public Dictionary<int, List<AlarmParam>> AlarmParams = new Dictionary<int, List<AlarmParam>>();
 
         public static ServerData Load(string path)
         {
