@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 using AppsLibrary;
 using AppsLibrary.Cache;
@@ -29,6 +30,10 @@ namespace Server.Tests
         {
             Server = new global::GaltavanServer.GaltavanServer(ServerData.Load(global::GaltavanServer.GaltavanServer.DefaultDataFile));
             Server.Start();
+            // CacheMgr is static: a fixture before this one leaves its client loaded, and a login
+            // as the same client keeps those caches instead of reading this fixture's folder. Start
+            // as a freshly started app does, with no client loaded.
+            typeof(CacheMgr).GetField("ClientID", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "");
             CommRequestMgr.SetDispatcherUrl(Server.DispatcherUrl);
             MyCarWebService.Instance.SetWebApiUrl(Server.WebApiUrl);
             Directory.CreateDirectory(CacheDir);
@@ -72,6 +77,10 @@ namespace Server.Tests
 
         public void Dispose()
         {
+            // Leave the static client logged out (push token, web API and server sessions ended)
+            // and its cache threads stopped, while the server is still up.
+            CacheMgr.Logout().WaitForResult(30);
+            CacheMgr.Dispose();
             Server.Stop();
             try { Directory.Delete(CacheDir, true); } catch (Exception) { }
         }
