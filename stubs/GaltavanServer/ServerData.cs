@@ -26,6 +26,13 @@ namespace GaltavanServer
         public List<string> Modules = new List<string>();
     }
 
+    /// <summary>An RFID card read at a time (seconds since 2000-01-01) that belongs to no person.</summary>
+    public class UnknownPerson
+    {
+        public long RFID;
+        public int Time;
+    }
+
     /// <summary>The data file: one client with its accounts and card files.</summary>
     public class ServerData
     {
@@ -46,6 +53,18 @@ namespace GaltavanServer
         public List<RouteSegment> Routes = new List<RouteSegment>();
         public List<AlarmObj> Alarms = new List<AlarmObj>();
         public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
+
+        // Fleet group (ApiFleet.cs).
+        /// <summary>Photos of persons by IdPerson (base64 in the file); a person has a photo when it has one here.</summary>
+        public Dictionary<int, byte[]> PersonPhotos = new Dictionary<int, byte[]>();
+        /// <summary>Fuel tank capacity (l) by vehicle id.</summary>
+        public Dictionary<int, double> FuelCapacities = new Dictionary<int, double>();
+        /// <summary>Buzzer state by device id; a device not listed has its buzzer off.</summary>
+        public Dictionary<int, BuzzerState> BuzzerStates = new Dictionary<int, BuzzerState>();
+        /// <summary>PINs of the devices the server knows, by serial number (CheckDevice).</summary>
+        public Dictionary<string, string> DevicePins = new Dictionary<string, string>();
+        /// <summary>RFID cards read in vehicles that belong to no person.</summary>
+        public List<UnknownPerson> UnknownPersons = new List<UnknownPerson>();
 
         public static ServerData Load(string path)
         {
