@@ -40,7 +40,7 @@ namespace Server.Tests
             Assert.True(CacheMgr.Initialize(CacheDir, "/", ParamStore, null, null, null, null, null, null));
         }
 
-        private void ParamStore(string name, CacheMgr.ELocalParamOeration op, ref string value)
+        public void ParamStore(string name, CacheMgr.ELocalParamOeration op, ref string value)
         {
             lock (Params)
             {
@@ -63,9 +63,9 @@ namespace Server.Tests
             lock (Params) return Params.TryGetValue(name, out string v) ? v : null;
         }
 
-        public bool WaitFor(Func<bool> condition)
+        public bool WaitFor(Func<bool> condition, int seconds = 20)
         {
-            for (DateTime end = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < end; System.Threading.Thread.Sleep(50))
+            for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; System.Threading.Thread.Sleep(50))
                 if (condition()) return true;
             return condition();
         }
