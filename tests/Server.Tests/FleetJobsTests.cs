@@ -22,9 +22,6 @@ namespace Server.Tests
         public FleetFixture()
         {
             Assert.True(CacheMgr.Initialize(CacheDir, "/", ParamStore, null, CreateImage, LoadImage, SaveImage, null, null));
-            // CacheMgr is static: another test class may have left the same client's caches loaded.
-            // A (refused) login to another client first makes the real login load this fixture's folder.
-            CacheMgr.LoginAsync("other", "x", "x", "", NotificationDeviceType.Android, null).WaitForResult(30);
             Assert.Equal(ResultCodes.Ok, Login("anna", "demo123").ResultCode);
         }
 

@@ -33,6 +33,9 @@ namespace Server.Tests
             MyCarWebService.Instance.SetWebApiUrl(Server.WebApiUrl);
             Directory.CreateDirectory(CacheDir);
             StartCache();
+            // CacheMgr is static: a test class before this one may have left the same client's caches
+            // loaded. A (refused) login to another client first makes the next login load this folder.
+            CacheMgr.LoginAsync("other", "x", "x", "", NotificationDeviceType.Android, null).WaitForResult(30);
         }
 
         public void StartCache()
