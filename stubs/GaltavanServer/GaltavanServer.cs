@@ -42,11 +42,14 @@ namespace GaltavanServer
         private readonly List<RequestType> ReceivedTypes = new List<RequestType>();
         private readonly List<string> CollectHits = new List<string>();
         private readonly List<string> NotificationTokens = new List<string>();
+        private readonly List<UserRatingRequest> RatingsSent = new List<UserRatingRequest>();
 
         /// <summary>Request types received by the binary API so far, in order.</summary>
         public List<RequestType> Received() { lock (ReceivedTypes) return ReceivedTypes.ToList(); }
         /// <summary>Bodies of the analytics hits received on /collect so far.</summary>
         public List<string> Collected() { lock (CollectHits) return CollectHits.ToList(); }
+        /// <summary>Ratings the app sent so far.</summary>
+        public List<UserRatingRequest> Ratings() { lock (RatingsSent) return RatingsSent.ToList(); }
         /// <summary>Push tokens registered through the web API.</summary>
         public List<string> Tokens() { lock (NotificationTokens) return NotificationTokens.ToList(); }
 
@@ -264,6 +267,16 @@ namespace GaltavanServer
             });
             On<ModTriggerRequest>((r, a) => Written(RequestType.ModTrigger, Store.Mod(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.Trigger)));
             On<DelTriggerRequest>((r, a) => Written(RequestType.DelTrigger, Store.Del(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.IdTrigger)));
+            // The app's rating and the eco report (records of the data file, for the user's vehicles).
+            On<UserRatingRequest>((r, a) =>
+            {
+                lock (RatingsSent) RatingsSent.Add(r);
+                return new UserRatingReply();
+            });
+            On<RepEcoRequest>((r, a) => new RepEcoReply
+            {
+                VehiclesRecords = d.EcoRecords.Where(x => a.Vehicles.Contains(x.IdVehicle) && (r.VehiclesIDs.Count == 0 || r.VehiclesIDs.Contains(x.IdVehicle))).ToList()
+            });
 
             RegisterFleetApi();
             RegisterAreasApi();

@@ -51,8 +51,11 @@ namespace GaltavanServer
         public List<JObject> Triggers = new List<JObject>();
         public List<FullStatus> Statuses = new List<FullStatus>();
         public List<RouteSegment> Routes = new List<RouteSegment>();
+        public List<RepEcoRecord> EcoRecords = new List<RepEcoRecord>();
         public List<AlarmObj> Alarms = new List<AlarmObj>();
         public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
+        /// <summary>Parameter values recorded with an alarm, by alarm ID.</summary>
+        public Dictionary<int, List<AlarmParam>> AlarmParams = new Dictionary<int, List<AlarmParam>>();
 
         // Fleet group (ApiFleet.cs).
         /// <summary>Photos of persons by IdPerson (base64 in the file); a person has a photo when it has one here.</summary>
