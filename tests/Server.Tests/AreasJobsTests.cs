@@ -229,7 +229,7 @@ namespace Server.Tests
             Assert.True(File.Exists(CacheMgr.CacheDirClientUser + "alerts_Alerts.dat"));
 
             AssertOk(Done(CacheMgr.SetAlarmReadedAsync(new AlarmReadedRequest { IdAlarm = F.Alert.ID, ListType = AlarmUserType.Alerts }, null)));
-            Assert.True(F.WaitFor(() => { var k = new CObjAlarmsList(AlarmUserType.Alerts); k.Read(CacheMgr.CacheDirClientUser); return k.Alarms.Single().Readed; }));
+            Assert.True(F.WaitFor(() => { var k = new CObjAlarmsList(AlarmUserType.Alerts); return k.Read(CacheMgr.CacheDirClientUser) && k.Alarms.Count == 1 && k.Alarms[0].Readed; }));
             Done(CacheMgr.GetAlarmsListAsync(AlarmUserType.Alerts, null));
             Assert.Equal(before.Reply.Alarms - 1, CacheMgr.GetAlarmsCnt().Reply.Alarms);
             Assert.Equal(before.Reply.AreaAlarms, CacheMgr.GetAlarmsCnt().Reply.AreaAlarms);

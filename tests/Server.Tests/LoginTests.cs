@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 
 using AppsLibrary;
 using AppsLibrary.Cache;
@@ -30,10 +29,6 @@ namespace Server.Tests
         {
             Server = new global::GaltavanServer.GaltavanServer(ServerData.Load(global::GaltavanServer.GaltavanServer.DefaultDataFile));
             Server.Start();
-            // CacheMgr is static: a fixture before this one leaves its client loaded, and a login
-            // as the same client keeps those caches instead of reading this fixture's folder. Start
-            // as a freshly started app does, with no client loaded.
-            typeof(CacheMgr).GetField("ClientID", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "");
             CommRequestMgr.SetDispatcherUrl(Server.DispatcherUrl);
             MyCarWebService.Instance.SetWebApiUrl(Server.WebApiUrl);
             Directory.CreateDirectory(CacheDir);
@@ -162,8 +157,16 @@ namespace Server.Tests
             Assert.Equal(ResultCodes.Ok, F.Login("anna", Anna.Password).ResultCode);
             int loginsBefore = F.Server.Received().Count(t => t == RequestType.Login);
 
-            F.Server.DropSessions();
-            CommRequest cr = CommRequestMgr.SendRequest(new VehicleListRequest());
+            // CacheMgr's background thread is paused as around its own logins: a session recovery
+            // of its own at the same moment blanks the remembered login this one reads.
+            CommRequest cr;
+            CacheMgr.PauseBackgroundThread();
+            try
+            {
+                F.Server.DropSessions();
+                cr = CommRequestMgr.SendRequest(new VehicleListRequest());
+            }
+            finally { CacheMgr.ResumeBackgroundThread(); }
 
             Assert.Equal(ReqResult.Ok, cr.RequestResult);
             Assert.Equal(ResultCodes.Ok, cr.ResultCode);
