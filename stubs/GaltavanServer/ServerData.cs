@@ -26,6 +26,11 @@ namespace GaltavanServer
         public List<string> Modules = new List<string>();
     }
 
+    public class VehicleCounter { public int IdVehicle; public double Value; public int Time; }
+    public class VatPeriod { public int IdVehicle; public CounterState Start; public CounterState End; }
+    public class VatDescription { public int IdVehicle; public VatRecDesc Desc = new VatRecDesc(); }
+    public class Place { public string City = "", Zip = "", Street = ""; public int Latitude, Longitude; }
+
     /// <summary>The data file: one client with its accounts and card files.</summary>
     public class ServerData
     {
@@ -46,6 +51,19 @@ namespace GaltavanServer
         public List<RouteSegment> Routes = new List<RouteSegment>();
         public List<AlarmObj> Alarms = new List<AlarmObj>();
         public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
+
+        // Reports, mail, counters, settings, geocoding and catalogues (ApiReports.cs).
+        /// <summary>Odometer readings: the vehicle's counter at a time; routes driven after it add their length.</summary>
+        public List<VehicleCounter> Counters = new List<VehicleCounter>();
+        /// <summary>VAT evidence periods: start and end counter of each vehicle's mileage log.</summary>
+        public List<VatPeriod> VatPeriods = new List<VatPeriod>();
+        /// <summary>Descriptions written over VAT log records (one description covers the routes in its time span).</summary>
+        public List<VatDescription> VatDescriptions = new List<VatDescription>();
+        public List<GlobalConfig> GlobalConfigs = new List<GlobalConfig>();
+        /// <summary>The geocoder's gazetteer (coordinates in millionths of a degree).</summary>
+        public List<Place> Places = new List<Place>();
+        public List<VehicleMark> VehicleMarks = new List<VehicleMark>();
+        public List<VehicleModel> VehicleModels = new List<VehicleModel>();
 
         public static ServerData Load(string path)
         {
