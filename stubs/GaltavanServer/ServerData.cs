@@ -26,6 +26,12 @@ namespace GaltavanServer
         public List<string> Modules = new List<string>();
     }
 
+    /// <summary>A road speed limit met by a vehicle.</summary>
+    public class VehicleSpeedLimit : SpeedLimit
+    {
+        public int IdVehicle;
+    }
+
     /// <summary>The data file: one client with its accounts and card files.</summary>
     public class ServerData
     {
@@ -46,6 +52,15 @@ namespace GaltavanServer
         public List<RouteSegment> Routes = new List<RouteSegment>();
         public List<AlarmObj> Alarms = new List<AlarmObj>();
         public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
+
+        // Status group (ApiStatus.cs).
+        /// <summary>Start/stop alarm state by vehicle id; a vehicle not listed has it Disabled.</summary>
+        public Dictionary<int, StartStopNotifyState> StartStopNotify = new Dictionary<int, StartStopNotifyState>();
+        /// <summary>Route segments still being driven (answered to the not-complete route requests).</summary>
+        public List<RouteSegment> OpenRoutes = new List<RouteSegment>();
+        /// <summary>Recorded parameter values; the vehicle is the parameter's.</summary>
+        public List<ParamValue> ParamValues = new List<ParamValue>();
+        public List<VehicleSpeedLimit> SpeedLimits = new List<VehicleSpeedLimit>();
 
         public static ServerData Load(string path)
         {
