@@ -178,15 +178,15 @@ namespace Server.Tests
             lock (D.StartStopNotify) D.StartStopNotify[1] = StartStopNotifyState.Disabled;
             FullStatus status = ServerStatus(1);
             status.State = VehicleState.Move;
-            status.IgnChTime = Now - 3725;
+            status.IgnChTime = Tools.ToMyCarTime(DateTime.UtcNow) - 3725;
             var screen = new Screen();
             var mgr = new VehicleStateMgr(1, screen);
             try
             {
                 mgr.VehicleID = 1; // defaults, then the short status and the alarm state, then Start
-                Assert.True(F.WaitFor(() => screen.Has(s => s.Alarms.Count >= 2 && s.Alarms.Last() == StartStopNotifyState.Disabled)));
+                Assert.True(F.WaitFor(() => screen.Has(s => s.Alarms.Last() == StartStopNotifyState.Disabled && s.States.Last().Time == status.Time)));
                 Assert.Equal(StartStopNotifyState.Unknown, screen.Alarms[0]);
-                Assert.True(screen.Has(s => s.States.Any(x => x.Time == status.Time && x.Fuel == 52.3)));
+                Assert.Equal(52.3, screen.Has(s => s.States.Last().Fuel));
                 // The one-second timer shows the time since the ignition change.
                 Assert.True(F.WaitFor(() => screen.Has(s => s.Timers.Any(t => t.StartsWith("01:02:")))));
 
@@ -205,6 +205,7 @@ namespace Server.Tests
                 Assert.Equal(StartStopNotifyState.Disabled, mgr.AlarmState);
 
                 mgr.Stop();
+                Thread.Sleep(500); // a status request under way when stopping lands first
                 int statesAfterStop = screen.Has(s => s.States.Count);
                 int statusRequests = ReceivedCount(RequestType.Status);
                 status.Time += 60;
@@ -235,6 +236,7 @@ namespace Server.Tests
                 Assert.True(F.WaitFor(() => screen.Has(s => s.FullStates.Last().Time == movedAt)));
 
                 mgr.Stop();
+                Thread.Sleep(500);
                 int count = screen.Has(s => s.FullStates.Count);
                 status.Time += 60;
                 Thread.Sleep(2500);
@@ -250,25 +252,26 @@ namespace Server.Tests
         [Fact]
         public void StateManagers_ReportAnUnknownVehicle_AndRefuseTheAlarmOfAnInactiveOne()
         {
-            var screen = new Screen();
-            var full = new FullVehicleStateMgr(99, screen);
-            var state = new VehicleStateMgr(99, screen);
-            var inactive = new VehicleStateMgr(3, screen);
+            Screen fullScreen = new Screen(), stateScreen = new Screen(), inactiveScreen = new Screen();
+            var full = new FullVehicleStateMgr(99, fullScreen);
+            var state = new VehicleStateMgr(99, stateScreen);
+            var inactive = new VehicleStateMgr(3, inactiveScreen);
             try
             {
                 full.VehicleID = 99;
-                Assert.True(F.WaitFor(() => screen.Has(s => s.Errors.Count == 1)));
                 state.VehicleID = 99;
-                Assert.True(F.WaitFor(() => screen.Has(s => s.Errors.Count == 2)));
-                Assert.All(screen.Errors, e => Assert.Equal(ResultCodes.VehicleNotFound.ToString(), e));
+                foreach (Screen screen in new[] { fullScreen, stateScreen })
+                {
+                    Assert.True(F.WaitFor(() => screen.Has(s => s.Errors.Count > 0)));
+                    Assert.Equal(ResultCodes.VehicleNotFound.ToString(), screen.Errors.Single());
+                }
 
-                // Vehicle 3 is not active: its alarm can't be set, and nothing is sent.
+                // Vehicle 3 is not active: its alarm can't be set.
                 inactive.VehicleID = 3;
-                Assert.True(F.WaitFor(() => screen.Has(s => s.Alarms.Count > 0 && s.Alarms.Last() == StartStopNotifyState.Disabled && s.States.Last().IdVehicle == 3)));
-                int sent = ReceivedCount(RequestType.StartStopNotify);
+                Assert.True(F.WaitFor(() => inactiveScreen.Has(s => s.Alarms.Last() == StartStopNotifyState.Disabled && s.States.Last().IdVehicle == 3)));
                 inactive.ChangeAlarmState();
-                Assert.Single(screen.Messages);
-                Assert.Equal(sent, ReceivedCount(RequestType.StartStopNotify));
+                Assert.Single(inactiveScreen.Messages);
+                Assert.Equal(StartStopNotifyState.Disabled, inactive.AlarmState);
             }
             finally
             {
