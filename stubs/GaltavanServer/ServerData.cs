@@ -50,8 +50,11 @@ namespace GaltavanServer
         public List<JObject> Triggers = new List<JObject>();
         public List<FullStatus> Statuses = new List<FullStatus>();
         public List<RouteSegment> Routes = new List<RouteSegment>();
+        public List<RepEcoRecord> EcoRecords = new List<RepEcoRecord>();
         public List<AlarmObj> Alarms = new List<AlarmObj>();
         public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
+        /// <summary>Parameter values recorded with an alarm, by alarm ID.</summary>
+        public Dictionary<int, List<AlarmParam>> AlarmParams = new Dictionary<int, List<AlarmParam>>();
 
         // Status group (ApiStatus.cs).
         /// <summary>Start/stop alarm state by vehicle id; a vehicle not listed has it Disabled.</summary>

@@ -13,15 +13,10 @@ using Xunit;
 
 namespace Server.Tests
 {
-    /// <summary>CacheMgr is static: this group runs alone, not beside the other server tests.</summary>
-    [CollectionDefinition("StatusJobs", DisableParallelization = true)]
-    public class StatusJobsCollection { }
-
     /// <summary>
     /// Vehicle and fleet status, the start/stop alarm and the two state managers, routes,
     /// parameters, speed limits and active cars, through CacheMgr after the login.
     /// </summary>
-    [Collection("StatusJobs")]
     public class StatusJobsTests : IClassFixture<ServerFixture>
     {
         private const int H = 3600;
