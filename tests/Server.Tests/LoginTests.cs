@@ -33,6 +33,7 @@ namespace Server.Tests
             MyCarWebService.Instance.SetWebApiUrl(Server.WebApiUrl);
             Directory.CreateDirectory(CacheDir);
             StartCache();
+            CacheMgr.LoadCacheObjects(); // drops what an earlier fixture's login left in memory: this folder has nothing yet
         }
 
         public void StartCache()
