@@ -37,9 +37,14 @@ namespace Server.Tests
             Assert.Equal(ResultCodes.Ok, F.Login("anna", "demo123").ResultCode);
         }
 
-        /// <summary>Routes, open routes, speed limits and parameter values of the last two days (and one older).</summary>
+        /// <summary>
+        /// A status of the inactive vehicle 3; routes, open routes, speed limits and parameter
+        /// values of the last two days (and one older).
+        /// </summary>
         private void AddRecentData()
         {
+            D.Statuses.Add(new FullStatus { IdVehicle = 3, Time = Now - 240 * H, State = VehicleState.NoActive, Address = "Warszawa" });
+
             D.Routes.Add(Segment(901, 1, Now - 26 * H, Now - 25 * H, 3, RfidJan));
             D.Routes.Add(Segment(902, 1, Now - 3 * H, Now - 2 * H, 3, RfidJan));
             D.Routes.Add(Segment(903, 2, Now - 5 * H, Now - 4 * H, 4, RfidPiotr));
@@ -261,7 +266,7 @@ namespace Server.Tests
                     Assert.Equal(ResultCodes.VehicleNotFound.ToString(), screen.Errors.Single());
                 }
 
-                // Vehicle 3 is not active: its alarm can't be set.
+                // Vehicle 3 is inactive: its alarm can't be set.
                 inactive.VehicleID = 3;
                 Assert.True(F.WaitFor(() => inactiveScreen.Has(s => s.Alarms.Last() == StartStopNotifyState.Disabled && s.States.Last().IdVehicle == 3)));
                 inactive.ChangeAlarmState();
