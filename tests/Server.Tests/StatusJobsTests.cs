@@ -159,6 +159,8 @@ namespace Server.Tests
             public readonly List<string> Timers = new List<string>();
             public readonly List<string> Messages = new List<string>();
             public readonly List<string> Errors = new List<string>();
+            /// <summary>The indicator is hidden at the end of loading (after Start) and of an alarm change.</summary>
+            public int Hidden;
 
             public void VehicleStateChanged(DateTime updateTime, ShortStatus newStatus) { lock (this) States.Add(newStatus); }
             public void FullVehicleStateChanged(DateTime updateTime, FullStatus newStatus) { lock (this) FullStates.Add(newStatus); }
@@ -167,7 +169,7 @@ namespace Server.Tests
             public void MessageReceved(string message) { lock (this) Messages.Add(message); }
             public void ErrorMessageReceved(string message, Action lastAction) { lock (this) Errors.Add(message); }
             public void ShowIndicator() { }
-            public void HideIndicator() { }
+            public void HideIndicator() { lock (this) Hidden++; }
             public T Has<T>(Func<Screen, T> f) { lock (this) return f(this); }
         }
 
@@ -184,7 +186,9 @@ namespace Server.Tests
             try
             {
                 mgr.VehicleID = 1; // defaults, then the short status and the alarm state, then Start
-                Assert.True(F.WaitFor(() => screen.Has(s => s.Alarms.Last() == StartStopNotifyState.Disabled && s.States.Last().Time == status.Time)));
+                Assert.True(F.WaitFor(() => screen.Has(s => s.Hidden > 0)));
+                Assert.Equal(StartStopNotifyState.Disabled, screen.Has(s => s.Alarms.Last()));
+                Assert.Equal(status.Time, screen.Has(s => s.States.Last().Time));
                 Assert.Equal(StartStopNotifyState.Unknown, screen.Alarms[0]);
                 Assert.Equal(52.3, screen.Has(s => s.States.Last().Fuel));
                 // The one-second timer shows the time since the ignition change.
@@ -228,7 +232,8 @@ namespace Server.Tests
             try
             {
                 mgr.VehicleID = 2; // an empty status first, then the server's
-                Assert.True(F.WaitFor(() => screen.Has(s => s.FullStates.Count >= 2)));
+                Assert.True(F.WaitFor(() => screen.Has(s => s.Hidden > 0)));
+                Assert.Equal(2, screen.FullStates.Count);
                 Assert.Equal("", screen.FullStates[0].Address);
                 Assert.Equal(status.Address, screen.FullStates[1].Address);
 
@@ -268,7 +273,8 @@ namespace Server.Tests
 
                 // Vehicle 3 is inactive: its alarm can't be set.
                 inactive.VehicleID = 3;
-                Assert.True(F.WaitFor(() => inactiveScreen.Has(s => s.Alarms.Last() == StartStopNotifyState.Disabled && s.States.Last().IdVehicle == 3)));
+                Assert.True(F.WaitFor(() => inactiveScreen.Has(s => s.Hidden > 0)));
+                Assert.Equal(VehicleState.NoActive, inactiveScreen.States.Last().State);
                 inactive.ChangeAlarmState();
                 Assert.Single(inactiveScreen.Messages);
                 Assert.Equal(StartStopNotifyState.Disabled, inactive.AlarmState);
