@@ -245,13 +245,23 @@ namespace GaltavanServer
             });
 
             // Card file writes: they change later reads and are recorded as card file changes.
-            On<AddPersonRequest>((r, a) => new AddPersonReply { PersonID = Store.Add(d.Persons, x => x.IdPerson, (x, id) => x.IdPerson = id, CardFiles.Persons, r.Person) });
+            On<AddPersonRequest>((r, a) =>
+            {
+                int id = Store.Add(d.Persons, x => x.IdPerson, (x, n) => x.IdPerson = n, CardFiles.Persons, r.Person);
+                lock (a.Persons) a.Persons.Add(id); // the adding user sees the new person
+                return new AddPersonReply { PersonID = id };
+            });
             On<ModPersonRequest>((r, a) => Written(RequestType.ModPerson, Store.Mod(d.Persons, x => x.IdPerson, CardFiles.Persons, r.Person)));
             On<DelPersonRequest>((r, a) => Written(RequestType.DelPerson, Store.Del(d.Persons, x => x.IdPerson, CardFiles.Persons, r.PersonID)));
             On<AddAreaRequest>((r, a) => new AddAreaReply { AreaID = Store.Add(d.Areas, x => x.IdArea, (x, id) => x.IdArea = id, CardFiles.Areas, r.Area) });
             On<ModAreaRequest>((r, a) => Written(RequestType.ModArea, Store.Mod(d.Areas, x => x.IdArea, CardFiles.Areas, r.Area)));
             On<DelAreaRequest>((r, a) => Written(RequestType.DelArea, Store.Del(d.Areas, x => x.IdArea, CardFiles.Areas, r.AreaID)));
-            On<AddOrgUnitRequest>((r, a) => new AddOrgUnitReply { ID = Store.Add(d.OrgUnits, x => x.IdOwner, (x, id) => x.IdOwner = id, CardFiles.OrgUnits, r.OrgUnit) });
+            On<AddOrgUnitRequest>((r, a) =>
+            {
+                int id = Store.Add(d.OrgUnits, x => x.IdOwner, (x, n) => x.IdOwner = n, CardFiles.OrgUnits, r.OrgUnit);
+                lock (a.OrgUnits) a.OrgUnits.Add(id); // the adding user sees the new org unit
+                return new AddOrgUnitReply { ID = id };
+            });
             On<ModOrgUnitRequest>((r, a) => Written(RequestType.ModOrgUnit, Store.Mod(d.OrgUnits, x => x.IdOwner, CardFiles.OrgUnits, r.OrgUnit)));
             On<DelOrgUnitRequest>((r, a) => Written(RequestType.DelOrgUnit, Store.Del(d.OrgUnits, x => x.IdOwner, CardFiles.OrgUnits, r.ID)));
             On<AddAreaTagRequest>((r, a) => new AddAreaTagReply { AreaTagID = Store.Add(d.AreaTags, x => x.IdTag, (x, id) => x.IdTag = id, CardFiles.AreaTags, r.AreaTag) });
