@@ -1,4 +1,4 @@
-// Stand-in for the fleet server's reports (driver statistics, eco driving, the VAT mileage log),
+// Stand-in for the fleet server's reports (driver statistics, the VAT mileage log),
 // its mail sender, odometer counters, global settings, geocoder, map renderer, account
 // registration and vehicle catalogues, e-toll and SENT-GEO switches and password change.
 // Mail is not sent anywhere: what would go out (address, subject, attachment name and size) is
@@ -46,7 +46,6 @@ namespace GaltavanServer
 
             // Reports
             On<DriversStatsRequest>((r, a) => new DriversStatsReply { Statistics = DriversStats(a) });
-            On<RepEcoRequest>((r, a) => RepEco(r, a));
             On<RepVatHeaderRequest>((r, a) =>
             {
                 var reply = new RepVatHeaderReply();
@@ -280,32 +279,6 @@ namespace GaltavanServer
                     IdPerson = g.Key, RFID = g.First().RFID, RouteCount = g.Count(), Length = g.Sum(x => x.Length),
                     OverFiftyLimit = g.Sum(x => x.OverFiftyLimit), OverTwentyLimit = g.Sum(x => x.OverTwentyLimit),
                 });
-        }
-
-        private GaltavanReply RepEco(RepEcoRequest r, Account a)
-        {
-            var reply = new RepEcoReply();
-            List<RouteSegment> routes = Routes(x => a.Vehicles.Contains(x.IdVehicle), r.From, r.To);
-            if (r.ReqType != RepEcoRequest.EcoRequestType.Persons)
-                foreach (var g in routes.Where(x => r.VehiclesIDs.Count == 0 || r.VehiclesIDs.Contains(x.IdVehicle)).GroupBy(x => x.IdVehicle))
-                    reply.VehiclesRecords.Add(Eco(g.Key, g.ToList()));
-            // A person's record carries the person's id in IdVehicle.
-            if (r.ReqType != RepEcoRequest.EcoRequestType.Vehicles)
-                foreach (var g in routes.Where(x => x.IdDriver > 0 && (r.PersonsIDs.Count == 0 || r.PersonsIDs.Contains(x.IdDriver))).GroupBy(x => x.IdDriver))
-                    reply.PersonsRecords.Add(Eco(g.Key, g.ToList()));
-            return reply;
-        }
-
-        private static RepEcoRecord Eco(int id, List<RouteSegment> g)
-        {
-            return new RepEcoRecord
-            {
-                IdVehicle = id, RoutesCount = g.Count, BrakingCnt = g.Sum(x => x.BrakingCnt), TurnsCnt = g.Sum(x => x.TurnsCnt),
-                SpeedLimitCnt = g.Sum(x => x.OverSpeedLimitsCnt), RoutesTime = g.Sum(x => x.StopTime - x.StartTime),
-                RoutesLen = g.Sum(x => (double)x.Length), MaxSpeed = g.Max(x => x.SpeedMax),
-                AvgDeceleration = g.Average(x => x.AvgBreak), AvgAcceleration = g.Average(x => x.AvgAcc),
-                OverSpeedLen = g.Sum(x => x.Over120Distance), AccIntensitySum = g.Sum(x => x.UsedEnergy),
-            };
         }
 
         /// <summary>

@@ -42,11 +42,14 @@ namespace GaltavanServer
         private readonly List<RequestType> ReceivedTypes = new List<RequestType>();
         private readonly List<string> CollectHits = new List<string>();
         private readonly List<string> NotificationTokens = new List<string>();
+        private readonly List<UserRatingRequest> RatingsSent = new List<UserRatingRequest>();
 
         /// <summary>Request types received by the binary API so far, in order.</summary>
         public List<RequestType> Received() { lock (ReceivedTypes) return ReceivedTypes.ToList(); }
         /// <summary>Bodies of the analytics hits received on /collect so far.</summary>
         public List<string> Collected() { lock (CollectHits) return CollectHits.ToList(); }
+        /// <summary>Ratings the app sent so far.</summary>
+        public List<UserRatingRequest> Ratings() { lock (RatingsSent) return RatingsSent.ToList(); }
         /// <summary>Push tokens registered through the web API.</summary>
         public List<string> Tokens() { lock (NotificationTokens) return NotificationTokens.ToList(); }
 
@@ -242,13 +245,23 @@ namespace GaltavanServer
             });
 
             // Card file writes: they change later reads and are recorded as card file changes.
-            On<AddPersonRequest>((r, a) => new AddPersonReply { PersonID = Store.Add(d.Persons, x => x.IdPerson, (x, id) => x.IdPerson = id, CardFiles.Persons, r.Person) });
+            On<AddPersonRequest>((r, a) =>
+            {
+                int id = Store.Add(d.Persons, x => x.IdPerson, (x, n) => x.IdPerson = n, CardFiles.Persons, r.Person);
+                lock (a.Persons) a.Persons.Add(id); // the adding user sees the new person
+                return new AddPersonReply { PersonID = id };
+            });
             On<ModPersonRequest>((r, a) => Written(RequestType.ModPerson, Store.Mod(d.Persons, x => x.IdPerson, CardFiles.Persons, r.Person)));
             On<DelPersonRequest>((r, a) => Written(RequestType.DelPerson, Store.Del(d.Persons, x => x.IdPerson, CardFiles.Persons, r.PersonID)));
             On<AddAreaRequest>((r, a) => new AddAreaReply { AreaID = Store.Add(d.Areas, x => x.IdArea, (x, id) => x.IdArea = id, CardFiles.Areas, r.Area) });
             On<ModAreaRequest>((r, a) => Written(RequestType.ModArea, Store.Mod(d.Areas, x => x.IdArea, CardFiles.Areas, r.Area)));
             On<DelAreaRequest>((r, a) => Written(RequestType.DelArea, Store.Del(d.Areas, x => x.IdArea, CardFiles.Areas, r.AreaID)));
-            On<AddOrgUnitRequest>((r, a) => new AddOrgUnitReply { ID = Store.Add(d.OrgUnits, x => x.IdOwner, (x, id) => x.IdOwner = id, CardFiles.OrgUnits, r.OrgUnit) });
+            On<AddOrgUnitRequest>((r, a) =>
+            {
+                int id = Store.Add(d.OrgUnits, x => x.IdOwner, (x, n) => x.IdOwner = n, CardFiles.OrgUnits, r.OrgUnit);
+                lock (a.OrgUnits) a.OrgUnits.Add(id); // the adding user sees the new org unit
+                return new AddOrgUnitReply { ID = id };
+            });
             On<ModOrgUnitRequest>((r, a) => Written(RequestType.ModOrgUnit, Store.Mod(d.OrgUnits, x => x.IdOwner, CardFiles.OrgUnits, r.OrgUnit)));
             On<DelOrgUnitRequest>((r, a) => Written(RequestType.DelOrgUnit, Store.Del(d.OrgUnits, x => x.IdOwner, CardFiles.OrgUnits, r.ID)));
             On<AddAreaTagRequest>((r, a) => new AddAreaTagReply { AreaTagID = Store.Add(d.AreaTags, x => x.IdTag, (x, id) => x.IdTag = id, CardFiles.AreaTags, r.AreaTag) });
@@ -264,6 +277,16 @@ namespace GaltavanServer
             });
             On<ModTriggerRequest>((r, a) => Written(RequestType.ModTrigger, Store.Mod(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.Trigger)));
             On<DelTriggerRequest>((r, a) => Written(RequestType.DelTrigger, Store.Del(Store.Triggers, x => x.IdTrigger, CardFiles.Triggers, r.IdTrigger)));
+            // The app's rating and the eco report (records of the data file, for the user's vehicles).
+            On<UserRatingRequest>((r, a) =>
+            {
+                lock (RatingsSent) RatingsSent.Add(r);
+                return new UserRatingReply();
+            });
+            On<RepEcoRequest>((r, a) => new RepEcoReply
+            {
+                VehiclesRecords = d.EcoRecords.Where(x => a.Vehicles.Contains(x.IdVehicle) && (r.VehiclesIDs.Count == 0 || r.VehiclesIDs.Contains(x.IdVehicle))).ToList()
+            });
 
             RegisterFleetApi();
             RegisterAreasApi();

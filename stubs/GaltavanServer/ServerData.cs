@@ -31,6 +31,19 @@ namespace GaltavanServer
     public class VatDescription { public int IdVehicle; public VatRecDesc Desc = new VatRecDesc(); }
     public class Place { public string City = "", Zip = "", Street = ""; public int Latitude, Longitude; }
 
+    /// <summary>A road speed limit met by a vehicle.</summary>
+    public class VehicleSpeedLimit : SpeedLimit
+    {
+        public int IdVehicle;
+    }
+
+    /// <summary>An RFID card read at a time (seconds since 2000-01-01) that belongs to no person.</summary>
+    public class UnknownPerson
+    {
+        public long RFID;
+        public int Time;
+    }
+
     /// <summary>The data file: one client with its accounts and card files.</summary>
     public class ServerData
     {
@@ -49,8 +62,32 @@ namespace GaltavanServer
         public List<JObject> Triggers = new List<JObject>();
         public List<FullStatus> Statuses = new List<FullStatus>();
         public List<RouteSegment> Routes = new List<RouteSegment>();
+        public List<RepEcoRecord> EcoRecords = new List<RepEcoRecord>();
         public List<AlarmObj> Alarms = new List<AlarmObj>();
         public List<WSTachoStatus> TachoStatuses = new List<WSTachoStatus>();
+        /// <summary>Parameter values recorded with an alarm, by alarm ID.</summary>
+        public Dictionary<int, List<AlarmParam>> AlarmParams = new Dictionary<int, List<AlarmParam>>();
+
+        // Status group (ApiStatus.cs).
+        /// <summary>Start/stop alarm state by vehicle id; a vehicle not listed has it Disabled.</summary>
+        public Dictionary<int, StartStopNotifyState> StartStopNotify = new Dictionary<int, StartStopNotifyState>();
+        /// <summary>Route segments still being driven (answered to the not-complete route requests).</summary>
+        public List<RouteSegment> OpenRoutes = new List<RouteSegment>();
+        /// <summary>Recorded parameter values; the vehicle is the parameter's.</summary>
+        public List<ParamValue> ParamValues = new List<ParamValue>();
+        public List<VehicleSpeedLimit> SpeedLimits = new List<VehicleSpeedLimit>();
+
+        // Fleet group (ApiFleet.cs).
+        /// <summary>Photos of persons by IdPerson (base64 in the file); a person has a photo when it has one here.</summary>
+        public Dictionary<int, byte[]> PersonPhotos = new Dictionary<int, byte[]>();
+        /// <summary>Fuel tank capacity (l) by vehicle id.</summary>
+        public Dictionary<int, double> FuelCapacities = new Dictionary<int, double>();
+        /// <summary>Buzzer state by device id; a device not listed has its buzzer off.</summary>
+        public Dictionary<int, BuzzerState> BuzzerStates = new Dictionary<int, BuzzerState>();
+        /// <summary>PINs of the devices the server knows, by serial number (CheckDevice).</summary>
+        public Dictionary<string, string> DevicePins = new Dictionary<string, string>();
+        /// <summary>RFID cards read in vehicles that belong to no person.</summary>
+        public List<UnknownPerson> UnknownPersons = new List<UnknownPerson>();
 
         // Reports, mail, counters, settings, geocoding and catalogues (ApiReports.cs).
         /// <summary>Odometer readings: the vehicle's counter at a time; routes driven after it add their length.</summary>

@@ -38,13 +38,13 @@ namespace Server.Tests
             return req;
         }
 
-        private void AddRoute(int idVehicle, int idDriver, int start, float length, int brakings = 0)
+        private void AddRoute(int idVehicle, int idDriver, int start, float length)
         {
             lock (D.Routes)
                 D.Routes.Add(new RouteSegment
                 {
                     IdSegment = 1000 + D.Routes.Count, IdVehicle = idVehicle, IdDriver = idDriver, StartTime = start, StopTime = start + 1800,
-                    Length = length, SpeedMax = 80, BrakingCnt = brakings, AddressStart = "Łódź", AddressStop = "Kraków",
+                    Length = length, SpeedMax = 80, AddressStart = "Łódź", AddressStop = "Kraków",
                 });
         }
 
@@ -66,21 +66,18 @@ namespace Server.Tests
         }
 
         [Fact]
-        public void EcoReport_SumsVehiclesAndDriversRoutes()
+        public void EcoReport_HoldsTheRecordsOfTheVehiclesAsked()
         {
-            AddRoute(2, 3, 100000000, 50f, 2);
-            AddRoute(2, 4, 100010000, 30f, 1);
+            D.EcoRecords.Add(new RepEcoRecord { IdVehicle = 2, RoutesCount = 3, RoutesLen = 80, BrakingCnt = 4 });
+            D.EcoRecords.Add(new RepEcoRecord { IdVehicle = 3, RoutesCount = 1 });
 
-            var r = new RepEcoRequest { From = 100000000, To = 100020000, ReqType = RepEcoRequest.EcoRequestType.All };
-            CacheRequest req = Run(CacheMgr.GetRepEcoAsync(r, null));
+            var r = new RepEcoRequest { From = 0, To = int.MaxValue, VehiclesIDs = new List<int> { 2 } };
+            var reply = (RepEcoReply)Run(CacheMgr.GetRepEcoAsync(r, null)).RequestReply;
 
-            var reply = (RepEcoReply)req.RequestReply;
             RepEcoRecord vehicle = reply.VehiclesRecords.Single();
             Assert.Equal(2, vehicle.IdVehicle);
-            Assert.Equal(2, vehicle.RoutesCount);
             Assert.Equal(80.0, vehicle.RoutesLen);
-            Assert.Equal(3, vehicle.BrakingCnt);
-            Assert.Equal(new[] { 3, 4 }, reply.PersonsRecords.Select(p => p.IdVehicle).OrderBy(x => x));
+            Assert.Equal(4, vehicle.BrakingCnt);
         }
 
         [Fact]
