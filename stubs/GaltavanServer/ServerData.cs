@@ -26,6 +26,17 @@ namespace GaltavanServer
         public List<string> Modules = new List<string>();
     }
 
+    public class VehicleCounter { public int IdVehicle; public double Value; public int Time; }
+    public class VatPeriod { public int IdVehicle; public CounterState Start; public CounterState End; }
+    public class VatDescription { public int IdVehicle; public VatRecDesc Desc = new VatRecDesc(); }
+    public class Place { public string City = "", Zip = "", Street = ""; public int Latitude, Longitude; }
+
+    /// <summary>A road speed limit met by a vehicle.</summary>
+    public class VehicleSpeedLimit : SpeedLimit
+    {
+        public int IdVehicle;
+    }
+
     /// <summary>An RFID card read at a time (seconds since 2000-01-01) that belongs to no person.</summary>
     public class UnknownPerson
     {
@@ -57,6 +68,15 @@ namespace GaltavanServer
         /// <summary>Parameter values recorded with an alarm, by alarm ID.</summary>
         public Dictionary<int, List<AlarmParam>> AlarmParams = new Dictionary<int, List<AlarmParam>>();
 
+        // Status group (ApiStatus.cs).
+        /// <summary>Start/stop alarm state by vehicle id; a vehicle not listed has it Disabled.</summary>
+        public Dictionary<int, StartStopNotifyState> StartStopNotify = new Dictionary<int, StartStopNotifyState>();
+        /// <summary>Route segments still being driven (answered to the not-complete route requests).</summary>
+        public List<RouteSegment> OpenRoutes = new List<RouteSegment>();
+        /// <summary>Recorded parameter values; the vehicle is the parameter's.</summary>
+        public List<ParamValue> ParamValues = new List<ParamValue>();
+        public List<VehicleSpeedLimit> SpeedLimits = new List<VehicleSpeedLimit>();
+
         // Fleet group (ApiFleet.cs).
         /// <summary>Photos of persons by IdPerson (base64 in the file); a person has a photo when it has one here.</summary>
         public Dictionary<int, byte[]> PersonPhotos = new Dictionary<int, byte[]>();
@@ -68,6 +88,19 @@ namespace GaltavanServer
         public Dictionary<string, string> DevicePins = new Dictionary<string, string>();
         /// <summary>RFID cards read in vehicles that belong to no person.</summary>
         public List<UnknownPerson> UnknownPersons = new List<UnknownPerson>();
+
+        // Reports, mail, counters, settings, geocoding and catalogues (ApiReports.cs).
+        /// <summary>Odometer readings: the vehicle's counter at a time; routes driven after it add their length.</summary>
+        public List<VehicleCounter> Counters = new List<VehicleCounter>();
+        /// <summary>VAT evidence periods: start and end counter of each vehicle's mileage log.</summary>
+        public List<VatPeriod> VatPeriods = new List<VatPeriod>();
+        /// <summary>Descriptions written over VAT log records (one description covers the routes in its time span).</summary>
+        public List<VatDescription> VatDescriptions = new List<VatDescription>();
+        public List<GlobalConfig> GlobalConfigs = new List<GlobalConfig>();
+        /// <summary>The geocoder's gazetteer (coordinates in millionths of a degree).</summary>
+        public List<Place> Places = new List<Place>();
+        public List<VehicleMark> VehicleMarks = new List<VehicleMark>();
+        public List<VehicleModel> VehicleModels = new List<VehicleModel>();
 
         public static ServerData Load(string path)
         {
