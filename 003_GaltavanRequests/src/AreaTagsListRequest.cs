@@ -1,38 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace Galtavan.Requests
 {
 	/// <summary>
 	/// An empty IDs list asks for every record; otherwise only the records with these ids.
 	/// </summary>
-	public class AreaTagsListRequest : GaltavanRequest
+	public class AreaTagsListRequest : IdsListRequest
 	{
-		public List<int> IDs = new List<int>();
-
 		public AreaTagsListRequest():base(RequestType.AreaTagsList)
 		{
-		}
-
-		public override void Serialize(System.IO.BinaryWriter bw)
-		{
-			base.Serialize (bw);
-			bw.Write(IDs.Count);
-			for (int i = 0; i < IDs.Count; i++)
-			{
-				bw.Write(IDs[i]);
-			}
-		}
-
-		public override void Deserialize(System.IO.BinaryReader br)
-		{
-			base.Deserialize (br);
-			int count = br.ReadInt32();
-			for (int i = 0; i < count; i++)
-			{
-				IDs.Add(br.ReadInt32());
-			}
 		}
 	}
 }

@@ -1,38 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace Galtavan.Requests
 {
 	/// <summary>
 	/// Ids of the records the logged user may see.
 	/// </summary>
-	public class PersonsUserListReply : GaltavanReply
+	public class PersonsUserListReply : IdsListReply
 	{
-		public List<int> IDs = new List<int>();
-
-		public PersonsUserListReply():base(RequestType.PersonsUserList, ResultCodes.Ok)
+		public PersonsUserListReply():base(RequestType.PersonsUserList)
 		{
-		}
-
-		public override void Serialize(System.IO.BinaryWriter bw)
-		{
-			base.Serialize (bw);
-			bw.Write(IDs.Count);
-			for (int i = 0; i < IDs.Count; i++)
-			{
-				bw.Write(IDs[i]);
-			}
-		}
-
-		public override void Deserialize(System.IO.BinaryReader br)
-		{
-			base.Deserialize (br);
-			int count = br.ReadInt32();
-			for (int i = 0; i < count; i++)
-			{
-				IDs.Add(br.ReadInt32());
-			}
 		}
 	}
 }
