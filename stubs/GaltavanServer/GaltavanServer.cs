@@ -241,6 +241,8 @@ namespace GaltavanServer
                 {
                     IdVehicle = s.IdVehicle, Time = s.Time, Latitude = s.Latitude, Longitude = s.Longitude,
                     Address = s.Address, ShortAddress = s.ShortAddress, State = s.State, LastCorrectLocationTime = s.LastCorrectLocationTime,
+                    Speed = (int)(s.Status.FirstOrDefault(v => v.IdParamType == (int)ParamTypes.Speed)?.Value ?? 0),
+                    RFID = s.Status.FirstOrDefault(v => v.IdParamType == (int)ParamTypes.RFID)?.Value ?? 0,
                 }).ToList()
             });
 

@@ -92,8 +92,8 @@ namespace FentaTo.Tests
             Assert.False(counts.ContainsKey(new MonitoredCountKey { Application = "a", Parameter = "q", Minute = minute }));
             Assert.False(counts.ContainsKey(new MonitoredCountKey { Application = "a", Parameter = "p", Minute = minute.AddMinutes(1) }));
             DateTime keyMinute = new MonitoredCountElement("a", "p", 1).GetKey().Minute;
-            Assert.Equal(0, keyMinute.Second);
-            Assert.Equal(0, keyMinute.Millisecond);
+            // Whole minutes only, so two counts in the same minute get equal keys and are added up.
+            Assert.Equal(0, keyMinute.Ticks % TimeSpan.TicksPerMinute);
         }
     }
 }

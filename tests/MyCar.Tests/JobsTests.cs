@@ -153,6 +153,8 @@ namespace MyCar.Tests
             Assert.Equal("Kraków", rows[2].ShortAddress);
             Assert.Equal(2, rows[2].IdVehicle);
             Assert.Equal("Warszawa, Marszałkowska 1", rows[1].Address);
+            Assert.Equal(64, rows[1].Speed);
+            Assert.Equal(1234567890123L, rows[1].RFID);
             // Vehicle 3 has no status: its row keeps the names only.
             Assert.Equal("WA 77777", rows[0].RegistrationNumber);
             Assert.Equal(0, rows[0].IdVehicle);

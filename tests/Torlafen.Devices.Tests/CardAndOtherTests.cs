@@ -81,6 +81,7 @@ namespace Torlafen.Devices.Tests
             DataIntepreter.ToBuffRev(plain, 4, (int)(52.25 * 3600000));
             DataIntepreter.ToBuffRev(plain, 8, (int)(21.5 * 3600000));
             for (int i = 16; i < 28; i++) plain[i] = 0x11;
+            plain[26] = 0x13; plain[27] = 0xE8;   // input 7, the inner temperature sensor, = 1000
             plain[28] = (byte)EyeTekOfflineRecord.RecordStatus.Normal;
             plain[29] = 8;
             plain[30] = 1;
@@ -95,6 +96,7 @@ namespace Torlafen.Devices.Tests
             Assert.Equal(21.5, rec.LongitudeD, 6);
             Assert.Equal((byte)8, rec.Satelites);
             Assert.True(rec.Ignition);
+            Assert.Equal(8.41, rec.InnerTemperature, 2);
         }
 
         [Fact]

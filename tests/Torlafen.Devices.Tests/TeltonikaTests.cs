@@ -84,6 +84,13 @@ namespace Torlafen.Devices.Tests
             Assert.Equal(Time, rec.RTCDate);
             Assert.Equal(52.25, rec.Latitude.Value, 6);
             Assert.Equal(21.5, rec.Longitude.Value, 6);
+            // A timestamp whose fifth byte is 0x80 or more (here 0xE2).
+            var march1 = new DateTime(2024, 3, 1, 12, 0, 0, DateTimeKind.Utc);
+            var lateRecord = Codec8Record();
+            Array.Copy(BE((long)(march1 - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds, 8), lateRecord, 8);
+            data = AvlFrame(8, 1, lateRecord);
+            Assert.True(mgr.ParseData(data, data.Length, out frames));
+            Assert.Equal(march1, Assert.Single(Assert.Single(frames).Records).RTCDate);
             byte[] ack;
             Assert.True(frame.GetConfirmationFrame(out ack));
             Assert.Equal(new byte[] { 0, 0, 0, 1 }, ack);

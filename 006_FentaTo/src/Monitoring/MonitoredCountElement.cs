@@ -11,9 +11,8 @@ namespace FentaTo.Monitoring
         {
             this.Type = "Count";
             DateTime nowlt = DateTime.Now.ToLocalTime();
-            // Truncates to the start of the minute, e.g. 12:34:56.789 becomes 12:34:00.000; finer
-            // ticks below a millisecond are kept.
-            Minute = nowlt.AddMilliseconds(-nowlt.Millisecond).AddSeconds(-nowlt.Second);
+            // Truncates to the start of the minute, e.g. 12:34:56.789 becomes 12:34:00.000.
+            Minute = nowlt.AddTicks(-(nowlt.Ticks % TimeSpan.TicksPerMinute));
         }
         
         /// <summary>

@@ -508,9 +508,9 @@ namespace Torlafen.DataTypes
         RotationCAN = 1001,
         SpeedCAN = 1002,
         FuelCAN = 1003,
-        Virtual_Sum = 29,
-        Virtual_Average = 30,
-        Virtual_Binary = 31,
+        Virtual_Sum = 2000,
+        Virtual_Average = 2001,
+        Virtual_Binary = 2002,
     }
 
     public enum SentGeoStatus

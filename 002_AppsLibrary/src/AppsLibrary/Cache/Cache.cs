@@ -438,7 +438,6 @@ namespace AppsLibrary.Cache
                     }
                 }
             }
-            req.SetReply(replay, ReqResult.Ok, ResultCodes.Ok);
             // The request reports Ok even when the reply's own code refused the change. Callers
             // must read the reply's ResultCode.
             req.SetReply(replay, ReqResult.Ok, ResultCodes.Ok);

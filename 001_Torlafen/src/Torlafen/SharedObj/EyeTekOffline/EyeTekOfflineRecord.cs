@@ -144,7 +144,7 @@ namespace Torlafen.SharedObj.EyeTekOffline
 
             rec.mMainVoltage = rec.mInputs[5] * 0.007882625498670212;
             rec.mBatteryVoltage = rec.mInputs[6] * 0.001220703125;
-            rec.mInnerTemperature = 4200.0 / (Math.Log(229376 / (100 * rec.mInputs[7])) + 14.086869025658228) - 273.15;
+            rec.mInnerTemperature = 4200.0 / (Math.Log(229376.0 / (100 * rec.mInputs[7])) + 14.086869025658228) - 273.15;
 
             return rec;
         }

@@ -128,17 +128,17 @@ namespace Torlafen.SharedObj.ITek
                     // records carry the position fields; an actual-parameters frame has none.
                     if (mLongitude.HasValue)
                     {
-                    newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.Longitude, SValue = mLongitude.Value.ToString("F6"), Value = (long)(mLongitude.Value * 1000000.0f) };
-                    diagParamsData.Add(newParData.Key, newParData);
+                        newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.Longitude, SValue = mLongitude.Value.ToString("F6"), Value = (long)(mLongitude.Value * 1000000.0f) };
+                        diagParamsData.Add(newParData.Key, newParData);
 
-                    newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.Latitude, SValue = mLatitude.Value.ToString("F6"), Value = (long)(mLatitude.Value * 1000000.0f) };
-                    diagParamsData.Add(newParData.Key, newParData);
+                        newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.Latitude, SValue = mLatitude.Value.ToString("F6"), Value = (long)(mLatitude.Value * 1000000.0f) };
+                        diagParamsData.Add(newParData.Key, newParData);
 
-                    newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.MaxSpeed, SValue = mMaxSpeed.Value.ToString("F1"), Value = (long)(mMaxSpeed.Value * 10) };
-                    diagParamsData.Add(newParData.Key, newParData);
+                        newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.MaxSpeed, SValue = mMaxSpeed.Value.ToString("F1"), Value = (long)(mMaxSpeed.Value * 10) };
+                        diagParamsData.Add(newParData.Key, newParData);
 
-                    newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.DrivenDistance, SValue = mDistance.Value.ToString("F3"), Value = (long)(mDistance.Value * 1000) };
-                    diagParamsData.Add(newParData.Key, newParData);
+                        newParData = new Diagnostic.ParamData() { ParamID = (ushort)Diagnostic.SCATS_Params.DrivenDistance, SValue = mDistance.Value.ToString("F3"), Value = (long)(mDistance.Value * 1000) };
+                        diagParamsData.Add(newParData.Key, newParData);
                     }
 
                     Diagnostic.GetParamData(buff, 4, ver, (ushort)Diagnostic.SCATS_Params.PowerVoltage, diagParamsData);

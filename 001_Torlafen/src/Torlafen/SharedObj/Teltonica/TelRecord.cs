@@ -60,7 +60,7 @@ namespace Torlafen.SharedObj.Teltonica
         {
             var sTime = DateTime.UtcNow;
             EnsureAvailable(buff, index, 8 + 1);
-            Int64 rtcDate = buff[index] * 0x100000000000000 + buff[index + 1] * 0x1000000000000 + buff[index + 2] * 0x10000000000 + buff[index + 3] * 0x100000000 + buff[index + 4] * 0x1000000 + buff[index + 5] * 0x10000 + buff[index + 6] * 0x100 + buff[index + 7];
+            Int64 rtcDate = buff[index] * 0x100000000000000 + buff[index + 1] * 0x1000000000000 + buff[index + 2] * 0x10000000000 + buff[index + 3] * 0x100000000 + buff[index + 4] * 0x1000000L + buff[index + 5] * 0x10000 + buff[index + 6] * 0x100 + buff[index + 7];
 
             mRTCDate = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);      // UTC based!!!
             mRTCDate = mRTCDate.Add(TimeSpan.FromSeconds(rtcDate / 1000));
