@@ -27,6 +27,12 @@ namespace MyCar
 
         private readonly string CacheDirectory;
         private readonly CacheMgr.DLocalParamStore LocalParamStore;
+        private readonly CacheImages.GetMemoryInfoD GetMemoryInfo;
+        private readonly CacheImages.CreateImageD CreateImage;
+        private readonly CacheImages.LoadImageD LoadImage;
+        private readonly CacheImages.SaveImageD SaveImage;
+        private readonly CacheImages.GetImageCopyD GetImageCopy;
+        private readonly CacheImages.ReleaseImageD ReleaseImage;
         private readonly string DispatcherUrl;
         private readonly string WebApiUrl;
         private readonly string AnalyticsUrl;
@@ -34,10 +40,23 @@ namespace MyCar
         private readonly string Login;
         private readonly string Password;
 
-        public App(string cacheDirectory, CacheMgr.DLocalParamStore localParamStore, string dispatcherUrl, string webApiUrl, string analyticsUrl, string client, string login, string password)
+        /// <summary>
+        /// The platform gives the local parameter store and its image handling; the memory info
+        /// and the release may be null.
+        /// </summary>
+        public App(string cacheDirectory, CacheMgr.DLocalParamStore localParamStore,
+            CacheImages.GetMemoryInfoD getMemoryInfo, CacheImages.CreateImageD createImage, CacheImages.LoadImageD loadImage,
+            CacheImages.SaveImageD saveImage, CacheImages.GetImageCopyD getImageCopy, CacheImages.ReleaseImageD releaseImage,
+            string dispatcherUrl, string webApiUrl, string analyticsUrl, string client, string login, string password)
         {
             CacheDirectory = cacheDirectory;
             LocalParamStore = localParamStore;
+            GetMemoryInfo = getMemoryInfo;
+            CreateImage = createImage;
+            LoadImage = loadImage;
+            SaveImage = saveImage;
+            GetImageCopy = getImageCopy;
+            ReleaseImage = releaseImage;
             DispatcherUrl = dispatcherUrl;
             WebApiUrl = webApiUrl;
             AnalyticsUrl = analyticsUrl;
@@ -60,7 +79,9 @@ namespace MyCar
             if (ReadParam(FirstLaunchTimeKey) == "")
                 WriteParam(FirstLaunchTimeKey, DateTime.Now.ToString("o", CultureInfo.InvariantCulture));
 
-            CacheMgr.Initialize(CacheDirectory, Path.DirectorySeparatorChar.ToString(), LocalParamStore, null, null, null, null, null, null);
+            CacheMgr.Initialize(CacheDirectory, Path.DirectorySeparatorChar.ToString(), LocalParamStore, GetMemoryInfo, CreateImage, LoadImage, SaveImage, GetImageCopy, ReleaseImage);
+            // The map sizes that CacheImages declares as its defaults.
+            CacheMgr.SetMapsProperty(300, 300, 15, 100, 13);
             CommRequestMgr.SetDispatcherUrl(DispatcherUrl);
             MyCarWebService.Instance.SetWebApiUrl(WebApiUrl);
             MeasurementSender.EndPoint = AnalyticsUrl;

@@ -39,7 +39,7 @@ namespace PhoneHost
             var store = new PhoneParamStore(Path.Combine(settings["cache"], "params.txt"));
             App app = platform.InvokeOnMainThread(() =>
             {
-                var a = new App(settings["cache"], store.Store, settings["dispatcher"], settings["webapi"], settings["analytics"], settings["client"], settings["login"], settings["password"]);
+                var a = new App(settings["cache"], store.Store, null, PhoneImages.CreateImage, PhoneImages.LoadImage, PhoneImages.SaveImage, PhoneImages.GetImageCopy, PhoneImages.ReleaseImage, settings["dispatcher"], settings["webapi"], settings["analytics"], settings["client"], settings["login"], settings["password"]);
                 platform.Attach(a);
                 platform.AlertShown += alert => Console.WriteLine("Alert: " + alert.Message);
                 a.ModalPushed += (s, e) => Console.WriteLine("Shown: " + e.Modal.GetType().Name);

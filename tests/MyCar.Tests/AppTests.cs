@@ -119,7 +119,7 @@ namespace MyCar.Tests
                 var store = DueForRating();
                 App app = Phone.OnMain(() =>
                 {
-                    var a = new App(Phone.CacheDir, store.Store, server.DispatcherUrl, server.WebApiUrl, server.CollectUrl, PhoneFixture.Client, PhoneFixture.Login, PhoneFixture.Password);
+                    var a = new App(Phone.CacheDir, store.Store, null, PhoneImages.CreateImage, PhoneImages.LoadImage, PhoneImages.SaveImage, PhoneImages.GetImageCopy, PhoneImages.ReleaseImage, server.DispatcherUrl, server.WebApiUrl, server.CollectUrl, PhoneFixture.Client, PhoneFixture.Login, PhoneFixture.Password);
                     Phone.Platform.Attach(a);
                     a.SendStart();
                     return a;
@@ -146,7 +146,7 @@ namespace MyCar.Tests
         public void APushIsShownAsANotificationPageThatClosesWithItsButton()
         {
             var store = new PhoneParamStore(null);
-            App app = Phone.OnMain(() => new App(Phone.CacheDir, store.Store, "", "", "", "", "", ""));
+            App app = Phone.OnMain(() => new App(Phone.CacheDir, store.Store, null, null, null, null, null, null, "", "", "", "", "", ""));
 
             Phone.OnMain(() => app.ShowPush(new PushNotification { Title = "Alarm", Text = "<b>WX 1234</b> opuścił strefę" }));
             var page = Assert.IsType<NotificationPage>(Phone.OnMain(() => app.MainPage.Navigation.ModalStack.Single()));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using AppsLibrary;
 using AppsLibrary.Cache;
@@ -159,6 +160,18 @@ namespace MyCar.Tests
             Assert.Equal("WA 77777", rows[0].RegistrationNumber);
             Assert.Equal(0, rows[0].IdVehicle);
             Assert.Equal("", rows[0].Address);
+        }
+
+        [Fact]
+        public void DriverPhotoAndVehicleMapComeBackAsImagesThroughThePhonesImageFunctions()
+        {
+            PhoneFixture.WaitFor(() => CacheMgr.GetPersonsPhoto(3) != null, "driver 3's photo");
+            Assert.Equal(new Size(32, 40), ((Bitmap)CacheMgr.GetPersonsPhoto(3)).Size);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Phone.CacheDir, PhoneFixture.Client, "IMG", "Drivers", "DRV3.jpg")));
+
+            PhoneFixture.WaitFor(() => CacheMgr.GetMap(52.2297, 21.0122) != null, "vehicle 1's map");
+            Assert.Equal(new Size(300, 300), ((Bitmap)CacheMgr.GetMap(52.2297, 21.0122)).Size);
+            Assert.Equal(new Size(15, 100), ((Bitmap)CacheMgr.GetSmallMap(52.2297, 21.0122)).Size);
         }
 
         [Fact]

@@ -42,7 +42,7 @@ namespace MyCar.Tests
             int loginsBefore = int.TryParse(store[App.LoginCountKey], out int n) ? n : 0;
             App app = Platform.InvokeOnMainThread(() =>
             {
-                var a = new App(CacheDir, store.Store, Server.DispatcherUrl, Server.WebApiUrl, Server.CollectUrl, Client, Login, Password);
+                var a = new App(CacheDir, store.Store, null, PhoneImages.CreateImage, PhoneImages.LoadImage, PhoneImages.SaveImage, PhoneImages.GetImageCopy, PhoneImages.ReleaseImage, Server.DispatcherUrl, Server.WebApiUrl, Server.CollectUrl, Client, Login, Password);
                 Platform.Attach(a);
                 a.SendStart();
                 return a;

@@ -25,8 +25,6 @@ namespace Server.Tests
             Assert.Equal(ResultCodes.Ok, Login("anna", "demo123").ResultCode);
         }
 
-        public string ClientDir { get { return Path.Combine(CacheDir, Data.ClientID); } }
-
         private static bool CreateImage(byte[] data, CacheImages.EImageType type, out object image, out int size)
         {
             image = data;
@@ -199,14 +197,8 @@ namespace Server.Tests
         }
 
         [Fact]
-        public void PersonPhoto_IsDownloadedInTheBackground_AndAPhotoAddedShowsAtOnce()
+        public void PersonPhoto_AddedShowsAtOnce()
         {
-            byte[] expected = F.Data.PersonPhotos[3];
-            byte[] got = null;
-            Assert.True(F.WaitFor(() => (got = (byte[])CacheMgr.GetPersonsPhoto(3)) != null, 45));
-            Assert.Equal(expected, got);
-            Assert.True(File.Exists(Path.Combine(F.ClientDir, "IMG", "Drivers", "DRV3.jpg")));
-
             CacheRequest add = Done(CacheMgr.AddPersonsAsync(new Person { IdOwner = 1, Name = "Olga", LastName = "Foto" }, null));
             int id = (int)add.RequestReply;
             byte[] photo = { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 };
