@@ -215,6 +215,9 @@ namespace Torlafen.SharedObj.GosafeTK
 			return true;
 		}
 
+		// The accept frames read no manager state, so one manager builds them for every frame.
+		private static readonly GosafeTKFrameMgr AcceptFrames = new GosafeTKFrameMgr();
+
 		/// <summary>
 		/// Header and data frames are answered with the manager's accept frames; other types get none.
 		/// </summary>
@@ -222,9 +225,9 @@ namespace Torlafen.SharedObj.GosafeTK
 		{
 			frame = null;
 			if (mFrameType == FrameType.Header)
-				frame = new GosafeTKFrameMgr().MFAcceptHeader();
+				frame = AcceptFrames.MFAcceptHeader();
 			else if (mFrameType == FrameType.Data)
-				frame = new GosafeTKFrameMgr().MFAcceptData(mFrameNR);
+				frame = AcceptFrames.MFAcceptData(mFrameNR);
 			return frame != null;
 		}
 
