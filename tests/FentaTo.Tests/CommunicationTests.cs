@@ -40,7 +40,7 @@ namespace FentaTo.Tests
                 MsgBase.Initialize(typeof(CommunicationTests).Assembly);
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();

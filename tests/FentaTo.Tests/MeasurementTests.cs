@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using FentaTo.Measurement;
 using FentaTo.Measurement.MyCarMeasurement;
 using FentaTo.Monitoring;
@@ -15,11 +14,7 @@ namespace FentaTo.Tests
         [Fact]
         public void AnalyticsHitIsPostedToTheConfiguredEndPoint()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string url = "http://127.0.0.1:" + port + "/collect/";
+            string url = "http://127.0.0.1:" + CommunicationTests.FreePort() + "/collect/";
             using (var listener = new HttpListener())
             {
                 listener.Prefixes.Add(url);

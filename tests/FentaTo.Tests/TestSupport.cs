@@ -2,10 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
-using Xunit;
-
-// Logs, MsgBase, Localizer and the senders keep static state; the tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace FentaTo.Tests
 {

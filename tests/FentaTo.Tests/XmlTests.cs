@@ -90,7 +90,7 @@ namespace FentaTo.Tests
         public void LocalizerRejectsUnknownLanguagesAndBadFiles()
         {
             string dir = WriteLng("<language name=\"English\"><module name=\"M\"><label id=\"A\">a</label><label id=\"A\">b</label></module></language>");
-            string bad = WriteLng("");
+            string bad = Wait.NewTempDir();
             File.WriteAllText(Path.Combine(bad, "app.lng"), "<translations/>");
             string empty = Wait.NewTempDir();
             int raised = 0;

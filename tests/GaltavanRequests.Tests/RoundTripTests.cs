@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Text;
 using DataObjects;
 using Galtavan.Requests;
 using Xunit;
@@ -17,14 +15,8 @@ namespace GaltavanRequests.Tests
 		static T Request<T>(T request) where T : GaltavanRequest, new()
 		{
 			request.SessionID = 4711;
-			MemoryStream ms = new MemoryStream();
-			BinaryWriter bw = new BinaryWriter(ms, Encoding.UTF8);
-			request.Serialize(bw);
-			bw.Flush();
-			ms.Position = 0;
 			T copy = new T();
-			copy.Deserialize(new BinaryReader(ms, Encoding.UTF8));
-			Assert.Equal(ms.Length, ms.Position);
+			MessagesRoundTripTests.Read(MessagesRoundTripTests.Bytes(request.Serialize), copy, copy.Deserialize);
 			Assert.Equal(request.Type, copy.Type);
 			Assert.Equal(4711, copy.SessionID);
 			return copy;
@@ -32,14 +24,8 @@ namespace GaltavanRequests.Tests
 
 		static T Reply<T>(T reply) where T : GaltavanReply
 		{
-			MemoryStream ms = new MemoryStream();
-			BinaryWriter bw = new BinaryWriter(ms, Encoding.UTF8);
-			reply.Serialize(bw);
-			bw.Flush();
-			ms.Position = 0;
 			GaltavanReply copy = RepliesFactory.CreateReply(reply.Type);
-			copy.Deserialize(new BinaryReader(ms, Encoding.UTF8));
-			Assert.Equal(ms.Length, ms.Position);
+			MessagesRoundTripTests.Read(MessagesRoundTripTests.Bytes(reply.Serialize), copy, copy.Deserialize);
 			Assert.Equal(reply.ResultCode, copy.ResultCode);
 			return Assert.IsType<T>(copy);
 		}

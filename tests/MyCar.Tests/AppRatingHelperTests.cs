@@ -1,5 +1,4 @@
 using System;
-using MyCar;
 using Xunit;
 
 namespace MyCar.Tests

@@ -117,13 +117,7 @@ namespace MyCar.Tests
             try
             {
                 var store = DueForRating();
-                App app = Phone.OnMain(() =>
-                {
-                    var a = new App(Phone.CacheDir, store.Store, null, PhoneImages.CreateImage, PhoneImages.LoadImage, PhoneImages.SaveImage, PhoneImages.GetImageCopy, PhoneImages.ReleaseImage, server.DispatcherUrl, server.WebApiUrl, server.CollectUrl, PhoneFixture.Client, PhoneFixture.Login, PhoneFixture.Password);
-                    Phone.Platform.Attach(a);
-                    a.SendStart();
-                    return a;
-                });
+                App app = Phone.StartApp(store, server);
                 AppRatingPage page = RatingPageOf(app);
                 TapStar(page, 5);
 

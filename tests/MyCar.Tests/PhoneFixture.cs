@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using MyCar;
 using PhoneHost;
 using Xunit;
 
@@ -35,14 +34,16 @@ namespace MyCar.Tests
 
         /// <summary>
         /// Creates the app on the main thread with the given store, as a phone would, and starts
-        /// it; returns once its login has been counted.
+        /// it against the given server (this fixture's unless given); returns once its login has
+        /// been counted.
         /// </summary>
-        public App StartApp(PhoneParamStore store)
+        public App StartApp(PhoneParamStore store, GaltavanServer.GaltavanServer server = null)
         {
+            server = server ?? Server;
             int loginsBefore = int.TryParse(store[App.LoginCountKey], out int n) ? n : 0;
             App app = Platform.InvokeOnMainThread(() =>
             {
-                var a = new App(CacheDir, store.Store, null, PhoneImages.CreateImage, PhoneImages.LoadImage, PhoneImages.SaveImage, PhoneImages.GetImageCopy, PhoneImages.ReleaseImage, Server.DispatcherUrl, Server.WebApiUrl, Server.CollectUrl, Client, Login, Password);
+                var a = new App(CacheDir, store.Store, null, PhoneImages.CreateImage, PhoneImages.LoadImage, PhoneImages.SaveImage, PhoneImages.GetImageCopy, PhoneImages.ReleaseImage, server.DispatcherUrl, server.WebApiUrl, server.CollectUrl, Client, Login, Password);
                 Platform.Attach(a);
                 a.SendStart();
                 return a;

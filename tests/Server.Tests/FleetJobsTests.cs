@@ -4,12 +4,12 @@ using System.Linq;
 
 using AppsLibrary;
 using AppsLibrary.Cache;
-using AppsLibrary.Communication.MyCarWebService.RequestObjects;
 using DataObjects;
 using Galtavan.Requests;
 using GaltavanServer;
 using Torlafen.DataTypes;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -21,8 +21,12 @@ namespace Server.Tests
     {
         public FleetFixture()
         {
-            Assert.True(CacheMgr.Initialize(CacheDir, "/", ParamStore, null, CreateImage, LoadImage, SaveImage, null, null));
             Assert.Equal(ResultCodes.Ok, Login("anna", "demo123").ResultCode);
+        }
+
+        public override void StartCache()
+        {
+            Assert.True(CacheMgr.Initialize(CacheDir, "/", Params.Store, null, CreateImage, LoadImage, SaveImage, null, null));
         }
 
         private static bool CreateImage(byte[] data, CacheImages.EImageType type, out object image, out int size)
@@ -56,24 +60,6 @@ namespace Server.Tests
         {
             F = fixture;
             Store = F.Server.Store;
-        }
-
-        private static CacheRequest Done(CacheRequest req)
-        {
-            req.WaitForResult(30);
-            return req;
-        }
-
-        private static void Ok(CacheRequest req)
-        {
-            Assert.Equal(ResultCodes.Ok, req.ResultCode);
-            Assert.Equal(ReqResult.Ok, req.RequestResult);
-        }
-
-        private static void Refused(CacheRequest req, ResultCodes code)
-        {
-            Assert.Equal(code, req.ResultCode);
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
         }
 
         private T Read<T>(T cacheFile) where T : CObj

@@ -10,7 +10,9 @@ using AppsLibrary.Communication.MyCarWebService;
 using AppsLibrary.Communication.MyCarWebService.RequestObjects;
 using Galtavan.Requests;
 using GaltavanServer;
+using PhoneHost;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -23,7 +25,7 @@ namespace Server.Tests
         public readonly ServerData Data = ServerData.Load(global::GaltavanServer.GaltavanServer.DefaultDataFile);
         public readonly global::GaltavanServer.GaltavanServer Server;
         public readonly string CacheDir = Path.Combine(Path.GetTempPath(), "ServerTests_" + Guid.NewGuid().ToString("N"));
-        public readonly Dictionary<string, string> Params = new Dictionary<string, string>();
+        public readonly PhoneParamStore Params = new PhoneParamStore(null);
 
         public ServerFixture()
         {
@@ -38,18 +40,9 @@ namespace Server.Tests
             CacheMgr.LoginAsync("other", "x", "x", "", NotificationDeviceType.Android, null).WaitForResult(30);
         }
 
-        public void StartCache()
+        public virtual void StartCache()
         {
-            Assert.True(CacheMgr.Initialize(CacheDir, "/", ParamStore, null, null, null, null, null, null));
-        }
-
-        public void ParamStore(string name, CacheMgr.ELocalParamOeration op, ref string value)
-        {
-            lock (Params)
-            {
-                if (op == CacheMgr.ELocalParamOeration.Write) Params[name] = value;
-                else if (Params.TryGetValue(name, out string v)) value = v;
-            }
+            Assert.True(CacheMgr.Initialize(CacheDir, "/", Params.Store, null, null, null, null, null, null));
         }
 
         /// <summary>Logs in through CacheMgr as the app does and waits for the end; returns the progress values seen.</summary>
@@ -61,9 +54,23 @@ namespace Server.Tests
             return req;
         }
 
-        public string Param(string name)
+        /// <summary>Waits for a cache request's end and returns it.</summary>
+        public static CacheRequest Done(CacheRequest req, int seconds = 30)
         {
-            lock (Params) return Params.TryGetValue(name, out string v) ? v : null;
+            req.WaitForResult(seconds);
+            return req;
+        }
+
+        public static void Ok(CacheRequest req)
+        {
+            Assert.Equal(ResultCodes.Ok, req.ResultCode);
+            Assert.Equal(ReqResult.Ok, req.RequestResult);
+        }
+
+        public static void Refused(CacheRequest req, ResultCodes code)
+        {
+            Assert.Equal(code, req.ResultCode);
+            Assert.Equal(ReqResult.Fail, req.RequestResult);
         }
 
         public bool WaitFor(Func<bool> condition, int seconds = 20)
@@ -114,7 +121,7 @@ namespace Server.Tests
             Assert.Equal(F.Data.Triggers.Count, CacheMgr.GetTriggers().Trigers.Count);
             // After the reply the push token is registered through the web API (the client signs in
             // there by itself first) and kept in the local store.
-            Assert.True(F.WaitFor(() => F.Param("NotificationToken") == "push-token-1"));
+            Assert.True(F.WaitFor(() => F.Params["NotificationToken"] == "push-token-1"));
 
             string clientDir = Path.Combine(F.CacheDir, F.Data.ClientID);
             foreach (string file in new[] { "vehicles2.dat", "persons.dat", "areas.dat", "orgunits.dat", "devices.dat", "area_tags.dat", "routes_targets.dat" })
@@ -139,8 +146,7 @@ namespace Server.Tests
         {
             // Through the cache manager the web API refuses first.
             CacheRequest req = F.Login("anna", "wrong");
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
-            Assert.Equal(ResultCodes.WebAPILoginFail, req.ResultCode);
+            Refused(req, ResultCodes.WebAPILoginFail);
 
             // The binary login refuses with its own code, unknown user alike.
             foreach (string login in new[] { "anna", "nobody" })
@@ -191,16 +197,23 @@ namespace Server.Tests
         [Fact]
         public void Logout_UnregistersThePushToken_AndEndsTheSessions()
         {
-            Assert.Equal(ResultCodes.Ok, F.Login("anna", Anna.Password).ResultCode);
-            Assert.True(F.WaitFor(() => F.Param("NotificationToken") == "push-token-1"));
+            CacheRequest login = F.Login("anna", Anna.Password);
+            Assert.Equal(ResultCodes.Ok, login.ResultCode);
+            long sessionID = ((LoginReply)login.RequestReply).SessionID;
+            Assert.True(F.WaitFor(() => F.Params["NotificationToken"] == "push-token-1"));
+            Assert.True(F.WaitFor(() => ((MyCarWebService)MyCarWebService.Instance).IsLoggedIn));
+            int webSessions = F.Server.WebSessionsOf("anna");
+            Assert.True(F.Server.SessionOpen(sessionID));
 
-            CacheRequest req = CacheMgr.Logout();
-            req.WaitForResult(30);
+            CacheRequest req = Done(CacheMgr.Logout());
 
             Assert.Equal(ResultCodes.Ok, req.ResultCode);
-            Assert.Equal("", F.Param("NotificationToken"));
+            Assert.Equal("", F.Params["NotificationToken"]);
             Assert.DoesNotContain("push-token-1", F.Server.Tokens());
             Assert.Contains(RequestType.Logout, F.Server.Received());
+            Assert.False(F.Server.SessionOpen(sessionID));
+            Assert.True(F.WaitFor(() => F.Server.WebSessionsOf("anna") == webSessions - 1));
+            Assert.True(F.WaitFor(() => !((MyCarWebService)MyCarWebService.Instance).IsLoggedIn));
         }
     }
 }

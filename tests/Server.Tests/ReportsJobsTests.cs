@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 
 using AppsLibrary;
 using AppsLibrary.Cache;
-using AppsLibrary.Communication.MyCarWebService;
 using DataObjects;
 using Galtavan.Requests;
 using GaltavanServer;
+using PhoneHost;
 using Torlafen.DataTypes;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -32,12 +32,6 @@ namespace Server.Tests
             Assert.Equal(ResultCodes.Ok, F.Login("anna", "demo123").ResultCode);
         }
 
-        private static CacheRequest Run(CacheRequest req)
-        {
-            req.WaitForResult(30);
-            return req;
-        }
-
         private void AddRoute(int idVehicle, int idDriver, int start, float length)
         {
             lock (D.Routes)
@@ -55,7 +49,7 @@ namespace Server.Tests
             AddRoute(2, 4, today - 12 * 3600, 10.5f);
             AddRoute(2, 4, today - 3 * 86400, 20f);
 
-            CacheRequest req = Run(CacheMgr.GetStatisticsAsync(null));
+            CacheRequest req = Done(CacheMgr.GetStatisticsAsync(null));
 
             Assert.Equal(ReqResult.Ok, req.RequestResult);
             var stats = (ClientDriversStats)req.RequestReply;
@@ -72,7 +66,7 @@ namespace Server.Tests
             D.EcoRecords.Add(new RepEcoRecord { IdVehicle = 3, RoutesCount = 1 });
 
             var r = new RepEcoRequest { From = 0, To = int.MaxValue, VehiclesIDs = new List<int> { 2 } };
-            var reply = (RepEcoReply)Run(CacheMgr.GetRepEcoAsync(r, null)).RequestReply;
+            var reply = (RepEcoReply)Done(CacheMgr.GetRepEcoAsync(r, null)).RequestReply;
 
             RepEcoRecord vehicle = reply.VehiclesRecords.Single();
             Assert.Equal(2, vehicle.IdVehicle);
@@ -84,24 +78,24 @@ namespace Server.Tests
         public void VatReport_HeaderAndRecordsFromTheCounter_NoEvidencePeriodUntilOneIsSet()
         {
             // Vehicle 1: reading 152300 at 829900000, one route of 84.5 km ending at 829993600.
-            var header = (RepVatHeaderReply)Run(CacheMgr.GetRepVatHeaderAsync(new RepVatHeaderRequest { VehicleId = 1, From = 829900000, To = 830000000 }, null)).RequestReply;
+            var header = (RepVatHeaderReply)Done(CacheMgr.GetRepVatHeaderAsync(new RepVatHeaderRequest { VehicleId = 1, From = 829900000, To = 830000000 }, null)).RequestReply;
             Assert.Equal(152300.0, header.StartPeriod.Value);
             Assert.Equal(152384.5, header.EndPeriod.Value);
             Assert.Equal(150000.0, header.StartEvidence.Value);
 
-            CacheRequest req = Run(CacheMgr.GetRepVatAsync(new RepVatRequest { VehicleId = 1, From = 829900000, To = 830000000 }, null));
+            CacheRequest req = Done(CacheMgr.GetRepVatAsync(new RepVatRequest { VehicleId = 1, From = 829900000, To = 830000000 }, null));
             RepVatRecord rec = ((RepVatReply)req.RequestReply).Records.Single();
             Assert.Equal("Łódź", rec.RouteFrom);
             Assert.Equal(152384.5, rec.Odometer);
 
             // Vehicle 2 has no evidence period: the code reaches the caller inside an Ok result.
-            req = Run(CacheMgr.GetRepVatAsync(new RepVatRequest { VehicleId = 2, From = 829900000, To = 830000000 }, null));
+            req = Done(CacheMgr.GetRepVatAsync(new RepVatRequest { VehicleId = 2, From = 829900000, To = 830000000 }, null));
             Assert.Equal(ReqResult.Ok, req.RequestResult);
             Assert.Equal(ResultCodes.NoEvidencePeriod, req.ResultCode);
 
-            req = Run(CacheMgr.SetVatPeriodAsync(new SetVatPeriodRequest { IdMeasureObject = 2, EppDate = 829000000, IsStart = true, Value = 48000f }, null));
+            req = Done(CacheMgr.SetVatPeriodAsync(new SetVatPeriodRequest { IdMeasureObject = 2, EppDate = 829000000, IsStart = true, Value = 48000f }, null));
             Assert.Equal(ResultCodes.Ok, req.ResultCode);
-            header = (RepVatHeaderReply)Run(CacheMgr.GetRepVatHeaderAsync(new RepVatHeaderRequest { VehicleId = 2, From = 829900000, To = 830000000 }, null)).RequestReply;
+            header = (RepVatHeaderReply)Done(CacheMgr.GetRepVatHeaderAsync(new RepVatHeaderRequest { VehicleId = 2, From = 829900000, To = 830000000 }, null)).RequestReply;
             Assert.Equal(48000.0, header.StartEvidence.Value);
             Assert.Equal(829000000, header.StartEvidence.Time);
         }
@@ -112,42 +106,41 @@ namespace Server.Tests
             AddRoute(1, 3, 200000000, 12f);
             AddRoute(1, 3, 200003600, 8f);
             var vat = new RepVatRequest { VehicleId = 1, From = 200000000, To = 200010000 };
-            List<RepVatRecord> recs = ((RepVatReply)Run(CacheMgr.GetRepVatAsync(vat, null)).RequestReply).Records;
+            List<RepVatRecord> recs = ((RepVatReply)Done(CacheMgr.GetRepVatAsync(vat, null)).RequestReply).Records;
             Assert.Equal(2, recs.Count);
 
             var link = new RepVatModRecRequest { IdMeasureObject = 1, ModType = FModRecordType.All };
             Assert.True(link.LinkRecords(recs[0], recs[1]));
             link.RecDesc.RouteTarget = "Dostawa";
-            CacheRequest req = Run(CacheMgr.RepVatModRecAsync(link, null));
+            CacheRequest req = Done(CacheMgr.RepVatModRecAsync(link, null));
             int idDesc = (int)req.RequestReply;
 
-            RepVatRecord linked = ((RepVatReply)Run(CacheMgr.GetRepVatAsync(vat, null)).RequestReply).Records.Single();
+            RepVatRecord linked = ((RepVatReply)Done(CacheMgr.GetRepVatAsync(vat, null)).RequestReply).Records.Single();
             Assert.Equal(idDesc, linked.IdEventDesc);
             Assert.Equal(20f, linked.Distance);
             Assert.Equal("Dostawa", linked.RouteTarget);
 
             var mod = new RepVatModRecRequest { IdMeasureObject = 1, ModType = FModRecordType.Target, RecDesc = new VatRecDesc { IdDescription = idDesc, RouteTarget = "Serwis", Distance = 1f } };
-            Assert.Equal(idDesc, (int)Run(CacheMgr.RepVatModRecAsync(mod, null)).RequestReply);
-            linked = ((RepVatReply)Run(CacheMgr.GetRepVatAsync(vat, null)).RequestReply).Records.Single();
+            Assert.Equal(idDesc, (int)Done(CacheMgr.RepVatModRecAsync(mod, null)).RequestReply);
+            linked = ((RepVatReply)Done(CacheMgr.GetRepVatAsync(vat, null)).RequestReply).Records.Single();
             Assert.Equal("Serwis", linked.RouteTarget);
             Assert.Equal(20f, linked.Distance);
 
-            Assert.Equal(ReqResult.Ok, Run(CacheMgr.RepVatDelRecAsync(new RepVatDelRecRequest { IdDesc = idDesc }, null)).RequestResult);
-            Assert.Equal(2, ((RepVatReply)Run(CacheMgr.GetRepVatAsync(vat, null)).RequestReply).Records.Count);
-            req = Run(CacheMgr.RepVatDelRecAsync(new RepVatDelRecRequest { IdDesc = idDesc }, null));
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
-            Assert.Equal(ResultCodes.NotExists, req.ResultCode);
+            Assert.Equal(ReqResult.Ok, Done(CacheMgr.RepVatDelRecAsync(new RepVatDelRecRequest { IdDesc = idDesc }, null)).RequestResult);
+            Assert.Equal(2, ((RepVatReply)Done(CacheMgr.GetRepVatAsync(vat, null)).RequestReply).Records.Count);
+            req = Done(CacheMgr.RepVatDelRecAsync(new RepVatDelRecRequest { IdDesc = idDesc }, null));
+            Refused(req, ResultCodes.NotExists);
         }
 
         [Fact]
         public void Mails_AreWrittenToTheOutbox_AnEmptyAddressIsRefused()
         {
             int before = F.Server.Outbox().Count;
-            Assert.Equal(ReqResult.Ok, Run(CacheMgr.SendRepVatMailAsync(new RepVatMailRequest { VehicleId = 1, From = 829900000, To = 830000000, Email = "vat@example.com" }, null)).RequestResult);
-            Assert.Equal(ReqResult.Ok, Run(CacheMgr.SendRoutesMailAsync(new RoutesMailRequest { Email = "r@example.com", Lang = "EN", RoutesRequest = new RoutesRequest { VehicleId = 1, From = 829900000, To = 830000000 } }, null)).RequestResult);
-            Assert.Equal(ReqResult.Ok, Run(CacheMgr.SendRoutesPersonMailAsync(new RoutesPersonMailRequest { Email = "p@example.com", RoutesPersonRequest = new RoutesPersonRequest { IdPerson = 3, From = 829900000, To = 830000000 } }, null)).RequestResult);
-            Assert.Equal(ReqResult.Ok, Run(CacheMgr.SendMailAsynch(new SendMailRequest { Email = "m@example.com", Subject = "Raport", AttachmentName = "a.pdf", Attachment = new byte[1234] }, null)).RequestResult);
-            Assert.Equal(ReqResult.Ok, Run(CacheMgr.SendChartParamsMailAsynch(new SendChartParamsMailRequest { Email = "c@example.com", Subject = "Wykres", Chart = new byte[10], Legend = new byte[5] }, null)).RequestResult);
+            Assert.Equal(ReqResult.Ok, Done(CacheMgr.SendRepVatMailAsync(new RepVatMailRequest { VehicleId = 1, From = 829900000, To = 830000000, Email = "vat@example.com" }, null)).RequestResult);
+            Assert.Equal(ReqResult.Ok, Done(CacheMgr.SendRoutesMailAsync(new RoutesMailRequest { Email = "r@example.com", Lang = "EN", RoutesRequest = new RoutesRequest { VehicleId = 1, From = 829900000, To = 830000000 } }, null)).RequestResult);
+            Assert.Equal(ReqResult.Ok, Done(CacheMgr.SendRoutesPersonMailAsync(new RoutesPersonMailRequest { Email = "p@example.com", RoutesPersonRequest = new RoutesPersonRequest { IdPerson = 3, From = 829900000, To = 830000000 } }, null)).RequestResult);
+            Assert.Equal(ReqResult.Ok, Done(CacheMgr.SendMailAsynch(new SendMailRequest { Email = "m@example.com", Subject = "Raport", AttachmentName = "a.pdf", Attachment = new byte[1234] }, null)).RequestResult);
+            Assert.Equal(ReqResult.Ok, Done(CacheMgr.SendChartParamsMailAsynch(new SendChartParamsMailRequest { Email = "c@example.com", Subject = "Wykres", Chart = new byte[10], Legend = new byte[5] }, null)).RequestResult);
 
             List<SentMail> sent = F.Server.Outbox().Skip(before).ToList();
             Assert.Equal(new[] { "vat@example.com", "r@example.com", "p@example.com", "m@example.com", "c@example.com", "c@example.com" }, sent.Select(m => m.To));
@@ -155,27 +148,25 @@ namespace Server.Tests
             Assert.StartsWith("VAT_1_", sent[0].AttachmentName);
             Assert.Equal("Report from MyCar Biznes", sent[1].Subject);
             // Driver 3's report holds the route; driver 4 has none in the range, only the header.
-            Run(CacheMgr.SendRoutesPersonMailAsync(new RoutesPersonMailRequest { Email = "p@example.com", RoutesPersonRequest = new RoutesPersonRequest { IdPerson = 4, From = 829900000, To = 830000000 } }, null));
+            Done(CacheMgr.SendRoutesPersonMailAsync(new RoutesPersonMailRequest { Email = "p@example.com", RoutesPersonRequest = new RoutesPersonRequest { IdPerson = 4, From = 829900000, To = 830000000 } }, null));
             Assert.True(F.Server.Outbox().Last().AttachmentSize < sent[2].AttachmentSize);
             Assert.Equal(1234, sent[3].AttachmentSize);
             Assert.Equal(new[] { 10, 5 }, sent.Skip(4).Select(m => m.AttachmentSize));
 
-            CacheRequest req = Run(CacheMgr.SendMailAsynch(new SendMailRequest { Email = "", Subject = "x" }, null));
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
-            Assert.Equal(ResultCodes.DataFail, req.ResultCode);
+            CacheRequest req = Done(CacheMgr.SendMailAsynch(new SendMailRequest { Email = "", Subject = "x" }, null));
+            Refused(req, ResultCodes.DataFail);
         }
 
         [Fact]
         public void Counter_NoneUntilSynchronised_ThenReadBack()
         {
-            CacheRequest req = Run(CacheMgr.GetVehicleCounterAsync(new VehicleCounterRequest { IdVehicle = 3 }, null));
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
-            Assert.Equal(ResultCodes.NotExists, req.ResultCode);
+            CacheRequest req = Done(CacheMgr.GetVehicleCounterAsync(new VehicleCounterRequest { IdVehicle = 3 }, null));
+            Refused(req, ResultCodes.NotExists);
 
             var sync = new CounterSynchRequest { IdVehicle = 3, Counter = new CounterState { Value = 12345.6, Time = Now - 60 } };
-            Assert.Equal(ReqResult.Ok, Run(CacheMgr.CounterSynchronizeAsync(sync, null)).RequestResult);
+            Assert.Equal(ReqResult.Ok, Done(CacheMgr.CounterSynchronizeAsync(sync, null)).RequestResult);
 
-            var reply = (VehicleCounterReply)Run(CacheMgr.GetVehicleCounterAsync(new VehicleCounterRequest { IdVehicle = 3 }, null)).RequestReply;
+            var reply = (VehicleCounterReply)Done(CacheMgr.GetVehicleCounterAsync(new VehicleCounterRequest { IdVehicle = 3 }, null)).RequestReply;
             Assert.Equal(12345.6, reply.Counter.Value);
         }
 
@@ -185,9 +176,9 @@ namespace Server.Tests
             int type = (int)GlobalConfigTypes.RepVatCfg;
             var cfg = new RepVatCfg { Mail = "ksiegowosc@example.com", HideRoutesShorter = 2 };
             var save = new GlobalCfgSaveRequest { Config = new GlobalConfig { IdConfigType = type, ConfigXml = cfg.ToXml() } };
-            Assert.Equal(ReqResult.Ok, Run(CacheMgr.SaveGlobalCfgAsync(save, null)).RequestResult);
+            Assert.Equal(ReqResult.Ok, Done(CacheMgr.SaveGlobalCfgAsync(save, null)).RequestResult);
 
-            var read = (GlobalConfig)Run(CacheMgr.ReadGlobalCfgAsync(new GlobalCfgReadRequest { GlobalConfigType = type }, null)).RequestReply;
+            var read = (GlobalConfig)Done(CacheMgr.ReadGlobalCfgAsync(new GlobalCfgReadRequest { GlobalConfigType = type }, null)).RequestReply;
             var back = new RepVatCfg();
             Assert.True(back.FromXml(read.ConfigXml));
             Assert.Equal("ksiegowosc@example.com", back.Mail);
@@ -198,13 +189,13 @@ namespace Server.Tests
         [Fact]
         public void Geocode_AndBack_UnknownPlaceComesAsItsCode()
         {
-            var geo = (GeocodeReply)Run(CacheMgr.GetGeocodeAsync(new GeocodeRequest { City = "kraków", Street = "Rynek Główny 1" }, null)).RequestReply;
+            var geo = (GeocodeReply)Done(CacheMgr.GetGeocodeAsync(new GeocodeRequest { City = "kraków", Street = "Rynek Główny 1" }, null)).RequestReply;
             Assert.Equal(50061400, geo.Latitude);
 
-            var back = (DegeocodeReply)Run(CacheMgr.GetDegeocodeAsync(new DegeocodeRequest { Latitude = geo.Latitude + 500, Longitude = geo.Longitude - 500 }, null)).RequestReply;
+            var back = (DegeocodeReply)Done(CacheMgr.GetDegeocodeAsync(new DegeocodeRequest { Latitude = geo.Latitude + 500, Longitude = geo.Longitude - 500 }, null)).RequestReply;
             Assert.Equal("Rynek Główny 1, 31-001 Kraków", back.Address);
 
-            CacheRequest req = Run(CacheMgr.GetGeocodeAsync(new GeocodeRequest { City = "Atlantyda" }, null));
+            CacheRequest req = Done(CacheMgr.GetGeocodeAsync(new GeocodeRequest { City = "Atlantyda" }, null));
             Assert.Equal(ReqResult.Ok, req.RequestResult);
             Assert.Equal(ResultCodes.NotExists, req.ResultCode);
         }
@@ -212,26 +203,14 @@ namespace Server.Tests
         [Fact]
         public void MapForStops_IsFetchedInTheBackgroundIntoTheImageCache()
         {
-            // A fresh cache with images played by System.Drawing, and no areas, so the stop's map is
+            // A fresh cache with the phone's image functions, and no areas, so the stop's map is
             // the only one queued.
             foreach (int id in D.Areas.Select(a => a.IdArea).ToList())
                 F.Server.Store.Del(D.Areas, a => a.IdArea, CardFiles.Areas, id);
             string dir = Path.Combine(F.CacheDir, "maps");
             Directory.CreateDirectory(dir);
-            var store = new Dictionary<string, string>();
-            Assert.True(CacheMgr.Initialize(dir, "/",
-                (string name, CacheMgr.ELocalParamOeration op, ref string value) =>
-                {
-                    lock (store)
-                        if (op == CacheMgr.ELocalParamOeration.Write) store[name] = value;
-                        else if (store.TryGetValue(name, out string v)) value = v;
-                },
-                null,
-                (byte[] data, CacheImages.EImageType t, out object img, out int size) => { img = new Bitmap(new MemoryStream(data)); size = data.Length; return true; },
-                (string path, out object img, out int size) => { img = File.Exists(path) ? new Bitmap(path) : null; size = 1; return img != null; },
-                (string path, object img) => { ((Bitmap)img).Save(path, ImageFormat.Png); return true; },
-                (object img, int w, int h, out int size) => { size = w * h; return new Bitmap((Bitmap)img, w, h); },
-                img => ((Bitmap)img).Dispose()));
+            Assert.True(CacheMgr.Initialize(dir, "/", new PhoneParamStore(null).Store, null,
+                PhoneImages.CreateImage, PhoneImages.LoadImage, PhoneImages.SaveImage, PhoneImages.GetImageCopy, PhoneImages.ReleaseImage));
             CacheMgr.LoadCacheObjects();
             CacheMgr.SetMapsProperty(320, 240, 64, 48, 14);
             Assert.Equal(ResultCodes.Ok, F.Login("anna", "demo123").ResultCode);
@@ -251,69 +230,50 @@ namespace Server.Tests
         public void CreateAccount_UniqueLoginAndKnownDevice_AndTheCatalogues()
         {
             var create = new CreateAccountRequest { ClientName = "Firma", Login = "nowy", Password = "nowe123", Email = "n@example.com", SerialNR = "356307042441013" };
-            var reply = (CreateAccountReply)Run(CacheMgr.CreateAccountAsync(create, null)).RequestReply;
+            var reply = (CreateAccountReply)Done(CacheMgr.CreateAccountAsync(create, null)).RequestReply;
             Assert.Equal(ECreateAccountResult.OK, reply.Result);
             Assert.Equal("nowe123", F.Server.Store.FindAccount(F.Data.ClientID, "nowy").Password);
 
-            reply = (CreateAccountReply)Run(CacheMgr.CreateAccountAsync(create, null)).RequestReply;
+            reply = (CreateAccountReply)Done(CacheMgr.CreateAccountAsync(create, null)).RequestReply;
             Assert.Equal(ECreateAccountResult.NotUniqLogin, reply.Result);
             create.Login = "inny";
             create.SerialNR = "000";
-            CacheRequest req = Run(CacheMgr.CreateAccountAsync(create, null));
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
-            Assert.Equal(ResultCodes.RP_DeviceNotExists, req.ResultCode);
+            CacheRequest req = Done(CacheMgr.CreateAccountAsync(create, null));
+            Refused(req, ResultCodes.RP_DeviceNotExists);
 
-            var marks = (List<VehicleMark>)Run(CacheMgr.GetVehiclesMarksAsync(null)).RequestReply;
+            var marks = (List<VehicleMark>)Done(CacheMgr.GetVehiclesMarksAsync(null)).RequestReply;
             int skoda = marks.Single(m => m.Name == "Skoda").IdMark;
-            var models = (List<VehicleModel>)Run(CacheMgr.GetVehicleModelsAsync(new VehicleModelsRequest { IdMark = skoda }, null)).RequestReply;
+            var models = (List<VehicleModel>)Done(CacheMgr.GetVehicleModelsAsync(new VehicleModelsRequest { IdMark = skoda }, null)).RequestReply;
             Assert.Equal(new[] { "Fabia", "Octavia" }, models.Select(m => m.Name).OrderBy(x => x));
         }
 
         [Fact]
         public void EtollAndSentGeo_SwitchTheVehicle_OnTheServerAndInTheCache()
         {
-            CacheRequest req = Run(CacheMgr.EtollActivationChanage(1, true, null));
+            CacheRequest req = Done(CacheMgr.EtollActivationChanage(1, true, null));
             Assert.Equal(ReqResult.Ok, req.RequestResult);
             Assert.True(CacheMgr.GetVehicle(1).SendToEtoll);
             Assert.True(D.Vehicles.Single(v => v.IdMeasureObject == 1).SendToEtoll);
 
-            req = Run(CacheMgr.SentGeoActivationChanage(2, true, null));
+            req = Done(CacheMgr.SentGeoActivationChanage(2, true, null));
             Assert.Equal(ReqResult.Ok, req.RequestResult);
             Assert.True(CacheMgr.GetVehicle(2).SentgeoActive);
             Assert.True(D.Vehicles.Single(v => v.IdMeasureObject == 2).SentgeoActive);
 
-            req = Run(CacheMgr.SentGeoActivationChanage(99, true, null));
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
-            Assert.Equal(ResultCodes.VehicleNotFound, req.ResultCode);
-        }
-
-        [Fact]
-        public void Logout_ClosesTheWebSessionAndTheServerSession()
-        {
-            CacheRequest login = F.Login("anna", "demo123");
-            long sessionID = ((LoginReply)login.RequestReply).SessionID;
-            Assert.True(F.WaitFor(() => ((MyCarWebService)MyCarWebService.Instance).IsLoggedIn));
-            int webSessions = F.Server.WebSessionsOf("anna");
-            Assert.True(F.Server.SessionOpen(sessionID));
-
-            Run(CacheMgr.Logout());
-
-            Assert.False(F.Server.SessionOpen(sessionID));
-            Assert.True(F.WaitFor(() => F.Server.WebSessionsOf("anna") == webSessions - 1));
-            Assert.True(F.WaitFor(() => !((MyCarWebService)MyCarWebService.Instance).IsLoggedIn));
+            req = Done(CacheMgr.SentGeoActivationChanage(99, true, null));
+            Refused(req, ResultCodes.VehicleNotFound);
         }
 
         [Fact]
         public void PasswordChange_WrongOldPasswordIsRefused()
         {
-            CacheRequest req = Run(CacheMgr.PasswordChangeAsync(new PasswordChangeRequest { Login = "anna", OldPsswd = "zle", NewPsswd = "nowe123" }, null));
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
-            Assert.Equal(ResultCodes.AccessDenied, req.ResultCode);
+            CacheRequest req = Done(CacheMgr.PasswordChangeAsync(new PasswordChangeRequest { Login = "anna", OldPsswd = "zle", NewPsswd = "nowe123" }, null));
+            Refused(req, ResultCodes.AccessDenied);
 
             Account anna = F.Server.Store.FindAccount(F.Data.ClientID, "anna");
             try
             {
-                req = Run(CacheMgr.PasswordChangeAsync(new PasswordChangeRequest { Login = "anna", OldPsswd = "demo123", NewPsswd = "nowe123" }, null));
+                req = Done(CacheMgr.PasswordChangeAsync(new PasswordChangeRequest { Login = "anna", OldPsswd = "demo123", NewPsswd = "nowe123" }, null));
                 Assert.Equal(ReqResult.Ok, req.RequestResult);
                 Assert.Equal("nowe123", anna.Password);
             }

@@ -10,6 +10,7 @@ using DataObjects;
 using Galtavan.Requests;
 using GaltavanServer;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -71,26 +72,20 @@ namespace Server.Tests
             return new RouteSegment { IdSegment = id, IdVehicle = vehicle, StartTime = start, StopTime = stop, IdDriver = driver, RFID = rfid, Length = id % 100 };
         }
 
-        private static CacheRequest Done(CacheRequest req)
-        {
-            req.WaitForResult(60);
-            return req;
-        }
-
         private FullStatus ServerStatus(int idVehicle) { return D.Statuses.First(s => s.IdVehicle == idVehicle); }
         private int ReceivedCount(RequestType type) { return F.Server.Received().Count(t => t == type); }
 
         [Fact]
         public void OneVehicleStatus_FullAndShort_AndTheStatusTimerRaisesTheRefreshEvent()
         {
-            CacheRequest full = Done(CacheMgr.GetFullStatusAsync(1, null));
+            CacheRequest full = Done(CacheMgr.GetFullStatusAsync(1, null), 60);
             Assert.Equal(ReqResult.Ok, full.RequestResult);
             FullStatus fs = ((CObjStatus)full.RequestReply).Status.FullStatus;
             Assert.Equal(ServerStatus(1).Address, fs.Address);
             Assert.Equal(ServerStatus(1).Address, CacheMgr.GetFullStatus().Status.FullStatus.Address);
 
             // The short status joins the vehicle's parameters (fuel x0.1) and the driver by the RFID value.
-            CacheRequest shortReq = Done(CacheMgr.GetShortStatusAsync(1, null));
+            CacheRequest shortReq = Done(CacheMgr.GetShortStatusAsync(1, null), 60);
             Assert.Equal(ResultCodes.Ok, shortReq.ResultCode);
             ShortStatus ss = (ShortStatus)shortReq.RequestReply;
             Assert.Equal(VehicleState.Move, ss.State);
@@ -117,10 +112,9 @@ namespace Server.Tests
             }
 
             // A vehicle without a status: both calls fail with the server's code.
-            foreach (CacheRequest failed in new[] { Done(CacheMgr.GetFullStatusAsync(99, null)), Done(CacheMgr.GetShortStatusAsync(99, null)) })
+            foreach (CacheRequest failed in new[] { Done(CacheMgr.GetFullStatusAsync(99, null), 60), Done(CacheMgr.GetShortStatusAsync(99, null), 60) })
             {
-                Assert.Equal(ReqResult.Fail, failed.RequestResult);
-                Assert.Equal(ResultCodes.VehicleNotFound, failed.ResultCode);
+                Refused(failed, ResultCodes.VehicleNotFound);
                 Assert.Null(failed.RequestReply);
             }
         }
@@ -138,7 +132,7 @@ namespace Server.Tests
             try
             {
                 Assert.True(F.WaitFor(() => ReceivedCount(RequestType.VehiclesStatus) > before));
-                CacheRequest req = Done(CacheMgr.GetStatusVehiclesAsync(null));
+                CacheRequest req = Done(CacheMgr.GetStatusVehiclesAsync(null), 60);
                 Assert.Equal(ResultCodes.Ok, req.ResultCode);
                 var vehicles = ((CObjStatusVehicles)req.RequestReply).Vehicles;
                 Assert.Equal(new[] { 1, 2, 3 }, vehicles.Select(v => v.IdVehicle).OrderBy(x => x));
@@ -287,15 +281,14 @@ namespace Server.Tests
             }
 
             // The alarm of a vehicle the login does not have is refused.
-            CacheRequest req = Done(CacheMgr.StartStopNotifyAsync(99, StartStopNotifyState.NotifySTART, null));
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
-            Assert.Equal(ResultCodes.VehicleNotFound, req.ResultCode);
+            CacheRequest req = Done(CacheMgr.StartStopNotifyAsync(99, StartStopNotifyState.NotifySTART, null), 60);
+            Refused(req, ResultCodes.VehicleNotFound);
         }
 
         [Fact]
         public void Routes_OfAVehicle_WithTheNotCompletePart()
         {
-            CacheRequest req = Done(CacheMgr.GetRoutesAsync(new RoutesRequest { VehicleId = 1, From = Now - 48 * H, To = Now }, null));
+            CacheRequest req = Done(CacheMgr.GetRoutesAsync(new RoutesRequest { VehicleId = 1, From = Now - 48 * H, To = Now }, null), 60);
 
             Assert.Equal(ResultCodes.Ok, req.ResultCode);
             var segments = (List<RouteSegment>)req.RequestReply;
@@ -304,7 +297,7 @@ namespace Server.Tests
             Assert.True(File.Exists(Path.Combine(F.CacheDir, F.Data.ClientID, "routes31.dat")));
 
             // A vehicle the login does not have.
-            req = Done(CacheMgr.GetRoutesAsync(new RoutesRequest { VehicleId = 99, From = Now - 48 * H, To = Now }, null));
+            req = Done(CacheMgr.GetRoutesAsync(new RoutesRequest { VehicleId = 99, From = Now - 48 * H, To = Now }, null), 60);
             Assert.Equal(ResultCodes.VehicleNotFound, req.ResultCode);
             Assert.Empty((List<RouteSegment>)req.RequestReply);
         }
@@ -312,17 +305,17 @@ namespace Server.Tests
         [Fact]
         public void RoutesOfADriver_ByPersonAndByRfid()
         {
-            CacheRequest byPerson = Done(CacheMgr.GetRoutesPersonAsync(new RoutesPersonRequest { IdPerson = 3, From = Now - 48 * H, To = Now }, null));
+            CacheRequest byPerson = Done(CacheMgr.GetRoutesPersonAsync(new RoutesPersonRequest { IdPerson = 3, From = Now - 48 * H, To = Now }, null), 60);
             Assert.Equal(ResultCodes.Ok, byPerson.ResultCode);
             var segments = (List<RouteSegment>)byPerson.RequestReply;
             Assert.Equal(new[] { 901, 902, 905 }, segments.Select(s => s.IdSegment));
 
-            CacheRequest byRfid = Done(CacheMgr.GetRoutesPersonAsync(new RoutesPersonRequest { RFID = RfidPiotr, From = Now - 48 * H, To = Now }, null));
+            CacheRequest byRfid = Done(CacheMgr.GetRoutesPersonAsync(new RoutesPersonRequest { RFID = RfidPiotr, From = Now - 48 * H, To = Now }, null), 60);
             Assert.Equal(ResultCodes.Ok, byRfid.ResultCode);
             Assert.Equal(new[] { 903 }, ((List<RouteSegment>)byRfid.RequestReply).Select(s => s.IdSegment));
 
             // A person the login may not see.
-            CacheRequest refused = Done(CacheMgr.GetRoutesPersonAsync(new RoutesPersonRequest { IdPerson = 99, From = Now - 48 * H, To = Now }, null));
+            CacheRequest refused = Done(CacheMgr.GetRoutesPersonAsync(new RoutesPersonRequest { IdPerson = 99, From = Now - 48 * H, To = Now }, null), 60);
             Assert.Equal(ResultCodes.NoPrivilage, refused.ResultCode);
         }
 
@@ -335,7 +328,7 @@ namespace Server.Tests
             // made absolute and the values joined per parameter. 103 belongs to another vehicle.
             var r = new ParamsValuesRequest { IdVehicle = 1, From = Now - 48 * H, To = Now };
             r.IdParams.AddRange(new[] { 101, 102, 103 });
-            CacheRequest req = Done(CacheMgr.GetParamsValuesAsync(r, null));
+            CacheRequest req = Done(CacheMgr.GetParamsValuesAsync(r, null), 60);
 
             Assert.Equal(ResultCodes.Ok, req.ResultCode);
             Assert.True(ReceivedCount(RequestType.ParamsValues) >= 2);
@@ -346,29 +339,28 @@ namespace Server.Tests
             Assert.Equal(new[] { 500, 500, 498, 497 }, ((IntValuesOfParam)values.Values[1]).Values);
 
             // An empty period is refused here, a vehicle the login does not have by the server.
-            req = Done(CacheMgr.GetParamsValuesAsync(new ParamsValuesRequest { IdVehicle = 1, From = Now, To = Now }, null));
+            req = Done(CacheMgr.GetParamsValuesAsync(new ParamsValuesRequest { IdVehicle = 1, From = Now, To = Now }, null), 60);
             Assert.Equal(ResultCodes.DataFail, req.ResultCode);
-            req = Done(CacheMgr.GetParamsValuesAsync(new ParamsValuesRequest { IdVehicle = 99, From = Now - H, To = Now }, null));
-            Assert.Equal(ReqResult.Fail, req.RequestResult);
-            Assert.Equal(ResultCodes.VehicleNotFound, req.ResultCode);
+            req = Done(CacheMgr.GetParamsValuesAsync(new ParamsValuesRequest { IdVehicle = 99, From = Now - H, To = Now }, null), 60);
+            Refused(req, ResultCodes.VehicleNotFound);
         }
 
         [Fact]
         public void SpeedLimits_OfAVehicleInThePeriod()
         {
-            CacheRequest req = Done(CacheMgr.GetSpeedLimitsAsync(new SpeedLimitsRequest { IdVehicle = 1, From = Now - 48 * H, To = Now }, null));
+            CacheRequest req = Done(CacheMgr.GetSpeedLimitsAsync(new SpeedLimitsRequest { IdVehicle = 1, From = Now - 48 * H, To = Now }, null), 60);
 
             Assert.Equal(ResultCodes.Ok, req.ResultCode);
             Assert.Equal(new byte[] { 50, 90 }, ((List<SpeedLimit>)req.RequestReply).Select(l => l.Limit));
 
-            req = Done(CacheMgr.GetSpeedLimitsAsync(new SpeedLimitsRequest { IdVehicle = 99, From = Now - 48 * H, To = Now }, null));
+            req = Done(CacheMgr.GetSpeedLimitsAsync(new SpeedLimitsRequest { IdVehicle = 99, From = Now - 48 * H, To = Now }, null), 60);
             Assert.Equal(ResultCodes.VehicleNotFound, req.ResultCode);
         }
 
         [Fact]
         public void ActiveCars_AreTheVehiclesWithRoutesInThePeriod()
         {
-            CacheRequest req = Done(CacheMgr.ActivCarsAsync(new ActiveCarsRequest { From = Now - 48 * H, To = Now, IdRequest = 77 }, null));
+            CacheRequest req = Done(CacheMgr.ActivCarsAsync(new ActiveCarsRequest { From = Now - 48 * H, To = Now, IdRequest = 77 }, null), 60);
 
             Assert.Equal(ResultCodes.Ok, req.ResultCode);
             var reply = (ActiveCarsReply)req.RequestReply;

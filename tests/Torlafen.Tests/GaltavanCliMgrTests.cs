@@ -52,9 +52,7 @@ namespace Torlafen.Tests
                 Assert.Equal("fleet", sent.S_DBName);
                 Assert.Equal("1.2.3", sent.S_AppVersion);
 
-                DateTime end = DateTime.UtcNow.AddSeconds(20);
-                while (cli.AuthorizationState != AuthorizationStatus.LicenseFail && DateTime.UtcNow < end)
-                    Thread.Sleep(10);
+                ThreadTests.WaitFor(() => cli.AuthorizationState == AuthorizationStatus.LicenseFail);
                 Assert.Equal(AuthorizationStatus.LicenseFail, cli.AuthorizationState);
                 Thread.Sleep(200);
                 Assert.False(cli.IsConnected);

@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using Torlafen.CliSrvComm;
 using Torlafen.Log;
 using Xunit;
@@ -88,17 +87,6 @@ namespace Torlafen.Tests
             listener.Stop();
         }
 
-        static bool WaitFor(Func<bool> cond)
-        {
-            DateTime end = DateTime.UtcNow + Wait;
-            while (!cond())
-            {
-                if (DateTime.UtcNow > end) return false;
-                Thread.Sleep(5);
-            }
-            return true;
-        }
-
         static T Take<T>(Peer peer) where T : NetPacket
         {
             NetPacket p;
@@ -119,7 +107,7 @@ namespace Torlafen.Tests
                 client.Start();
 
                 server.OfferKey();
-                Assert.True(WaitFor(() => server.IsEncrypted && client.IsEncrypted));
+                Assert.True(ThreadTests.WaitFor(() => server.IsEncrypted && client.IsEncrypted));
 
                 client.AddToSendingQueue(new HelloPacketNew { LicenceKey = "LIC-TEST", Login = "jan", DBName = "fleet", AppVersion = "2.1" });
                 var hello = Take<HelloPacketNew>(server);
@@ -172,7 +160,7 @@ namespace Torlafen.Tests
                 Assert.True(client.SendPacket(new HelloPacketNew { Login = "jan" }));
 
                 Exception error = null;
-                Assert.True(WaitFor(() =>
+                Assert.True(ThreadTests.WaitFor(() =>
                 {
                     try { return server.ReceivePacket() != null; }
                     catch (Exception e) { error = e; return true; }

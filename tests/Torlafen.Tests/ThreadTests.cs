@@ -7,7 +7,7 @@ namespace Torlafen.Tests
 {
     public class ThreadTests
     {
-        static bool WaitFor(Func<bool> cond)
+        internal static bool WaitFor(Func<bool> cond)
         {
             DateTime end = DateTime.UtcNow.AddSeconds(20);
             while (!cond())
