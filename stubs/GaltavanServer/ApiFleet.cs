@@ -8,7 +8,6 @@ using System.Linq;
 using DataObjects;
 using Galtavan.Requests;
 using Torlafen.DataTypes;
-using Vehicle = DataObjects.Vehicle;
 
 namespace GaltavanServer
 {
@@ -38,7 +37,7 @@ namespace GaltavanServer
             {
                 Device dev = FindDevice(r.IdDevice);
                 if (dev == null) return Refuse(RequestType.ConnectDevice, ResultCodes.DeviceNotExists);
-                if (Store.Select(d.Vehicles, x => x.IdMeasureObject, new List<int> { r.IdVehicle }).Count == 0)
+                if (FindVehicle(r.IdVehicle) == null)
                     return Refuse(RequestType.ConnectDevice, ResultCodes.VehicleNotFound);
                 if (dev.IdMeasureObject > 0 && dev.IdMeasureObject != r.IdVehicle)
                     return Refuse(RequestType.ConnectDevice, ResultCodes.DeviceConnectedToOtherCar);
@@ -77,7 +76,7 @@ namespace GaltavanServer
             });
             On<GetFuelCapacityRequest>((r, a) =>
             {
-                if (Store.Select(d.Vehicles, x => x.IdMeasureObject, new List<int> { r.IdVehicle }).Count == 0)
+                if (FindVehicle(r.IdVehicle) == null)
                     return Refuse(RequestType.GetFuelCapacity, ResultCodes.VehicleNotFound);
                 double capacity;
                 lock (d.FuelCapacities) d.FuelCapacities.TryGetValue(r.IdVehicle, out capacity);
@@ -165,6 +164,12 @@ namespace GaltavanServer
                 }
                 return new DelUserReply();
             });
+        }
+
+        /// <summary>A copy of the vehicle with the id, or null.</summary>
+        private Vehicle FindVehicle(int id)
+        {
+            return Store.Select(Store.Data.Vehicles, x => x.IdMeasureObject, new List<int> { id }).Select(x => x.Clone()).FirstOrDefault();
         }
 
         /// <summary>A copy of the device with the id, or null.</summary>

@@ -15,7 +15,6 @@ using System.Text;
 using DataObjects;
 using Galtavan.Requests;
 using Torlafen.DataTypes;
-using Vehicle = DataObjects.Vehicle;
 
 namespace GaltavanServer
 {
@@ -70,8 +69,9 @@ namespace GaltavanServer
                 var cols = Enum.GetValues(typeof(VatReportConfig.Columns)).Cast<VatReportConfig.Columns>().ToList();
                 var lines = new List<List<string>> { cols.Select(c => VatReportConfig.Names[lang][c]).ToList() };
                 List<RepVatRecord> records = VatRecords(r.VehicleId, r.From, r.To);
+                List<Person> persons = Store.Select(d.Persons, x => x.IdPerson, null);
                 for (int i = 0; i < records.Count; i++)
-                    lines.Add(VatReportConfig.GetColumnsVaues(cols, records[i], Store.Select(d.Persons, x => x.IdPerson, null).FirstOrDefault(p => p.IdPerson == records[i].IdWorker), i + 1));
+                    lines.Add(VatReportConfig.GetColumnsVaues(cols, records[i], persons.FirstOrDefault(p => p.IdPerson == records[i].IdWorker), i + 1));
                 lines.Add(VatReportConfig.GetSummaryVaues(cols, new RepVatRecord { Distance = (float)VatReportConfig.Summary(records) }));
                 Mail(r.Email, VatReportConfig.Translator[lang][VatReportConfig.Words.MailSubject], "VAT_" + r.VehicleId + "_" + r.From + "_" + r.To + ".csv", Csv(lines));
                 return new RepVatMailReply();
@@ -218,12 +218,10 @@ namespace GaltavanServer
             });
 
             // Account and catalogues: registration needs no session.
-            ApiHandlers[RequestType.CreateAccount] = body =>
+            Open<CreateAccountRequest>(r =>
             {
-                var r = new CreateAccountRequest();
-                r.Deserialize(Reader(body));
                 Log("api CreateAccount login={0} device={1}", r.Login, r.SerialNR);
-                lock (ReportsLocker)
+                lock (d.Accounts) // as AddUser, which also adds accounts
                 {
                     if (d.Accounts.Any(x => x.User.Login == r.Login)) return new CreateAccountReply { Result = ECreateAccountResult.NotUniqLogin };
                     Device dev = Store.Select(d.Devices, x => x.IdDevice, null).FirstOrDefault(x => x.SerialNR == r.SerialNR);
@@ -232,7 +230,7 @@ namespace GaltavanServer
                     d.Accounts.Add(new Account { Password = r.Password, User = user, Vehicles = new List<int> { dev.IdMeasureObject } });
                     return new CreateAccountReply { Result = ECreateAccountResult.OK };
                 }
-            };
+            });
             On<VehiclesMarksRequest>((r, a) => new VehiclesMarksReply { Marks = d.VehicleMarks.Select(x => x.Clone()).ToList() });
             On<VehicleModelsRequest>((r, a) => new VehicleModelsReply { Models = d.VehicleModels.Where(x => x.IdMark == r.IdMark).Select(x => x.Clone()).ToList() });
 
@@ -401,9 +399,8 @@ namespace GaltavanServer
         /// <summary>Sets a vehicle's switch (a card file change of the vehicle).</summary>
         private GaltavanReply Switch(RequestType type, Account a, int idVehicle, Action<Vehicle> set)
         {
-            Vehicle v = Store.Select(Store.Data.Vehicles, x => x.IdMeasureObject, new List<int> { idVehicle }).FirstOrDefault();
+            Vehicle v = FindVehicle(idVehicle);
             if (v == null || !a.Vehicles.Contains(idVehicle)) return Refuse(type, ResultCodes.VehicleNotFound);
-            v = v.Clone();
             set(v);
             return Written(type, Store.Mod(Store.Data.Vehicles, x => x.IdMeasureObject, CardFiles.Vehicle, v));
         }

@@ -45,7 +45,7 @@ namespace GaltavanServer
             On<ActiveCarsRequest>((r, a) => new ActiveCarsReply
             {
                 IdRequest = r.IdRequest,
-                Vehicles = a.Vehicles.Where(v => InPeriod(d.Routes.Concat(d.OpenRoutes).ToList(), s => s.IdVehicle == v, r.From, r.To).Count > 0).ToList(),
+                Vehicles = a.Vehicles.Where(v => d.Routes.Concat(d.OpenRoutes).Any(s => s.IdVehicle == v && s.StartTime >= r.From && s.StartTime <= r.To)).ToList(),
             });
 
             On<SpeedLimitsRequest>((r, a) => !a.Vehicles.Contains(r.IdVehicle) ? Refuse(RequestType.SpeedLimits, ResultCodes.VehicleNotFound)

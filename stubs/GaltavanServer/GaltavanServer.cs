@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-using AppsLibrary.Communication.MyCarWebService;
 using DataObjects;
 using Galtavan.Requests;
 using MyCarWebAPIsrv.API;
@@ -22,7 +21,6 @@ using MyCarWebApi.Presentation.Http.UserPermissions;
 using MyCarWebApi.Presentation.Http.UserSession;
 using Newtonsoft.Json;
 using Torlafen.DataTypes;
-using Vehicle = DataObjects.Vehicle;
 
 namespace GaltavanServer
 {
@@ -95,7 +93,7 @@ namespace GaltavanServer
         /// <summary>Pushes a tachograph status to every open WebSocket.</summary>
         public void PushTachoStatus(WSTachoStatus status)
         {
-            string json = JsonConvert.SerializeObject(new { DataType = EDataType.TachoStatus, Data = status });
+            string json = TachoJson(status);
             lock (Sockets)
             {
                 Sockets.RemoveAll(s => !s.Open);
@@ -159,27 +157,36 @@ namespace GaltavanServer
             return Binary(handler(msg.Body));
         }
 
+        /// <summary>Serves a request type that needs no session.</summary>
+        private void Open<TReq>(Func<TReq, GaltavanReply> fn) where TReq : GaltavanRequest, new()
+        {
+            ApiHandlers[new TReq().Type] = body =>
+            {
+                var req = new TReq();
+                req.Deserialize(Reader(body));
+                return fn(req);
+            };
+        }
+
         /// <summary>Serves a request type that needs a session; the handler gets the session's account.</summary>
         private void On<TReq>(Func<TReq, Account, GaltavanReply> fn) where TReq : GaltavanRequest, new()
         {
             RequestType type = new TReq().Type;
-            ApiHandlers[type] = body =>
+            Open<TReq>(req =>
             {
-                var req = new TReq();
-                req.Deserialize(Reader(body));
                 Account account;
                 lock (Sessions) Sessions.TryGetValue(req.SessionID, out account);
                 Log("api {0} session={1}{2}", type, req.SessionID, account == null ? " (no session)" : "");
                 if (account == null) return Refuse(type, ResultCodes.SessionNotFound);
                 return fn(req, account);
-            };
+            });
         }
 
         private GaltavanReply Login(LoginRequest req)
         {
-            Account account = Store.FindAccount(req.ClientID, req.Login);
+            Account account = Store.FindAccount(req.ClientID, req.Login, req.Password);
             Log("api Login client={0} login={1}", req.ClientID, req.Login);
-            if (account == null || account.Password != req.Password)
+            if (account == null)
                 return new LoginReply(ResultCodes.UserNotFound);
             var reply = new LoginReply();
             lock (Sessions)
@@ -198,12 +205,7 @@ namespace GaltavanServer
         private void RegisterApi()
         {
             ServerData d = Store.Data;
-            ApiHandlers[RequestType.Login] = body =>
-            {
-                var req = new LoginRequest();
-                req.Deserialize(Reader(body));
-                return Login(req);
-            };
+            Open<LoginRequest>(Login);
             On<LogoutRequest>((r, a) =>
             {
                 lock (Sessions) Sessions.Remove(r.SessionID);
@@ -226,8 +228,8 @@ namespace GaltavanServer
             On<ParametersListRequests>((r, a) => new ParametersListReply { Params = Store.Select(d.Parameters, x => x.IdParam, null) });
             On<AlarmsCountRequest>((r, a) => new AlarmsCountReply
             {
-                AreaAlarms = d.Alarms.Count(x => !x.Readed && x.Type == TriggerType.alertEntryArea),
-                Alarms = d.Alarms.Count(x => !x.Readed && x.Type != TriggerType.alertEntryArea),
+                AreaAlarms = d.Alarms.Count(x => !x.Readed && ListOf(x) == AlarmUserType.Area),
+                Alarms = d.Alarms.Count(x => !x.Readed && ListOf(x) == AlarmUserType.Alerts),
                 Notifications = 0,
             });
             On<StatusRequest>((r, a) =>
@@ -343,8 +345,8 @@ namespace GaltavanServer
                 case "AuthenticateUser":
                 {
                     var req = JsonConvert.DeserializeObject<AuthenticateUserRequest>(body);
-                    Account a = Store.FindAccount(req.DB, req.Login);
-                    if (a == null || a.Password != req.Password) return Json(Refused<AuthenticateUserResponse>(ResultCode.NotValidCredentials));
+                    Account a = Store.FindAccount(req.DB, req.Login, req.Password);
+                    if (a == null) return Json(Refused<AuthenticateUserResponse>(ResultCode.NotValidCredentials));
                     string id = Guid.NewGuid().ToString("N");
                     lock (WebSessions) WebSessions[id] = a;
                     return Json(new MyCarWebResponse<AuthenticateUserResponse> { Result = new AuthenticateUserResponse { Token = new TokenDto { SessionId = id } } });
@@ -352,8 +354,8 @@ namespace GaltavanServer
                 case "GetUserPermissions":
                 {
                     var req = JsonConvert.DeserializeObject<GetUserPermissionsRequest>(body);
-                    Account a = Store.FindAccount(req.DB, req.Login);
-                    if (a == null || a.Password != req.Password) return Json(Refused<GetUserPermissionsResponse>(ResultCode.NotValidCredentials));
+                    Account a = Store.FindAccount(req.DB, req.Login, req.Password);
+                    if (a == null) return Json(Refused<GetUserPermissionsResponse>(ResultCode.NotValidCredentials));
                     var p = new MyCarUserPermissionsDto();
                     p.Clients.Add(Store.Data.ClientID);
                     p.Modules.AddRange(a.Modules);
@@ -398,7 +400,12 @@ namespace GaltavanServer
             Account a = WebSession(conn.SessionId);
             lock (Sockets) Sockets.Add(conn);
             foreach (WSTachoStatus s in Store.Data.TachoStatuses.Where(t => a.Vehicles.Contains(t.IdVehicle)))
-                conn.SendText(JsonConvert.SerializeObject(new { DataType = EDataType.TachoStatus, Data = s }));
+                conn.SendText(TachoJson(s));
+        }
+
+        private static string TachoJson(WSTachoStatus status)
+        {
+            return JsonConvert.SerializeObject(new { DataType = EDataType.TachoStatus, Data = status });
         }
         #endregion
 

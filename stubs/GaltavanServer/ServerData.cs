@@ -119,9 +119,6 @@ namespace GaltavanServer
         private readonly List<CardFileChange> Changes = new List<CardFileChange>();
         private long LastChangeTime;
 
-        /// <summary>Operation codes of a card file change (001 ModTypes).</summary>
-        public const byte OpAdd = (byte)ModTypes.InsRecord, OpMod = (byte)ModTypes.ModRecord, OpDel = (byte)ModTypes.DelRecord;
-
         public DataStore(ServerData data)
         {
             Data = data;
@@ -139,6 +136,13 @@ namespace GaltavanServer
             return Data.Accounts.FirstOrDefault(a => a.User.Login == login);
         }
 
+        /// <summary>The account with the login and password, or null.</summary>
+        public Account FindAccount(string clientID, string login, string password)
+        {
+            Account a = FindAccount(clientID, login);
+            return a != null && a.Password == password ? a : null;
+        }
+
         /// <summary>Records from a list: all of them when ids is empty, else those with the ids.</summary>
         public List<T> Select<T>(List<T> list, Func<T, int> id, List<int> ids)
         {
@@ -154,7 +158,7 @@ namespace GaltavanServer
                 int newId = list.Count == 0 ? 1 : list.Max(id) + 1;
                 setId(item, newId);
                 list.Add(item);
-                AddChange(cardFile, newId, OpAdd);
+                AddChange(cardFile, newId, ModTypes.InsRecord);
                 return newId;
             }
         }
@@ -167,7 +171,7 @@ namespace GaltavanServer
                 int idx = list.FindIndex(x => id(x) == id(item));
                 if (idx < 0) return false;
                 list[idx] = item;
-                AddChange(cardFile, id(item), OpMod);
+                AddChange(cardFile, id(item), ModTypes.ModRecord);
                 return true;
             }
         }
@@ -178,7 +182,7 @@ namespace GaltavanServer
             lock (Locker)
             {
                 if (list.RemoveAll(x => id(x) == recordId) == 0) return false;
-                AddChange(cardFile, recordId, OpDel);
+                AddChange(cardFile, recordId, ModTypes.DelRecord);
                 return true;
             }
         }
@@ -190,12 +194,13 @@ namespace GaltavanServer
                 return Changes.Where(c => c.LastChange > lastChange).Select(c => c.Clone()).ToList();
         }
 
-        private void AddChange(CardFiles cardFile, int idRecord, byte operation)
+        /// <summary>Records a card file change; its operation code is the 001 ModTypes value.</summary>
+        private void AddChange(CardFiles cardFile, int idRecord, ModTypes operation)
         {
             // Each change gets its own time, so changes made within one millisecond keep their order.
             long now = Tools.ToMyCarTimeLong(DateTime.UtcNow);
             LastChangeTime = Math.Max(now, LastChangeTime + 1);
-            Changes.Add(new CardFileChange { CardFile = cardFile, IdRecord = idRecord, LastChange = LastChangeTime, Operation = operation });
+            Changes.Add(new CardFileChange { CardFile = cardFile, IdRecord = idRecord, LastChange = LastChangeTime, Operation = (byte)operation });
         }
     }
 }

@@ -23,11 +23,6 @@ namespace PhoneHost
 
         public static PhonePlatformServices Current { get; private set; }
 
-        /// <summary>
-        /// Answers each alert the app shows (true = accept button); the default is the cancel
-        /// button.
-        /// </summary>
-        public Func<AlertArguments, bool> AlertAnswer = a => false;
         public event Action<AlertArguments> AlertShown;
 
         PhonePlatformServices()
@@ -49,7 +44,7 @@ namespace PhoneHost
                 MessagingCenter.Subscribe<Page, AlertArguments>(Current, Page.AlertSignalName, (page, alert) =>
                 {
                     Current.AlertShown?.Invoke(alert);
-                    alert.SetResult(Current.AlertAnswer(alert));
+                    alert.SetResult(false); // each alert is answered with its cancel button
                 });
             }
             return Current;

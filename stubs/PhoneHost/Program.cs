@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using MyCar;
 using MyCar.Shared.Firebase;
-using Xamarin.Forms;
 
 namespace PhoneHost
 {
