@@ -63,7 +63,7 @@ namespace ElteRo.CommonClasses.Fleet
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ((int)Type * 397) ^ (User == null ? 0 : User.GetHashCode());
         }
     }
 }
