@@ -59,6 +59,13 @@ namespace Torlafen.Devices.Tests
             Assert.Equal(Torlafen.DataTypes.DeviceType.ITekV2, msg.DevType);
             Assert.Contains(msg.S_TelemetricValues, v => v.S_ID == 2 && v.S_LValue == 7);
 
+            // A one-bit flag at bit 14 of a 4-byte value (id 128).
+            var flags = new List<byte>(BitConverter.GetBytes(0L)) { (byte)EGenerateRecordReason.Interval, 128 };
+            flags.AddRange(BitConverter.GetBytes(1u << 14));
+            var flagRec = new FrV2RequestTelemetryRecord(Frame(EITekV2FrameType.RequestTelemetryRecord, 42, flags.ToArray()));
+            Assert.True(flagRec.Parse());
+            Assert.True(flagRec.GetValue(128, 14, 1).BValue);
+
             var built = new FrV2RequestSetOutState(2, FrV2RequestSetOutState.EStateType.On, 77);
             var read = new FrV2RequestSetOutState(built.Buffer);
             Assert.True(read.Parse());

@@ -391,7 +391,7 @@ namespace ElteRo.DeviceSharedObj.ITekV2
                 if (valueInfo.BitsCount == 0 || valueInfo.BitsCount == 16)
                     val.LValue = value;
                 else
-                    val.LValue = CalcShiftLE(value, valueInfo.BitsShift, valueInfo.BitsCount);
+                    val.LValue = CalcShiftLE(value >> ((valueInfo.BitsShift / 8) * 8), valueInfo.BitsShift, valueInfo.BitsCount);
 
                 val.DValue = (val.LValue * valueInfo.Multiplier) + valueInfo.Offset;
                 val.BValue = val.LValue != 0;
@@ -433,7 +433,7 @@ namespace ElteRo.DeviceSharedObj.ITekV2
                 if (valueInfo.BitsCount == 0 || valueInfo.BitsCount == 32)
                     val.LValue = value;
                 else
-                    val.LValue = CalcShiftLE(value, valueInfo.BitsShift, valueInfo.BitsCount);
+                    val.LValue = CalcShiftLE(value >> ((valueInfo.BitsShift / 8) * 8), valueInfo.BitsShift, valueInfo.BitsCount);
 
                 val.DValue = (val.LValue * valueInfo.Multiplier) + valueInfo.Offset;
                 val.BValue = val.LValue != 0;
