@@ -262,7 +262,7 @@ namespace ElteRo.DeviceSharedObj.ITekV2.TelemetricDataDescription
 
             Add(telemetricsInfo, 0, 32, "CAN Air Used", ETelemetricValueType.Unsigned, UInt64.MaxValue, 100, 0, "g", "Skumulowana masa powietrza, która przepłynęła przez kolektor dolotowy", "", "189");
 
-            Add(telemetricsInfo, 0, 32, "SelfDiagnostic Status", ETelemetricValueType.Signed, UInt64.MaxValue, 100, 0, "g", "Status autodiagnostyki urządzenia\r\n<0 - autodiagnostyka nieuruchomiona lub niezakończona\r\n0 - autodiagnostyka zakończona sukcesem\r\n> 0 - autodiagnostyka zakończona błędem (poszczególne bity zawierają status poszczególnych modułów)", "", "190");
+            Add(telemetricsInfo, 0, 32, "SelfDiagnostic Status", ETelemetricValueType.Signed, UInt64.MaxValue, 1, 0, "", "Status autodiagnostyki urządzenia\r\n<0 - autodiagnostyka nieuruchomiona lub niezakończona\r\n0 - autodiagnostyka zakończona sukcesem\r\n> 0 - autodiagnostyka zakończona błędem (poszczególne bity zawierają status poszczególnych modułów)", "", "190");
 
             // One parameter ID packs four consecutive fields: latitude in bits 0-31, longitude in
             // 32-63, speed in 64-79 and course in 80-95, for 96 bits in total. 2147483647 is the
