@@ -181,6 +181,20 @@ namespace Torlafen.Devices.Tests
             var withBits = cat.GetParamInfoList().First(p => p.GetBinaryParamList().Count > 0);
             var bit = withBits.GetBinaryParamList()[0];
             Assert.Same(bit, cat.GetBinaryParamInfo(withBits.ID, bit.Bitmask));
+            Assert.Equal(" Second front hydraulic turned on", cat.GetBinaryParamInfo((int)ETeltonikaSubtype.FMB640, 39, 1UL << 47).Name);
+            Assert.Equal(" Left joystick moved right", cat.GetBinaryParamInfo((int)ETeltonikaSubtype.FMB640_CAN, 39, 1UL << 55).Name);
+            Assert.Equal(" Left joystick moved right", cat.GetBinaryParamInfo(124, 1UL << 55).Name);
+
+            // A battery temperature below zero: raw -10 is -1.0 °C.
+            var r = RecordStart();
+            r.AddRange(new byte[] { 141, 1, 0, 1, 141 });
+            r.AddRange(BE(-10, 2));
+            r.AddRange(new byte[] { 0, 0 });
+            var f = new TeltonikaFrame(1, AvlFrame(8, 1, r.ToArray()), ETeltonikaSubtype.FMB640);
+            Assert.True(f.Parse());
+            var temperature = f.Records.Single().GetParamValues().Single(v => v.ID == 141);
+            Assert.Equal(-1.0, temperature.DValue, 6);
+            Assert.False(temperature.ValueError);
         }
     }
 }

@@ -716,9 +716,9 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021 {
             this.Add(0x2F, "Security State Flags", 8, ESignType.Unsigned, 0, long.MaxValue, 1, "",
                 "Security State Flag", "FMB640");
 
-            // Signed range with Unsigned type: the minimum of -600 cannot occur if the raw value
-            // is read as unsigned.
-            this.Add(0x8D, "Battery Temperature", 2, ESignType.Unsigned, -600, 1270, 0.1, "°C",
+            // Signed range with Signed type: the minimum of -600 can occur because the raw value
+            // is read as signed.
+            this.Add(0x8D, "Battery Temperature", 2, ESignType.Signed, -600, 1270, 0.1, "°C",
                 "Degrees, °C", "FMB640");
 
             this.Add(0x8E, "Battery Level Percent", 1, ESignType.Unsigned, 0, 255, 0.1, "%",
@@ -2215,7 +2215,7 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021 {
 
             this.AddBinary(39, 70368744177664, " Low salt (sand) level", "Kontrolki maszyn rolniczych", "");
 
-            this.AddBinary(39, 36028797018963968, " Second front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
+            this.AddBinary(39, 140737488355328, " Second front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
 
             this.AddBinary(39, 281474976710656, " Third front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
 
@@ -2231,9 +2231,8 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021 {
 
             this.AddBinary(39, 18014398509481984, " Rear three-point Hitch turned on", "Kontrolki maszyn rolniczych", "");
 
-            // This mask is bit 63; it is larger than long.MaxValue, so the mask parameter must
-            // take an unsigned 64-bit value or this literal would not compile.
-            this.AddBinary(39, 9223372036854775808, " Left joystick moved right", "Kontrolki maszyn rolniczych", "");
+            // This mask is bit 55, just below the other left joystick bits 56-58.
+            this.AddBinary(39, 36028797018963968, " Left joystick moved right", "Kontrolki maszyn rolniczych", "");
 
             this.AddBinary(39, 72057594037927936, " Left joystick moved left", "Kontrolki maszyn rolniczych", "");
 
