@@ -270,7 +270,7 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021
             Add(45, "Harvesting Drum RPM", 2, ESignType.Unsigned, 0, 65535, 1, "rpm", "Harvesting Drum RPM, RPM", "FMB640 CAN");
             Add(46, "Gap Under Harvesting Drum", 1, ESignType.Unsigned, 0, 255, 1, "mm", "Gap Under Harvesting Drum, mm", "FMB640 CAN");
             Add(47, "Security State Flags", 8, ESignType.Unsigned, 0, long.MaxValue, 1, "", "Security State Flag", "FMB640 CAN");
-            Add(141, "Battery Temperature", 2, ESignType.Unsigned, -600, 1270, 0.1, "°C", "Degrees, °C", "FMB640 CAN");
+            Add(141, "Battery Temperature", 2, ESignType.Signed, -600, 1270, 0.1, "°C", "Degrees, °C", "FMB640 CAN");
             Add(142, "Battery Level Percent", 1, ESignType.Unsigned, 0, 255, 0.1, "%", "Value in percentages,\u00A0%", "FMB640 CAN");
             // Door bits combine by addition. For example, 8448 = 256 + 8192 means the front left
             // door and the trunk are open.
@@ -869,7 +869,7 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021
             AddBinary(39, 17592186044416, " High Pressure washer (Karcher)", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 35184372088832, " Salt (sand) disperser ON", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 70368744177664, " Low salt (sand) level", "Kontrolki maszyn rolniczych", "");
-            AddBinary(39, 36028797018963968, " Second front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
+            AddBinary(39, 140737488355328, " Second front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 281474976710656, " Third front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 562949953421312, " Fourth front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 1125899906842624, " Second rear hydraulic turned on", "Kontrolki maszyn rolniczych", "");
@@ -877,10 +877,8 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021
             AddBinary(39, 4503599627370496, " Fourth rear hydraulic turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 9007199254740992, " Front three-point Hitch turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 18014398509481984, " Rear three-point Hitch turned on", "Kontrolki maszyn rolniczych", "");
-            // This literal is 2^63, the top bit of the 64-bit flag word; it is above
-            // long.MaxValue, so C# types it as ulong and the mask argument has to accept that
-            // type.
-            AddBinary(39, 9223372036854775808, " Left joystick moved right", "Kontrolki maszyn rolniczych", "");
+            // This mask is bit 55, just below the other left joystick bits 56-58.
+            AddBinary(39, 36028797018963968, " Left joystick moved right", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 72057594037927936, " Left joystick moved left", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 144115188075855872, " Left joystick moved front", "Kontrolki maszyn rolniczych", "");
             AddBinary(39, 288230376151711744, " Left joystick moved back", "Kontrolki maszyn rolniczych", "");
