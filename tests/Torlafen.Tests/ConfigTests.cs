@@ -65,6 +65,9 @@ namespace Torlafen.Tests
                 Assert.Equal(AcceptFuelChange.Accepted, back.GradeSummary.AcceptMatrix[2, 3]);
                 Assert.Equal(AcceptFuelChange.UserDiscard, back.GradeSummary.AcceptMatrix[4, 0]);
                 Assert.StartsWith("<FuelAlg>", back.XmlConfguration);
+                // A double is written as it is read back, with a decimal comma.
+                back.PutValue("/MainParams/Extra", 1.5);
+                Assert.Equal(1.5, back.GetDouble("/MainParams/Extra"));
             }
         }
 

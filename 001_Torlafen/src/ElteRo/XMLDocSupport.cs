@@ -53,8 +53,12 @@ namespace ElteRo
             catch (Exception ex)
             {
                 // On failure the document is reset to an empty root element, so later reads return
-                // null or defaults and PutValue can still build nodes and save.
-                mXmlDoc.LoadXml(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<{0}></{0}>", mRootName));
+                // null or defaults and PutValue can still build nodes and save. With no root name
+                // the document is only emptied: reads return null and PutValue throws.
+                if (string.IsNullOrEmpty(mRootName))
+                    mXmlDoc.RemoveAll();
+                else
+                    mXmlDoc.LoadXml(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<{0}></{0}>", mRootName));
 
                 mIsLoaded = false;
 
@@ -76,7 +80,10 @@ namespace ElteRo
             }
             catch (Exception ex)
             {
-                mXmlDoc.LoadXml(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<{0}></{0}>", mRootName));
+                if (string.IsNullOrEmpty(mRootName))
+                    mXmlDoc.RemoveAll();
+                else
+                    mXmlDoc.LoadXml(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<{0}></{0}>", mRootName));
 
                 mIsLoaded = false;
                 FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.Error, ex);
@@ -90,9 +97,8 @@ namespace ElteRo
             mXmlDoc.LoadXml(xml);
             if (string.IsNullOrEmpty(mRootName))
             {
-                // Only when no root name was given: the first child is taken as the root, which is
-                // the XML declaration node if the text starts with one.
-                mRootName = mXmlDoc.FirstChild.Name;
+                // Only when no root name was given: the document element is taken as the root.
+                mRootName = mXmlDoc.DocumentElement.Name;
             }
             mIsLoaded = true;
             mIsModified = false;
@@ -270,8 +276,8 @@ namespace ElteRo
         public double GetDouble(string xPath)
         {
             string v = GetValue(xPath);
-            // Decimal comma expected: "1,5" reads as 1.5. PutValue(double) writes with the current
-            // culture, so the two match only when that culture also uses a comma.
+            // Decimal comma expected: "1,5" reads as 1.5. PutValue(double) writes with the same
+            // culture.
             if (v != null)
                 return Convert.ToDouble(v, new CultureInfo("pl-PL"));
 
@@ -427,7 +433,7 @@ namespace ElteRo
 
         public void PutValue(string xPath, double value)
         {
-            PutValue(xPath, Convert.ToString(value));
+            PutValue(xPath, Convert.ToString(value, new CultureInfo("pl-PL")));
         }
 
         public void PutValue(string xPath, DateTime value)
@@ -499,9 +505,8 @@ namespace ElteRo
                 // "Cfg/A", then "Cfg/A/B".
                 if (mXmlDoc.SelectSingleNode(xPathToCurrent) == null)
                 {
-                    // Appending text to InnerXml re-parses the node's children, so pathElement
-                    // must be a plain element name with no predicates or attributes.
-                    node.InnerXml += "<" + pathElement + "></" + pathElement + ">";
+                    // pathElement must be a plain element name with no predicates or attributes.
+                    node.AppendChild(mXmlDoc.CreateElement(pathElement));
                 }
                 // Re-selects the prefix so node points at the new element and the next step adds
                 // under it.
