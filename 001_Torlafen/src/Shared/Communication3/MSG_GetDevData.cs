@@ -73,14 +73,13 @@ namespace Shared.Communication3
 		public DateTime S_RangeTo = DateTime.Now;
 
 		/// <summary>
-		/// Compares filter type, serial, device type and range. S_BeginTime is not compared. Any
-		/// object of another type throws instead of returning false. GetHashCode is not overridden,
-		/// so hashed collections do not follow this equality.
+		/// Compares filter type, serial, device type and range. S_BeginTime is not compared. Null or
+		/// an object of another type returns false. GetHashCode uses the same fields.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
 			if (!(obj is MSG_DevDataFilter))
-				throw new ArgumentException("Obj is not DevDataFilter reference.");
+				return false;
 			MSG_DevDataFilter objCast = (MSG_DevDataFilter)obj;
 
 			if (this.S_FilterType != objCast.S_FilterType)
@@ -95,6 +94,11 @@ namespace Shared.Communication3
 				return false;
 
 			return true;
+		}
+
+		public override int GetHashCode()
+		{
+			return S_FilterType.GetHashCode() ^ (S_SerialNo == null ? 0 : S_SerialNo.GetHashCode()) ^ DevType.GetHashCode() ^ S_RangeFrom.GetHashCode() ^ S_RangeTo.GetHashCode();
 		}
 	}
     #endregion
