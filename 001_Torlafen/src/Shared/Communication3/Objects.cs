@@ -24,17 +24,23 @@ namespace Shared.Communication3
 
         override public int GetHashCode()
         {
-            // Uses reference identity while Equals compares fields, so two equal filters can get
-            // different hash codes; keep that in mind before using this type as a dictionary key
-            // or in a set.
-            return base.GetHashCode();
+            // Built from the same fields that Equals compares, so equal filters share a hash code.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + FilterType.GetHashCode();
+                hash = hash * 31 + (SerialNo == null ? 0 : SerialNo.GetHashCode());
+                hash = hash * 31 + DevType.GetHashCode();
+                hash = hash * 31 + RangeFrom.GetHashCode();
+                hash = hash * 31 + RangeTo.GetHashCode();
+                return hash;
+            }
         }
 
         override public bool Equals(object obj)
         {
-            // Passing null or another type throws instead of returning false, so collections or
-            // calls that compare against arbitrary objects will see ArgumentException.
-            if (!(obj is DevDataFilter)) throw new System.ArgumentException("Obj is not DevDataFilter reference.");
+            // Null or another type is never equal.
+            if (!(obj is DevDataFilter)) return false;
             DevDataFilter objRecord = (DevDataFilter)obj;
             if (this.FilterType != objRecord.FilterType) return false;
             if( this.SerialNo != objRecord.SerialNo) return false;
