@@ -305,6 +305,7 @@ namespace Torlafen.Cache
           if (mRefreshMsg.TryGetValue(0, out modType) && modType == ModTypes.AllRecords)
           {
             GetAllRecords();
+            mRefreshMsg.Clear();
             // Raised only for a full reload triggered by a message, not on first load or
             // RefreshAll.
             if (RefreshEvent != null) RefreshEvent(this);
@@ -554,6 +555,7 @@ namespace Torlafen.Cache
         command.Transaction = trans;
         command.CommandText = mSqlSelStr;
         reader = command.ExecuteReader();
+        mItemsColl.Clear();
         while (reader.Read())
         {
           TCacheObject obj = Activator.CreateInstance<TCacheObject>();
