@@ -96,6 +96,8 @@ namespace Torlafen.Tests
                 string file = dir.File("main.xml");
                 cfg.WriteToFile(file);
                 MainConfiguration back = MainConfiguration.LoadFromFile(file);
+                // Loading closes the file, so it can be written again.
+                cfg.WriteToFile(file);
 
                 Assert.Equal(1715, back.Server.Port);
                 Assert.True(back.Server.UsingSSL);

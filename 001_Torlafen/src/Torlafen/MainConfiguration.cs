@@ -69,7 +69,7 @@ namespace Torlafen
                 public static MainConfiguration LoadFromFile(string fileName)
                 {
                     XmlSerializer s = new XmlSerializer(typeof(MainConfiguration));
-                    using (var reader = XmlReader.Create(new StreamReader(fileName, Encoding.UTF8)))
+                    using (var reader = XmlReader.Create(new StreamReader(fileName, Encoding.UTF8), new XmlReaderSettings { CloseInput = true }))
                         if (s.CanDeserialize(reader))
                             return s.Deserialize(reader) as MainConfiguration;
                         else
