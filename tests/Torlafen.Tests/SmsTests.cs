@@ -45,6 +45,9 @@ namespace Torlafen.Tests
             var sms = new SMSData(SMSType.Unknow);
             // Cut before the last terminator: wait for more data.
             Assert.Equal(0, sms.ParseData(frame, 0, frame.Length - 1));
+            // Cut just after the flag byte or after the first string's terminator.
+            Assert.Equal(0, sms.ParseData(frame, 0, 9));
+            Assert.Equal(0, sms.ParseData(frame, 0, 12));
             Assert.Equal(0, sms.ParseData(new byte[5], 0, 5));
 
             byte[] old = new SMSData("601234567", "tekst", "c1", DateTime.UtcNow.AddDays(-20).Ticks, SMSType.Alarm).GetMessageBuff();

@@ -142,8 +142,8 @@ namespace Torlafen.SMS
                     return null;
                 text += ((char)buff[ndx]).ToString();
             }
-            if (ndx == buff.Length && buff[ndx - 1] != 0)
-                return "";
+            if (ndx >= count)
+                return null;
             start = ndx + 1;
             return text;
         }
