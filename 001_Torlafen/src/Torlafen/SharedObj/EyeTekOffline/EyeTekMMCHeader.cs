@@ -188,7 +188,7 @@ namespace Torlafen.SharedObj.EyeTekOffline
                 frameHeader[i] = (byte)serNum[i - 0x218];
             }
 
-            UInt16 measInt16 = (UInt16)(measInt / 0.01);
+            UInt16 measInt16 = (UInt16)Math.Round(measInt / 0.01);
             DataIntepreter.ToBuffRev(frameHeader, 0x224, measInt16);
             DataIntepreter.ToBuffRev(frameHeader, 0x226, resetGPSInt);
 
