@@ -43,6 +43,10 @@ namespace Torlafen.Devices.Tests
             Assert.Equal(new DateTime(2024, 3, 15, 12, 34, 56), frame.Record.RTCDate);
             Assert.Equal(45.125f, frame.Record.Latitude, 4);
             Assert.Equal(15.20576f, frame.Record.Longitude, 4);
+
+            // An ADX frame with all twelve values: the counter is the twelfth.
+            var adx = Ascii("*HQ,9000000001,I5,123456,,,,,,,,,,ADX;FFF00;1;2;3;4;5;6;7;8;9;A;B;C;#");
+            Assert.Equal((ushort)12, GosafeRecord.Parse(GosafeFrame.FrameType.AnalogI5, adx, DateTime.UtcNow).Counter);
         }
 
         [Fact]

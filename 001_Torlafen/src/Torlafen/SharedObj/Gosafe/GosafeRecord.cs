@@ -265,11 +265,11 @@ namespace Torlafen.SharedObj.Gosafe
                     string entry = "";
                     ulong[] analogVals = new ulong[12];
                     int analogValCount = 0;
-                    // Only entries terminated by ';' are stored, at most 11. Text after the last
+                    // Only entries terminated by ';' are stored, at most 12. Text after the last
                     // ';' before '#' is discarded.
                     for (int i = 44; i < buff.Length; ++i)
                     {
-                        if (buff[i] == '#' || analogValCount >= 11)
+                        if (buff[i] == '#' || analogValCount >= 12)
                             break;
                         if (buff[i] == ';')
                         {
