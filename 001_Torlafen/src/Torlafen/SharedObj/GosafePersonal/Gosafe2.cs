@@ -242,7 +242,7 @@ namespace Torlafen.SharedObj.GosafePersonal
             if (!stream.CanRead || !stream.CanSeek) return false;
 
             // The extra 20 bytes leave room to read the rest of a header found at an offset of up
-            // to 18 inside the first 24 bytes.
+            // to 19 inside the first 24 bytes.
             byte[] header = new byte[24 + 20];
             int frameLen = 0;
 
@@ -253,9 +253,9 @@ namespace Torlafen.SharedObj.GosafePersonal
                 if (stream.Read(header, 0, 24) < 24)
                     return false;
 
-                // Looks for the magic at each offset 0-18 in the 24 bytes read. The header's
+                // Looks for the magic at each offset 0-19 in the 24 bytes read. The header's
                 // length, ticks and serial fields then follow it within the buffer.
-                for (int i = 0; i <= 18; i++)
+                for (int i = 0; i <= 19; i++)
                 {
                     if (DataIntepreter.AsUInt32(header, 0 + (uint)i) != DataMagic)
                         continue;
