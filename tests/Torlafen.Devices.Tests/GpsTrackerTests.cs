@@ -81,6 +81,13 @@ namespace Torlafen.Devices.Tests
             ackFrame.SetData(ack);
             Assert.True(ackFrame.CheckFrame());
             Assert.Equal(mgr.MFAcceptData(5), ack);
+
+            // A frame and the first byte of the next one; the rest comes in the next read.
+            var frameAndStart = data.Concat(new byte[] { 0x24 }).ToArray();
+            mgr.ParseData(frameAndStart, frameAndStart.Length, out frames);
+            var rest = data.Skip(1).ToArray();
+            mgr.ParseData(rest, rest.Length, out frames);
+            Assert.Equal(5u, Assert.Single(frames).FrameNr);
         }
 
         [Fact]

@@ -24,10 +24,13 @@ namespace Torlafen.SharedObj.GosafeTK
 					continue;
 
 				int pktLen = 0;
-				// The length byte has not arrived yet; everything is kept in the buffer, including
-				// bytes before this '$'.
+				// The length byte has not arrived yet; bytes before this '$' are dropped and the
+				// rest is kept in the buffer.
 				if ((i+2) >= buffLen)
+				{
+					BuffMgr.RemoveFirstBytes(i);
 					return 0;
+				}
 
 				pktLen = BuffMgr.GetByte(i+2); // byte - overall frame length
 				if (pktLen == 0)
@@ -284,10 +287,10 @@ namespace Torlafen.SharedObj.GosafeTK
 			{
 				if (stream.Read(buff, 0, 24) < 24)
 					return false;
-				// The header is 24 bytes and MAGIC is 4 bytes, so scanning offsets 0..18 after a
+				// The header is 24 bytes and MAGIC is 4 bytes, so scanning offsets 0..19 after a
 				// 24-byte read can find a magic that starts partway in; the missing tail of the
 				// header, i bytes, is then read into buff[24..], which is why buff holds 44 bytes.
-				for (int i = 0; i <= 18; i++)
+				for (int i = 0; i <= 19; i++)
 				{
 					if (DataIntepreter.AsUInt32(buff, (uint)i) == MAGIC)
 					{
