@@ -38,7 +38,6 @@ namespace Torlafen.SharedObj.ITek
 
                 values.Add(new TelemetricValue() { Key = new TelemetricValueInfo.IDKey(id, 96, 16), ValueType = ETelemetricValueType.Unsigned, LValue = AxleWeight[4].HasValue ? AxleWeight[4].Value : 0, DValue = AxleWeight[4].HasValue ? AxleWeight[4].Value : 0, IsNAvalue = !AxleWeight[4].HasValue });
                 values.Add(new TelemetricValue() { Key = new TelemetricValueInfo.IDKey(id, 112, 16), ValueType = ETelemetricValueType.Unsigned, LValue = AdBlueLevel.HasValue ? AdBlueLevel.Value : 0, DValue = AdBlueLevel.HasValue ? AdBlueLevel.Value : 0, IsNAvalue = !AdBlueLevel.HasValue });
-                values.Add(new TelemetricValue() { Key = new TelemetricValueInfo.IDKey(id, 112, 16), ValueType = ETelemetricValueType.Unsigned, LValue = AdBlueLevel.HasValue ? AdBlueLevel.Value : 0, DValue = AdBlueLevel.HasValue ? AdBlueLevel.Value : 0, IsNAvalue = !AdBlueLevel.HasValue });
 
                 // EngineWorkTime is not nullable, so it is always reported as available once the
                 // record is long enough.
@@ -165,7 +164,7 @@ namespace Torlafen.SharedObj.ITek
                 // 255 means no battery level, the same sentinel Parse turns back into null.
                 arr[3] = BatteryLevel.HasValue ? BatteryLevel.Value : (byte) 255;
 
-                short temp = Temperature.HasValue ? Temperature.Value : (short) -1;
+                short temp = Temperature.HasValue ? Temperature.Value : short.MinValue;
                 ushort hum = Humidity.HasValue ? Humidity.Value : (ushort) 65535;
                 switch (SensorType)
                 {
