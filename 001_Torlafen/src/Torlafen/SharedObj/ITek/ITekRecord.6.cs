@@ -200,6 +200,7 @@ namespace Torlafen.SharedObj.ITek
                     ShortInfo = "SF_PowerOFF",
                     Description = "Odcięcie zasilania (U <= 2.5V)"
                 };
+                paramsInf.Add(pi.Key, pi);
                 pi = new ParamInfo
                 {
                     ParamID = 30,
