@@ -271,7 +271,13 @@ namespace Torlafen.SharedObj.RPK
 
         public int GetSerializeDataLength()
         {
-            return sizeof(uint) + sizeof(int) + sizeof(bool) + 4 + mDevName.Length + mBuffLength;
+            int strLen = System.Text.Encoding.UTF8.GetByteCount(mDevName);
+            int prefixLen = 1;
+            for (int v = strLen; v >= 0x80; v >>= 7)
+            {
+                prefixLen++;
+            }
+            return sizeof(uint) + sizeof(int) + sizeof(bool) + prefixLen + strLen + mBuffLength;
         }
 
         public void DeSerialize(BinaryReader rd)
