@@ -69,7 +69,7 @@ namespace Torlafen.SharedObj.Teltonica
                 {
                     return false;
                 }
-                for (int index = 0; index <= 0x12; index++)
+                for (int index = 0; index <= 0x13; index++)
                 {
                     if (DataIntepreter.AsUInt32(header, (uint) index) == DataMagic)
                     {
