@@ -91,6 +91,10 @@ namespace Torlafen.Devices.Tests
             data = AvlFrame(8, 1, lateRecord);
             Assert.True(mgr.ParseData(data, data.Length, out frames));
             Assert.Equal(march1, Assert.Single(Assert.Single(frames).Records).RTCDate);
+            // A frame of an unknown codec is passed over and the next one is read.
+            var unknownThenKnown = AvlFrame(0x8E, 8, new byte[40]).Concat(data).ToArray();
+            new TelFrameMgr().ParseDataDiag(unknownThenKnown, unknownThenKnown.Length, out frames);
+            Assert.Equal(FrameStatus.OK, Assert.Single(frames).Status);
             byte[] ack;
             Assert.True(frame.GetConfirmationFrame(out ack));
             Assert.Equal(new byte[] { 0, 0, 0, 1 }, ack);

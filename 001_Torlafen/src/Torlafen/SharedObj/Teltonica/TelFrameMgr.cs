@@ -219,8 +219,10 @@ namespace Torlafen.SharedObj.Teltonica
                     }
                     if ((this.BuffMgr.GetByte(index + 8) != 8) && (this.BuffMgr.GetByte(index + 8) != 12))
                     {
-                        this.BuffMgr.RemoveFirstBytes(index);
-                        return 0;
+                        // Unknown codec: its four zero preamble bytes are skipped, so the rest of
+                        // the preamble is not taken for another frame start.
+                        index += 4;
+                        continue;
                     }
                     int num2 = ((((this.BuffMgr.GetByte(index + 4) & 0x7f) * 0x1000000) + (this.BuffMgr.GetByte(index + 5) * 0x10000)) + (this.BuffMgr.GetByte(index + 6) * 0x100)) + this.BuffMgr.GetByte(index + 7);
                     if (num2 > 3)
