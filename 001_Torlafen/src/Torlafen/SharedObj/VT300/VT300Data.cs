@@ -149,7 +149,7 @@ namespace Torlafen.SharedObj.VT300
             int restLen = dataLen - 6;
             // The location is parsed only when this test is positive. Location stays null
             // otherwise and the status is OK.
-            if ( (restLen - (posStart+6)) > 0 )
+            if ( restLen > 0 )
             {
                 mLocation = new VT300Location( mCreateTime );
                 decodeStatus = mLocation.Parse( data, posStart+6, dataLen-6 );
