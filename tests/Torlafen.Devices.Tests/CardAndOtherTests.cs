@@ -164,6 +164,8 @@ namespace Torlafen.Devices.Tests
             var mgr = new VT300FrameMngr(new IPEndPoint(IPAddress.Loopback, 0));
             var frames = new List<VT300Frame>();
             var bytes = Vt300Report();
+            // A read with a bad header marker does not stop the next one.
+            Assert.False(mgr.ParseData(frames, new byte[] { 1, 2, 3, 4 }, 4));
             Assert.True(mgr.ParseData(frames, bytes, bytes.Length));
 
             var frame = Assert.Single(frames);

@@ -36,6 +36,7 @@ namespace Torlafen.SharedObj.VT300
                 // A bad header aborts the whole read; frames already added stay in lst.
                 if (!mPacket.SplitData(buff, dataLen, ref fromPos))
                 {
+                    mPacket = null;
                     return false;
                 }
 
