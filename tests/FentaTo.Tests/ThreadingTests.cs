@@ -33,6 +33,12 @@ namespace FentaTo.Tests
             int stopped = Volatile.Read(ref n);
             Thread.Sleep(100);
             Assert.Equal(stopped, Volatile.Read(ref n));
+
+            // A paused loop stops too.
+            th.Init();
+            th.Pause();
+            th.Break();
+            Assert.Equal(ThreadBase.LoopState.Stoped, th.ThreadState);
         }
 
         [Fact]

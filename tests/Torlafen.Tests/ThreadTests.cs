@@ -46,6 +46,12 @@ namespace Torlafen.Tests
             int stopped = Volatile.Read(ref runs);
             Thread.Sleep(50);
             Assert.Equal(stopped, Volatile.Read(ref runs));
+
+            // A paused loop stops too.
+            th.Init();
+            th.Pause();
+            th.Break();
+            Assert.Equal(ThreadBase.LoopState.Stoped, th.ThreadState);
         }
 
         [Fact]

@@ -320,8 +320,9 @@ namespace FentaTo.Threads
 
             try
             {
-                // Name is taken from the ToString override of the subclass.
-                Thread.CurrentThread.Name = stateInfo.ToString();
+                // Name is taken from the ToString override of the subclass. A pool thread that ran
+                // an earlier loop keeps its name; a name is set only once.
+                try { Thread.CurrentThread.Name = stateInfo.ToString(); } catch (InvalidOperationException) { }
 
                 if (thread == null)
                     return;

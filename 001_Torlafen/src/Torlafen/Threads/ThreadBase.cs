@@ -90,7 +90,14 @@ namespace Torlafen.Threads
         private static void ThreadCallback(object stateInfo)
         {
             ThreadBase tmp = stateInfo as ThreadBase;
-            System.Threading.Thread.CurrentThread.Name = stateInfo.ToString();
+            try
+            {
+                System.Threading.Thread.CurrentThread.Name = stateInfo.ToString();
+            }
+            catch (InvalidOperationException)
+            {
+                // A pool thread that ran an earlier loop keeps its name; a name is set only once.
+            }
 
             if (tmp == null)
                 return;
@@ -161,7 +168,7 @@ namespace Torlafen.Threads
             TimeSpan threadTimeout = TimeSpan.FromSeconds(5);
             DateTime t_in = DateTime.Now;
             
-            if (State != LoopState.Runing)
+            if ((State == LoopState.Stoping) || (State == LoopState.Stoped))
                 return;
 
             State = LoopState.Stoping;
