@@ -251,10 +251,10 @@ namespace AppsLibrary
 				
 				res = UpdOneRange(req);
 				if (mReq.RequestResult == ReqResult.Timeout) //request timeout
-					return res;
+					break;
 				
 				if (res != ResultCodes.Ok)
-					return res;
+					break;
 
 				// The last step is not added, leaving the final progress to the caller.
 				if (counter != lstReqs.Count)
