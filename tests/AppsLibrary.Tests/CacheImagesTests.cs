@@ -105,11 +105,18 @@ namespace AppsLibrary.Tests
             Assert.False(CacheMaps.IsMapCached(far));
             Assert.Null(CacheMaps.GetMap(far));
 
+            // Maps on either side of the equator, 4000 apart, are two maps.
+            var north = new CachedMapInfo(2000, 21012345);
+            var south = new CachedMapInfo(-2000, 21012345);
+            Assert.True(CacheMaps.AddMap(north, new byte[] { 1 }));
+            Assert.True(CacheMaps.AddMap(south, new byte[] { 2 }));
+
             // The index is rebuilt from the file names; names that do not parse are skipped.
             File.WriteAllBytes(Path.Combine(Dir, "IMG", "Maps", "MAP_bad_.png"), new byte[1]);
             CacheImages.ChangeCacheDirectory(Dir);
             Assert.True(CacheMaps.IsMapCached(near));
             Assert.False(CacheMaps.IsMapCached(far));
+            Assert.Equal(new byte[] { 2 }, (byte[])CacheMaps.GetMap(south));
         }
     }
 }

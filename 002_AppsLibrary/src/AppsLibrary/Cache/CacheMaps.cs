@@ -198,7 +198,7 @@ namespace AppsLibrary.Cache
         {
             // This is the grid cell index. For Latitude 52123456 and Longitude 21012345 it gives
             // 17374*333333+7004 = 5791334546.
-            return (long)(Latitude / Tolerance) * (long)(1000000000/Tolerance) + (long)(Longitude / Tolerance);
+            return (long)FloorDiv(Latitude, Tolerance) * (long)(1000000000/Tolerance) + (long)FloorDiv(Longitude, Tolerance);
         }
 
 
@@ -208,8 +208,8 @@ namespace AppsLibrary.Cache
         /// </summary>
         public long[] GetNeighborIDs()
         {
-            int latN = (Latitude / Tolerance);
-            int lonN = (Longitude / Tolerance);
+            int latN = FloorDiv(Latitude, Tolerance);
+            int lonN = FloorDiv(Longitude, Tolerance);
             long mult = (long)(1000000000 / Tolerance);
             return new long[]
             {
@@ -233,6 +233,11 @@ namespace AppsLibrary.Cache
         {
             return (double)Longitude / 1000000.0;
         }
+        private static int FloorDiv(int value, int divisor)
+        {
+            return (int)Math.Floor((double)value / divisor);
+        }
+
         private int GPSDoubleToInt(double gpsCoord)
         {
             // This truncates toward zero, so 52.1234567 becomes 52123456.
