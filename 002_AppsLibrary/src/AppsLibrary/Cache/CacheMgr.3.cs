@@ -983,8 +983,8 @@ namespace AppsLibrary.Cache
 
         /// <summary>
         /// Worker loop that drops timed-out user requests and then serves the rest, polling every
-        /// 10 ms until UserThreadStop is set. Any exception ends the loop quietly, and
-        /// UserThreadStoped is set either way so a waiting caller can finish.
+        /// 10 ms until UserThreadStop is set. An exception in one pass is logged and the loop
+        /// goes on, and UserThreadStoped is set either way so a waiting caller can finish.
         /// </summary>
         private static void UserThreadFN()
         {
@@ -994,12 +994,22 @@ namespace AppsLibrary.Cache
                 UserThreadStop = false;
                 while (!UserThreadStop)
                 {
-                    RemoveTimeoutUserRequests();
-                    ProcessUserRequests();
+                    try
+                    {
+                        RemoveTimeoutUserRequests();
+                        ProcessUserRequests();
+                    }
+                    catch (Exception ex)
+                    {
+                        Logs.Log(Logs.LogLevel.Error, "UserThreadFN() ERROR: {0}", ex);
+                    }
                     Thread.Sleep(10);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Logs.Log(Logs.LogLevel.Error, "UserThreadFN() ERROR: {0}", ex);
+            }
             UserThreadStoped = true;
         }
 
