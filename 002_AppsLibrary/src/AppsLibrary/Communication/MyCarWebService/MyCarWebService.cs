@@ -372,7 +372,8 @@ namespace AppsLibrary.Communication.MyCarWebService
         private void ReadWebSocketData()
         {
             Logger.LogDebug("WebSocket Recive loop started.");
-            while (_WebSocketClient.State == WebSocketState.Open)
+            var socket = _WebSocketClient;
+            while (socket.State == WebSocketState.Open)
             {
                 WebSocketReceiveResult result;
 
@@ -382,7 +383,16 @@ namespace AppsLibrary.Communication.MyCarWebService
 
                 do
                 {
-                    result = _WebSocketClient.ReceiveAsync(buffer, _WebSocketCancellationToken.Token).Result;
+                    try
+                    {
+                        result = socket.ReceiveAsync(buffer, _WebSocketCancellationToken.Token).Result;
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.LogException(e);
+                        socket.Abort();
+                        break;
+                    }
 
                     // A close frame ends only the inner loop; the outer loop then exits because
                     // the socket state is no longer Open.
@@ -421,10 +431,21 @@ namespace AppsLibrary.Communication.MyCarWebService
             }
 
             Logger.LogDebug($"WebSocket Recive loop ended.");
-            // Cached statuses are dropped when the loop ends, so none survive a disconnect.
-            CachedTachoStatuses.Clear();
+            // Cached statuses are dropped when the loop of the current socket ends, so none survive
+            // a disconnect.
+            if (_WebSocketClient == null || _WebSocketClient == socket)
+            {
+                CachedTachoStatuses.Clear();
+            }
 
-            DisposeWebSocket();
+            if (_WebSocketClient == socket)
+            {
+                DisposeWebSocket();
+            }
+            else
+            {
+                socket.Dispose();
+            }
         }
 
         public async Task CloseAndDisposeWebSocket()
