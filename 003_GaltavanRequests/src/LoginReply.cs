@@ -29,9 +29,10 @@ namespace Galtavan.Requests
 			reply.SessionID  = this.SessionID;
 			reply.ResultCode = this.ResultCode;
 			reply.Type		 = this.Type;
-			reply.UserData	 = this.UserData.Clone();
+			reply.UserData	 = this.UserData != null ? this.UserData.Clone() : null;
 			reply.LastChange = this.LastChange;
 			reply.StatusInterval = this.StatusInterval;
+			reply.ApiClientActualVersio = this.ApiClientActualVersio;
 			reply.IsProVersion = this.IsProVersion;
 			return reply;
 		}
