@@ -20,6 +20,7 @@ namespace Galtavan.Requests
 		public MapImageReply Clone()
 		{
 			MapImageReply rep=new MapImageReply(this.ResultCode);
+			rep.MapSC = this.MapSC;
 			if(this.Map != null)
 			{
 				rep.Map = new byte[this.Map.Length];
