@@ -889,9 +889,9 @@ namespace Galtavan.Requests
 		public RepVatDelRecReply(ResultCodes code) : base(RequestType.RepVatDelRec, code)
 		{
 		}
-		public SetVatPeriodReply Clone()
+		public RepVatDelRecReply Clone()
 		{
-			return new SetVatPeriodReply(ResultCode);
+			return new RepVatDelRecReply(ResultCode);
 		}
 		public override void Serialize(BinaryWriter bw)
 		{
