@@ -163,16 +163,15 @@ namespace DataObjects
         return false;
 
       //Check backward segment
-      double M = (pt2.Longitude - pt1.Longitude) / (pt2.Latitude - pt1.Latitude);
       double fromLat = (pt1.Latitude + pt2.Latitude) / 2.0;
       double fromLon = (pt1.Longitude + pt2.Longitude) / 2.0;
 
       // This is the line through the segment midpoint, perpendicular to the segment. The distance
       // to it is compared with half the segment length, both in kilometres, so the point must fall
       // alongside the segment and not beyond an end.
-      l = 1.0 / M;
-      k = 1.0;
-      n = -fromLon - l * fromLat;
+      l = pt2.Latitude - pt1.Latitude;
+      k = pt2.Longitude - pt1.Longitude;
+      n = -k * fromLon - l * fromLat;
       distance = l * latitude + k * longitude + n;
       lk = Math.Sqrt(l * l + k * k);
       distance = Math.Abs(distance) / lk * 111.12;

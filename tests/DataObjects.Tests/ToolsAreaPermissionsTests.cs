@@ -63,6 +63,10 @@ namespace DataObjects.Tests
             Assert.True(AreaTester.InArea(line, 52.0, 21.1002));
             Assert.False(AreaTester.InArea(line, 52.01, 21.05));
             Assert.False(AreaTester.InArea(line, 52.0, 21.2));
+            // The same south to north.
+            Area northward = MakeArea(AreaTester.line, 100, 52.0, 21.0, 52.1, 21.0);
+            Assert.True(AreaTester.InArea(northward, 52.05, 21.0005));
+            Assert.False(AreaTester.InArea(northward, 52.2, 21.0));
 
             Area square = MakeArea(AreaTester.polygon, 0, 52.0, 21.0, 52.0, 21.1, 52.1, 21.1, 52.1, 21.0);
             Assert.True(AreaTester.InArea(square, 52.05, 21.05));
