@@ -44,7 +44,7 @@ namespace DataObjects
         }
 
         /// <summary>
-        /// LastCorrectLocationTime is neither copied nor put on the stream, so it is lost in both.
+        /// LastCorrectLocationTime is not put on the stream, so it is lost there.
         /// </summary>
         public FullStatus Clone()
         {
@@ -52,6 +52,7 @@ namespace DataObjects
 
             fs.IdVehicle            = IdVehicle;
             fs.Time                 = Time;
+            fs.LastCorrectLocationTime = LastCorrectLocationTime;
             fs.Latitude             = Latitude;
             fs.Longitude            = Longitude;
             fs.Address              = Address;
