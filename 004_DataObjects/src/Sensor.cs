@@ -33,7 +33,8 @@ namespace DataObjects
         TypeGlobalID = TypeGlobalID,
         Calibration = Calibration,
         ConnInfo = ConnInfo,
-        Params = Params
+        Params = Params,
+        ParamList = ParamList.ConvertAll(p => p.Clone())
       };
     }
 

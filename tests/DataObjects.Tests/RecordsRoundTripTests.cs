@@ -72,6 +72,8 @@ namespace DataObjects.Tests
             Assert.Equal(new object[] { 100, 7, (int)ParamTypes.Fuel, "Paliwo", "l", 0.1, 2, true, 3, false },
                          new object[] { p.IdParam, p.IdVehicle, p.IdParamType, p.Name, p.JM, p.Precision, p.IdParamSubtype, p.Archived, p.IdJM, p.Main });
             Assert.Equal("Door", r.SensorsList[1].PlaceName);
+            // The device cache stores copies: a copy keeps the sensor's parameters.
+            Assert.Equal(100, Assert.Single(RoundTrip(d.Clone()).SensorsList[0].ParamList).IdParam);
         }
 
         [Fact]
