@@ -44,7 +44,7 @@ namespace MyCar.Tests
                 {
                     IdVehicle = 1,
                     Time = DateTime.UtcNow,
-                    Slot1 = new WSTachoSlotDetails { IDCard = 9876543210987, State = (int)TachoViewModel.ETachoStatus.Drive, DayTime_Drive = 5400, DayTime_Rest = 600, Act_DaysInWeek = 3, Rest_45min = -1 },
+                    Slot1 = new WSTachoSlotDetails { IDCard = 9876543210987, State = (int)TachoViewModel.ETachoStatus.Drive, DayTime_Drive = 5400, DayTime_Rest = 600, Act_DaysInWeek = 3, Rest_45min = -1, Act_2Weeks = 3600, Act_45h = 86400 },
                     Slot2 = new WSTachoSlotDetails { IDCard = 1234567890123, State = (int)TachoViewModel.ETachoStatus.Rest, DayTime_Rest = 90000 },
                 }, () => row.DriverName == "Wiśniewski Piotr");
 
@@ -55,6 +55,8 @@ namespace MyCar.Tests
                 Assert.Equal("Jazda", slot1.StateName);
                 Assert.Equal("01:30", slot1.DayTime_DriveDetails);
                 Assert.Equal("10 min", slot1.DayTime_Rest);
+                Assert.Equal("60 min", slot1.Act_2Weeks);
+                Assert.Equal("24:00 h", slot1.Act_45h);
                 Assert.Equal("Brak", slot1.DayTime_WorkDetails);
                 Assert.Equal("3 d", slot1.Act_DaysInWeek);
                 Assert.Equal("-", slot1.Rest_45min);

@@ -78,10 +78,10 @@ namespace MyCar.ViewModels
 
             if (time.TotalMinutes > 60)
             {
-                return string.Format("{0:%h\\:mm} h", time);
+                return string.Format("{0}:{1:mm} h", (int)time.TotalHours, time);
             }
 
-            return string.Format("{0:%m} min", time);
+            return string.Format("{0} min", (int)time.TotalMinutes);
         }
 
         /// <summary>
