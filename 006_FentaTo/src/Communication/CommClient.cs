@@ -477,7 +477,7 @@ namespace FentaTo.Communication
                 try
                 {
                     SSLStream = new SslStream(TCPClient.GetStream(), false);
-                    SSLStream.AuthenticateAsServer(_Cert, false, SslProtocols.Tls, true);
+                    SSLStream.AuthenticateAsServer(_Cert, false, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, true);
                 }
                 catch
                 {
