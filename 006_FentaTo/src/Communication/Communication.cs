@@ -69,10 +69,10 @@ namespace FentaTo.Communication
 
         public void Stop()
         {
-            TCPListener.Stop();
-            foreach (CommClient client in ClientList)
-                client.Stop();
             WorkerThread.Dispose();
+            TCPListener.Stop();
+            foreach (CommClient client in ClientList.ToArray())
+                client.Stop();
         }
 
         public void SetNewClientConnectedFN(CommClient.DNewClientConnected newClientConnectedFN)
