@@ -289,6 +289,8 @@ namespace FentaTo.Communication
                     //0101 - Bytes
 
                     int len = BitConverter.ToInt32(buff, offset + serLen);
+                    if (len < 0 || len > buff.Length - (offset + serLen + 4))
+                        throw new ArgumentOutOfRangeException("len", "Invalid byte array length in field: " + finfo.Name);
                     byte[] obytes = new byte[len];
 
                     Array.Copy(buff, offset + serLen + 4, obytes, 0, len);
