@@ -68,10 +68,9 @@ namespace FentaTo.Log
 
         private void CreateFile()
         {
-            // Closes the previous day's writer before a new one is opened, so only one handle per
+            // Closes the previous day's writer once a new one is open, so only one handle per
             // FileLog stays open.
-            if (LogFile != null)
-                LogFile.Close();
+            StreamWriter previousFile = LogFile;
 
             if (!Directory.Exists(this.BaseDirectory))
                 Directory.CreateDirectory(this.BaseDirectory);
@@ -113,6 +112,9 @@ namespace FentaTo.Log
                         LogFile = new StreamWriter(new FileStream(filename +  "." + this.FileNameExt, FileMode.Append, FileAccess.Write, FileShare.ReadWrite));
                     }
                 }
+
+                if (previousFile != null && previousFile != LogFile)
+                    previousFile.Close();
             }
             catch
             {}
