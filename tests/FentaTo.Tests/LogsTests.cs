@@ -53,6 +53,8 @@ namespace FentaTo.Tests
             Logs.Log(Logs.LogLevel.Debug, "dropped " + token);
             Logs.Log(Logs.LogLevel.Error, "first {0}\r\nsecond", token);
             Logs.Log(Logs.LogLevel.Error, new InvalidOperationException("boom " + token), "context");
+            // A format that does not fit its arguments is not logged and does not throw.
+            Logs.Log(Logs.LogLevel.Error, "stray {1} " + token, "one");
 
             string[] got = Lines(Delivered, token);
             Assert.Equal(2, got.Length);

@@ -221,7 +221,15 @@ namespace FentaTo.Log
             if (!InputConditionsAreMet(lastLogTime, level, msgFormat))
                 return false;
 
-            string message = string.Format(msgFormat, args);
+            string message;
+            try
+            {
+                message = string.Format(msgFormat, args);
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
 
             PrepareLogMessage(ref message);
 
