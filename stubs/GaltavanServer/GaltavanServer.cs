@@ -44,7 +44,7 @@ namespace GaltavanServer
 
         /// <summary>Request types received by the binary API so far, in order.</summary>
         public List<RequestType> Received() { lock (ReceivedTypes) return ReceivedTypes.ToList(); }
-        /// <summary>Bodies of the analytics hits received on /collect so far.</summary>
+        /// <summary>Bodies of the analytics hits, URL-decoded, received on /collect so far.</summary>
         public List<string> Collected() { lock (CollectHits) return CollectHits.ToList(); }
         /// <summary>Ratings the app sent so far.</summary>
         public List<UserRatingRequest> Ratings() { lock (RatingsSent) return RatingsSent.ToList(); }
@@ -334,7 +334,7 @@ namespace GaltavanServer
             string fn = msg.Function;
             if (fn == "collect")
             {
-                lock (CollectHits) CollectHits.Add(body);
+                lock (CollectHits) CollectHits.Add(Uri.UnescapeDataString(body));
                 Log("collect {0}", body);
                 return new HttpAnswer { ContentType = "image/gif" };
             }

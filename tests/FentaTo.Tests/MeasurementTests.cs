@@ -43,7 +43,7 @@ namespace FentaTo.Tests
         public void PayloadNeedsTheUserIdAndLeavesOutEmptyOptions()
         {
             var cfg = new MeasureTrackConfig("1", "UA-1", "", "u", "App", "1.0", "", "");
-            Assert.Equal("v=1&t=pageview&tid=UA-1&an=App&av=1.0&uid=u&dp=/home&plt=120",
+            Assert.Equal("v=1&t=pageview&tid=UA-1&an=App&av=1.0&uid=u&dp=%2Fhome&plt=120",
                          new MeasurementPageElement(cfg, "/home", "", 120).payload());
             Assert.Equal("v=1&t=exception&tid=UA-1&an=App&av=1.0&uid=u&exd=boom&exf=1",
                          new MeasurementExceptionElement(cfg, "boom", "", true).payload());

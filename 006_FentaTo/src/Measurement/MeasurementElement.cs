@@ -58,8 +58,7 @@ namespace FentaTo.Measurement
         /// </summary>
         protected string payloadRequiredParameter(string name, string value)
         {
-            // Values are appended without URL encoding, so a value containing '&' or '=' adds or
-            // splits parameters.
+            // Values are URL encoded by payloadParameter, so '&' or '=' in a value stays within it.
             if (value.Equals(""))
             {
                 throw new Exception("Absent " + name + " in " + GetType().FullName);
@@ -75,7 +74,7 @@ namespace FentaTo.Measurement
         {
             if (!value.Equals(""))
             {
-                return "&" + name + "=" + value;
+                return "&" + name + "=" + Uri.EscapeDataString(value);
             }
             return "";
         }
@@ -149,8 +148,8 @@ namespace FentaTo.Measurement
 
             // Value != null guarantees a string; a non-null value always yields a pair.
             if (Value != null) arg += payloadParameter("ev", Value.ToString());
-            // bool.ToString gives "True"/"False", not "1"/"0".
-            if (NonInteractionHit != null) arg += payloadParameter("ni", NonInteractionHit.ToString());
+            // Sent as "1"/"0" as the protocol expects.
+            if (NonInteractionHit != null) arg += payloadParameter("ni", NonInteractionHit.Value ? "1" : "0");
             // Null and empty both omit "sc"; callers passing null are therefore safe here but not
             // in payloadParameter.
             if (SessionControl != null && SessionControl != "") arg += payloadParameter("sc", SessionControl);
