@@ -95,6 +95,8 @@ namespace FentaTo.Measurement
             {
                 Logs.Log(100, Logs.LogLevel.FatalError, e.ToString());
                 if (e.InnerException != null) Logs.Log(100, Logs.LogLevel.FatalError, e.InnerException.ToString());
+                WebException webException = e as WebException;
+                if (webException != null && webException.Response != null) webException.Response.Dispose();
                 return null;
             }
             finally
