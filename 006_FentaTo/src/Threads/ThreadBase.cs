@@ -163,9 +163,9 @@ namespace FentaTo.Threads
                 return;
             }
 
-            // Only a Runing loop is waited for; from Paused or Pausing this returns without
-            // stopping the thread.
-            if (State != LoopState.Runing)
+            // Only a Runing, Pausing or Paused loop is waited for; from Stoping or Stoped this
+            // returns at once.
+            if (State != LoopState.Runing && State != LoopState.Pausing && State != LoopState.Paused)
                 return;
 
             State = LoopState.Stoping;
