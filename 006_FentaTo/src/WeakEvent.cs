@@ -118,7 +118,7 @@ namespace FentaTo
             if (del == null) return false;
             bool sameTarget = (del.Target == null || TargetReference == null)
                 ? (del.Target == null && TargetReference == null)
-                : (TargetReference.Target != null && del.Target.GetHashCode() == TargetReference.Target.GetHashCode());
+                : (TargetReference.Target != null && ReferenceEquals(del.Target, TargetReference.Target));
             return sameTarget && del.Method.Equals(TargetMethod);
         }
 
