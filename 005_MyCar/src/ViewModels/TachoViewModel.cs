@@ -128,12 +128,12 @@ namespace MyCar.ViewModels
 
             if (time.TotalMinutes > 60)
             {
-                return string.Format("{0:%h\\:mm} h", time);
+                return string.Format("{0}:{1:mm} h", (int)time.TotalHours, time);
             }
 
             if (time.TotalSeconds > 60)
             {
-                return string.Format("{0:%m} min", time);
+                return string.Format("{0} min", (int)time.TotalMinutes);
             }
 
             return string.Format("{0:%s} sek", time);
