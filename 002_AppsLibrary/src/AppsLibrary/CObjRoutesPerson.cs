@@ -236,11 +236,11 @@ namespace AppsLibrary
                 if (mReq.RequestResult == ReqResult.Timeout)
                 {
                     Logs.Log(Logs.LogLevel.Error, "RoutesPerson timeout.");
-                    return retCode;
+                    break;
                 }
 
                 if (retCode != ResultCodes.Ok)
-                    return retCode;
+                    break;
 
                 // The progress step is skipped after the last slice, as in the parameter loader.
                 if (j != reqs.Count)
