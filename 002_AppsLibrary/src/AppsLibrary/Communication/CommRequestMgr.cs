@@ -279,6 +279,8 @@ namespace AppsLibrary.Communication
             {
                 if (resultCode == ResultCodes.Fail) resultCode = ResultCodes.AR_SendingRequestFail;
                 Logs.Log(Logs.LogLevel.Error, ex);
+                WebException webException = ex as WebException;
+                if (webException != null && webException.Response != null) webException.Response.Dispose();
                 return null;
             }
         }
