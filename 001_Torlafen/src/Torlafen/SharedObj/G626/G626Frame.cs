@@ -103,7 +103,7 @@ namespace Torlafen.SharedObj.G626
             if (!stream.CanRead || !stream.CanSeek)
                 return false;
 
-            // 24 header bytes plus up to 18 more bytes read when the magic is found at an offset.
+            // 24 header bytes plus up to 19 more bytes read when the magic is found at an offset.
             byte[] hdr = new byte[44];
             int readLength = 0;
             while (true)
@@ -112,7 +112,7 @@ namespace Torlafen.SharedObj.G626
                 if (stream.Read(hdr, 0, 24) < 24)
                     return false;
                 // check magic
-                for (int i = 0; i <= 18; ++i)
+                for (int i = 0; i <= 19; ++i)
                 {
                     if (DataIntepreter.AsUInt32(hdr, (uint)i) == DataMagic)
                     {

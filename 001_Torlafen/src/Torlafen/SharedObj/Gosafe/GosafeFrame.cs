@@ -117,7 +117,7 @@ namespace Torlafen.SharedObj.Gosafe
             if ((!stream.CanRead) || (!stream.CanSeek))
                 return false;
 
-            // 44 bytes leave room for the 24-byte header read plus up to 18 more bytes when the
+            // 44 bytes leave room for the 24-byte header read plus up to 19 more bytes when the
             // magic is found shifted.
             byte[] header = new byte[44];
             int len = 0;
@@ -126,9 +126,9 @@ namespace Torlafen.SharedObj.Gosafe
                 if (stream.Read(header, 0, 24) < 24)
                     return false;
 
-                // Looks for the magic at any offset 0 to 18 within the 24 bytes read; at shift 18
-                // the serial ends at byte 41 after reading 18 extra bytes.
-                for (int shift = 0; shift <= 18; shift++)
+                // Looks for the magic at any offset 0 to 19 within the 24 bytes read; at shift 19
+                // the serial ends at byte 42 after reading 19 extra bytes.
+                for (int shift = 0; shift <= 19; shift++)
                 {
                     if (DataIntepreter.AsUInt32(header, (uint)shift) == DataMagic)
                     {

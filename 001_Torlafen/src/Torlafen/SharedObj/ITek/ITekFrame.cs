@@ -331,7 +331,7 @@ namespace Torlafen.SharedObj.ITek
                     return false;
                 }
 
-                for (int i = 0; i <= 18; i++)
+                for (int i = 0; i <= 19; i++)
                 {
                     if (DataIntepreter.AsUInt32(buff, (uint)i) == DataMagic)
                     {

@@ -196,7 +196,7 @@ namespace Torlafen.SharedObj.SatDog
                 if (stream.Read(buff, 0, 24) < 24)
                     return false;
 
-                for (int i = 0; i <= 18; i++)
+                for (int i = 0; i <= 19; i++)
                 {
                     if (DataIntepreter.AsUInt32(buff, (uint)i) == DataMagic)
                     {

@@ -117,10 +117,9 @@ namespace Torlafen.SharedObj.Stepp
                     return false;
 
                 int i;
-                // Offsets 0 to 18 are tested because a match at 19 or later would run the 4-byte
-                // magic past the 24 bytes read; a match at offset i pulls i more bytes so the
-                // whole header sits at i..i+23.
-                for (i = 0; i <= 18; i++)
+                // Offsets 0 to 19 are tested; a magic at 20 is offset 0 of the next window. A match
+                // at offset i pulls i more bytes so the whole header sits at i..i+23.
+                for (i = 0; i <= 19; i++)
                 {
                     if (DataIntepreter.AsUInt32(buff, (uint)i) == DataMagic)
                     {
