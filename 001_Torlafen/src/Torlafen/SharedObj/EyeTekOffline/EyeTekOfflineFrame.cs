@@ -200,7 +200,13 @@ namespace Torlafen.SharedObj.EyeTekOffline
 
         public int GetSerializeDataLength()
         {
-            return 17 + mDevName.Length + mBuffLength;
+            int strLen = System.Text.Encoding.UTF8.GetByteCount(mDevName);
+            int prefixLen = 1;
+            for (int v = strLen; v >= 0x80; v >>= 7)
+            {
+                prefixLen++;
+            }
+            return sizeof(uint) + sizeof(bool) + sizeof(int) + prefixLen + strLen + mBuffLength;
         }
 
         public void DeSerialize(BinaryReader rd)
