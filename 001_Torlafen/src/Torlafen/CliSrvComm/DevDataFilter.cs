@@ -84,7 +84,7 @@ namespace Torlafen.CliSrvComm
 		public override bool Equals(Object obj)
 		{
 			if(!(obj is DevDataFilter))
-				throw new ArgumentException("Obj is not DevDataFilter reference.");
+				return false;
 
 			DevDataFilter f = (DevDataFilter)obj;
 
@@ -108,7 +108,7 @@ namespace Torlafen.CliSrvComm
         /// <returns>Hash code of current command.</returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return FilterType.GetHashCode() ^ (SerialNo == null ? 0 : SerialNo.GetHashCode()) ^ DevType.GetHashCode() ^ RangeFrom.GetHashCode() ^ RangeTo.GetHashCode();
 		}
 
 		#region Serialization Functions
