@@ -484,7 +484,7 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021
             AddBinary(123, 2147483648uL, " Driver's seat belt", "Kontrolki z deski rozdzielczej", "");
 
             // The masks for id 124 are not in ascending order; each bit is still listed at most
-            // once. Bits 2^4–2^7 and 2^46–2^54 have no name.
+            // once. Bits 2^4–2^7, 2^62 and 2^63 have no name.
             AddBinary(124, 1uL, " Mowing", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 2uL, " Grain release from hopper", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 4uL, " First front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
@@ -530,8 +530,8 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021
             AddBinary(124, 17592186044416uL, " High Pressure washer (Karcher)", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 35184372088832uL, " Salt (sand) disperser ON", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 70368744177664uL, " Low salt (sand) level", "Kontrolki maszyn rolniczych", "");
-            // This is bit 55 (36028797018963968); it is listed before bits 48–54.
-            AddBinary(124, 36028797018963968uL, " Second front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
+            // This is bit 47, between bits 46 and 48.
+            AddBinary(124, 140737488355328uL, " Second front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 281474976710656uL, " Third front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 562949953421312uL, " Fourth front hydraulic turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 1125899906842624uL, " Second rear hydraulic turned on", "Kontrolki maszyn rolniczych", "");
@@ -539,9 +539,8 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021
             AddBinary(124, 4503599627370496uL, " Fourth rear hydraulic turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 9007199254740992uL, " Front three-point Hitch turned on", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 18014398509481984uL, " Rear three-point Hitch turned on", "Kontrolki maszyn rolniczych", "");
-            // 9223372036854775808 is bit 63. It fits in ulong but lies above the signed maximum
-            // used as the range for id 124.
-            AddBinary(124, 9223372036854775808uL, " Left joystick moved right", "Kontrolki maszyn rolniczych", "");
+            // This is bit 55, just below the other left joystick bits 56–58.
+            AddBinary(124, 36028797018963968uL, " Left joystick moved right", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 72057594037927936uL, " Left joystick moved left", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 144115188075855872uL, " Left joystick moved front", "Kontrolki maszyn rolniczych", "");
             AddBinary(124, 288230376151711744uL, " Left joystick moved back", "Kontrolki maszyn rolniczych", "");
