@@ -35,9 +35,9 @@ namespace Torlafen.SharedObj.Teltonica
         {
             if (this.mBuff[1] <= 0)
             {
-                ushort num = TelFrameMgr.CalcCRC16(this.mBuff, 8, this.mBuff.Length - 12);
-                ushort num2 = BitConverterEx.ToUInt16(this.mBuff, this.mBuff.Length - 2);
-                return (num == num2);
+                ushort calcCRC = TelFrameMgr.CalcCRC16(this.mBuff, 8, this.mBuff.Length - 12);
+                ushort frameCRC = BitConverterEx.ToUInt16(this.mBuff, this.mBuff.Length - 2);
+                return (calcCRC == frameCRC);
             }
             return true;
         }
@@ -78,8 +78,8 @@ namespace Torlafen.SharedObj.Teltonica
                             return false;
                         }
                         buffLen = (int) DataIntepreter.AsUInt32(header, (uint) (index + 4));
-                        long num3 = DataIntepreter.AsLong(header, (uint) (index + 8));
-                        this.mCreateTime = new DateTime(num3);
+                        long ticks = DataIntepreter.AsLong(header, (uint) (index + 8));
+                        this.mCreateTime = new DateTime(ticks);
                         this.mSerialNr = DataIntepreter.AsUInt64(header, (uint) (index + 0x10));
                         break;
                     }
@@ -155,8 +155,8 @@ namespace Torlafen.SharedObj.Teltonica
             byte[] dst = new byte[8];
             Array.Copy(this.mBuff, 11, dst, 0, 4);
             Array.Reverse(dst, 0, 4);
-            int num = BitConverter.ToInt32(dst, 0);
-            if ((num < 0) || (num > (this.mBuff.Length - 20)))
+            int dataLen = BitConverter.ToInt32(dst, 0);
+            if ((dataLen < 0) || (dataLen > (this.mBuff.Length - 20)))
             {
                 this.mStatus = FrameStatus.ParseError;
                 TelFrameMgr.TMParse0CData += DateTime.UtcNow - utcNow;
@@ -169,14 +169,14 @@ namespace Torlafen.SharedObj.Teltonica
                     if (((this.mBuff[15] == 0x43) && (this.mBuff[0x10] == 0x41)) && (this.mBuff[0x11] == 0x4e))
                     {
                         this.mFrameType = FrameType.CanNoTime;
-                        if (num < 6)
+                        if (dataLen < 6)
                         {
                             this.mStatus = FrameStatus.ParseError;
                         }
                         else
                         {
                             TelRecord item = new TelRecord(this.mCreateTime);
-                            item.ParseCan(this.mCreateTime.AddMilliseconds((double) -this.mCreateTime.Millisecond), Encoding.ASCII.GetString(this.mBuff, 0x13, num - 6));
+                            item.ParseCan(this.mCreateTime.AddMilliseconds(-this.mCreateTime.Millisecond), Encoding.ASCII.GetString(this.mBuff, 0x13, dataLen - 6));
                             this.mRecords.Add(item);
                         }
                     }
@@ -200,8 +200,8 @@ namespace Torlafen.SharedObj.Teltonica
                     else if (this.mBuff[15] == 0x23)
                     {
                         this.mFrameType = FrameType.ConfigReply;
-                        int num2 = ((this.mBuff[13] << 8) & 0xff00) + this.mBuff[14];
-                        this.mConfigReply = Encoding.ASCII.GetString(this.mBuff, 15, num2);
+                        int replyLen = ((this.mBuff[13] << 8) & 0xff00) + this.mBuff[14];
+                        this.mConfigReply = Encoding.ASCII.GetString(this.mBuff, 15, replyLen);
                     }
                     else
                     {
@@ -218,13 +218,13 @@ namespace Torlafen.SharedObj.Teltonica
                         TelFrameMgr.TMParse0CData += DateTime.UtcNow - utcNow;
                         return;
                     }
-                    if (num < 14)
+                    if (dataLen < 14)
                     {
                         this.mStatus = FrameStatus.ParseError;
                         TelFrameMgr.TMParse0CData += DateTime.UtcNow - utcNow;
                         return;
                     }
-                    text = Encoding.ASCII.GetString(this.mBuff, 0x1b, num - 14);
+                    text = Encoding.ASCII.GetString(this.mBuff, 0x1b, dataLen - 14);
                     this.mFrameType = FrameType.CanWithTime;
                     int index = 15;
                     TelRecord process = new TelRecord(this.mCreateTime);
@@ -239,16 +239,16 @@ namespace Torlafen.SharedObj.Teltonica
         private void ParseDataRecords()
         {
             DateTime utcNow = DateTime.UtcNow;
-            int num = this.mBuff[9];
-            if (num == 0)
+            int recordsCount = this.mBuff[9];
+            if (recordsCount == 0)
             {
                 this.mStatus = FrameStatus.Corrupted;
             }
             else
             {
                 int index = 10;
-                int num3 = 0;
-                while (num3 < num)
+                int recordNr = 0;
+                while (recordNr < recordsCount)
                 {
                     try
                     {
@@ -263,7 +263,7 @@ namespace Torlafen.SharedObj.Teltonica
                         this.mStatus = FrameStatus.ParseError;
                         break;
                     }
-                    num3++;
+                    recordNr++;
                 }
                 TelFrameMgr.TMParseDataRecords += DateTime.UtcNow - utcNow;
             }

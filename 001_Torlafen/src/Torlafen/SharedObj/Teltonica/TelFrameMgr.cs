@@ -91,21 +91,21 @@ namespace Torlafen.SharedObj.Teltonica
             CRC16Tab = new ushort[0x100];
             for (ushort i = 0; i < CRC16Tab.Length; i = (ushort) (i + 1))
             {
-                ushort num = 0;
-                ushort num2 = i;
+                ushort crc = 0;
+                ushort value = i;
                 for (byte j = 0; j < 8; j = (byte) (j + 1))
                 {
-                    if (((num ^ num2) & 1) != 0)
+                    if (((crc ^ value) & 1) != 0)
                     {
-                        num = (ushort) ((num >> 1) ^ 0xa001);
+                        crc = (ushort) ((crc >> 1) ^ 0xa001);
                     }
                     else
                     {
-                        num = (ushort) (num >> 1);
+                        crc = (ushort) (crc >> 1);
                     }
-                    num2 = (ushort) (num2 >> 1);
+                    value = (ushort) (value >> 1);
                 }
-                CRC16Tab[i] = num;
+                CRC16Tab[i] = crc;
             }
         }
 
@@ -148,26 +148,26 @@ namespace Torlafen.SharedObj.Teltonica
                     this.BuffMgr.RemoveFirstBytes(0);
                     return true;
                 }
-                int num3 = ((((this.BuffMgr.GetByte(4) & 0x7f) * 0x1000000) + (this.BuffMgr.GetByte(5) * 0x10000)) + (this.BuffMgr.GetByte(6) * 0x100)) + this.BuffMgr.GetByte(7);
-                if (num3 <= 3)
+                int frameLen = ((((this.BuffMgr.GetByte(4) & 0x7f) * 0x1000000) + (this.BuffMgr.GetByte(5) * 0x10000)) + (this.BuffMgr.GetByte(6) * 0x100)) + this.BuffMgr.GetByte(7);
+                if (frameLen <= 3)
                 {
                     this.BuffMgr.Clear();
                     return false;
                 }
-                num3 += 12;
-                byte[] buffer2 = this.BuffMgr.GetBuff(0, num3);
-                if (buffer2 == null)
+                frameLen += 12;
+                byte[] dataFrameBuff = this.BuffMgr.GetBuff(0, frameLen);
+                if (dataFrameBuff == null)
                 {
                     this.BuffMgr.RemoveFirstBytes(0);
                     return true;
                 }
-                TelFrame frame2 = this.GetFrame(buffer2);
+                TelFrame dataFrame = this.GetFrame(dataFrameBuff);
                 this.BuffMgr.Clear();
-                if (frame2 == null)
+                if (dataFrame == null)
                 {
                     return false;
                 }
-                frameList.Add(frame2);
+                frameList.Add(dataFrame);
                 return true;
             }
             this.BuffMgr.Clear();
@@ -200,11 +200,11 @@ namespace Torlafen.SharedObj.Teltonica
                         this.BuffMgr.RemoveFirstBytes(index);
                         return 0;
                     }
-                    TelFrame frame2 = this.GetFrame(frameBuff);
-                    if (frame2 != null)
+                    TelFrame headerFrame = this.GetFrame(frameBuff);
+                    if (headerFrame != null)
                     {
-                        frameList.Add(frame2);
-                        if (frame2.Status == FrameStatus.OK)
+                        frameList.Add(headerFrame);
+                        if (headerFrame.Status == FrameStatus.OK)
                         {
                             index += 0x10;
                         }
@@ -224,23 +224,23 @@ namespace Torlafen.SharedObj.Teltonica
                         index += 4;
                         continue;
                     }
-                    int num2 = ((((this.BuffMgr.GetByte(index + 4) & 0x7f) * 0x1000000) + (this.BuffMgr.GetByte(index + 5) * 0x10000)) + (this.BuffMgr.GetByte(index + 6) * 0x100)) + this.BuffMgr.GetByte(index + 7);
-                    if (num2 > 3)
+                    int frameLen = ((((this.BuffMgr.GetByte(index + 4) & 0x7f) * 0x1000000) + (this.BuffMgr.GetByte(index + 5) * 0x10000)) + (this.BuffMgr.GetByte(index + 6) * 0x100)) + this.BuffMgr.GetByte(index + 7);
+                    if (frameLen > 3)
                     {
-                        num2 += 12;
-                        byte[] buffer2 = this.BuffMgr.GetBuff(index, num2);
-                        if (buffer2 == null)
+                        frameLen += 12;
+                        byte[] dataFrameBuff = this.BuffMgr.GetBuff(index, frameLen);
+                        if (dataFrameBuff == null)
                         {
                             this.BuffMgr.RemoveFirstBytes(index);
                             return 0;
                         }
-                        TelFrame frame3 = this.GetFrame(buffer2);
-                        if (frame3 != null)
+                        TelFrame dataFrame = this.GetFrame(dataFrameBuff);
+                        if (dataFrame != null)
                         {
-                            frameList.Add(frame3);
-                            if (frame3.Status == FrameStatus.OK)
+                            frameList.Add(dataFrame);
+                            if (dataFrame.Status == FrameStatus.OK)
                             {
-                                index += num2 - 1;
+                                index += frameLen - 1;
                             }
                         }
                     }
