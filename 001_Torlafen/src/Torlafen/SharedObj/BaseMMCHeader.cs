@@ -24,14 +24,14 @@ namespace Torlafen.SharedObj
             mHeader = null;
             mIsLooped = false;
             // Data is assumed to start right after one 1024-byte header block.
-            mStartPosition = 1024;  // value should be calculatet based on base header position and size (depend on form)
+            mStartPosition = BUFFER_HEADER_SIZE1;  // value should be calculatet based on base header position and size (depend on form)
         }
 
         public virtual bool SetHeaderBuff(byte[] buff)
         {
             // Only a header of exactly 1024 bytes is accepted. The array is kept by reference, not
             // copied.
-            if (buff == null || buff.Length != 1024)
+            if (buff == null || buff.Length != BUFFER_HEADER_SIZE1)
             {
                 return false;
             }

@@ -37,7 +37,7 @@ namespace Torlafen.SharedObj.EyeTekOffline
                 return false;
             }
 
-            for (int i = 512; i < 512.0+24; i++ )
+            for (int i = BUFFER_HEADER_SIZE2; i < BUFFER_HEADER_SIZE2 + 24; i++ )
             {
                 mDeviceName += ((char)mHeader[i]).ToString();
             }
@@ -58,7 +58,7 @@ namespace Torlafen.SharedObj.EyeTekOffline
             {
                 return false;
             }
-            for (int i = 536; i <536.0+12; i++)
+            for (int i = BUFFER_HEADER_SIZE2 + 24; i < BUFFER_HEADER_SIZE2 + 36; i++)
             {
                 mSerialNumberFull += ((char)(mHeader[i])).ToString();
             }
@@ -123,7 +123,7 @@ namespace Torlafen.SharedObj.EyeTekOffline
             mStartPosition = DataIntepreter.AsLong(mHeader, 768);
             if (mStartPosition == 0)
             {
-                mStartPosition = 1024;
+                mStartPosition = BUFFER_HEADER_SIZE1;
             }
             return true;
             

@@ -73,7 +73,7 @@ namespace Torlafen.SharedObj.EyeTekOnline
         {
             confBuff = new byte[11];
             confBuff[0] = 11;
-            confBuff[1] = 2;
+            confBuff[1] = (byte)FrameRequests.Configure;
             data.ToFrame(ref confBuff, 2);
             confBuff[confBuff.Length - 1] = EyeTekOnlineFrame.CountCRC(confBuff, 0, confBuff.Length - 1);
             CodeBuff(confBuff, confBuff.Length);
@@ -84,7 +84,7 @@ namespace Torlafen.SharedObj.EyeTekOnline
         {
             byte[] buff = new byte[5];
             buff[0] = 5;
-            buff[1] = 131;
+            buff[1] = (byte)FrameDataType.MeasureConfirmation;
             DataIntepreter.ToBuffRev(buff, 2U, frameCnt);
             buff[4] = EyeTekOnlineFrame.CountCRC(buff, 0, buff.Length - 1);
             frame = buff;

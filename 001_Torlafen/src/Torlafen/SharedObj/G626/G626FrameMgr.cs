@@ -65,7 +65,7 @@ namespace Torlafen.SharedObj.G626
 
                         // A failed frame does not skip its bytes, so scanning resumes at p+1 and
                         // can resync on a later '*'.
-                        if ((byte)frame.Status == (byte)FrameStatus.OK)
+                        if (frame.Status == FrameStatus.OK)
                             p = endIndex;
                     }
                 }
@@ -81,7 +81,7 @@ namespace Torlafen.SharedObj.G626
             frame.SetData(frameBuff);
             frame.Parse();
 
-            if ((byte)frame.Status == (byte)FrameStatus.OK)
+            if (frame.Status == FrameStatus.OK)
             {
                 // A frame from a different device is marked WrongSN and given the locked serial.
                 if (SerialNr > 0 && SerialNr != frame.SerialNr)

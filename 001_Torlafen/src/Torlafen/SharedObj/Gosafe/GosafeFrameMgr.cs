@@ -87,7 +87,7 @@ namespace Torlafen.SharedObj.Gosafe
                         {
                             // Latitude of 360 or more together with alarm bit 0x200000 counts as a
                             // GPS fault; any other record resets the run count.
-                            if (frame.Record.Latitude >= 360f && ((uint)frame.Record.Alarms.Value & 0x200000u) > 0)
+                            if (frame.Record.Latitude >= 360f && (frame.Record.Alarms.Value & GosafeRecord.FlagType.Engine) > 0)
                                 GPSErrorCount++;
                             else GPSErrorCount = 0;
                         }
@@ -130,7 +130,7 @@ namespace Torlafen.SharedObj.Gosafe
                             if (frame.Record != null)
                             {
                                 // Same GPS fault rule as for text V1 frames.
-                                if (frame.Record.Latitude >= 360f && ((uint)frame.Record.Alarms.Value & 0x200000u) > 0)
+                                if (frame.Record.Latitude >= 360f && (frame.Record.Alarms.Value & GosafeRecord.FlagType.Engine) > 0)
                                     GPSErrorCount++;
                                 else GPSErrorCount = 0;
                             }

@@ -18,7 +18,7 @@ namespace Torlafen.SharedObj.RPK
         private List<RPKRecord> mRecords;        
         private string mDevName;
         private bool mCheckCRC;
-        private const uint DataMagic = (uint)0x52504B46;
+        private const uint DataMagic = 0x52504B46;
 		/// <summary>
 		/// 'F','K','P','R'
 		/// </summary>
@@ -81,7 +81,7 @@ namespace Torlafen.SharedObj.RPK
                 return false;
             }
 
-            if (mBuffLength % 16 > 0)
+            if (mBuffLength % RPKRecord.RecordLen > 0)
             {
                 mStatus = FrameStatus.FrameLenFail;
                 return false;
@@ -101,7 +101,7 @@ namespace Torlafen.SharedObj.RPK
                 return false;
             }
 
-            int numrecs = mBuffLength / 16;
+            int numrecs = mBuffLength / RPKRecord.RecordLen;
 
             mRecords.Clear();
 
@@ -109,7 +109,7 @@ namespace Torlafen.SharedObj.RPK
             {
                 for (uint i = 0; i < numrecs; i++)
                 {
-                    RPKRecord rec = RPKRecord.Parse(mBuff, i * 16);
+                    RPKRecord rec = RPKRecord.Parse(mBuff, i * RPKRecord.RecordLen);
 
                     if (rec.Status == RPKRecord.RecordStatus.TimeStampFail)
                     {
@@ -212,7 +212,7 @@ namespace Torlafen.SharedObj.RPK
                 for (int offset = 0; offset <= 16; offset++)
                 {
                     uint magic = DataIntepreter.AsUInt32(buffHeader, (uint)offset);
-                    if (magic != (uint)DataMagic)
+                    if (magic != DataMagic)
                     {
                         continue;
                     }

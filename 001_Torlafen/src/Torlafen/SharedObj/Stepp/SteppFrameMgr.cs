@@ -110,7 +110,7 @@ namespace Torlafen.SharedObj.Stepp
       SteppFrame frame = new SteppFrame(this.SerialNr);
       frame.SetData(frameBuff);
       frame.Parse();
-      if ((byte)frame.Status != 0)
+      if (frame.Status != FrameStatus.OK)
         allOk = false;
       return frame;
     }
