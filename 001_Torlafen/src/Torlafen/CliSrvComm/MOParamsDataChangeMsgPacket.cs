@@ -252,18 +252,16 @@ namespace Torlafen.CliSrvComm
             mDataLength = 12;
             foreach (ParamData p in MOParamData)
             {
-                ParamData cp = p;
-                mDataLength += cp.GetSerializeDataLength();
+                mDataLength += p.GetSerializeDataLength();
             }
 
             base.Serialize(wr);
 
-            wr.Write((Int64)Time.Ticks);
-            wr.Write((int)MOParamData.Count);
+            wr.Write(Time.Ticks);
+            wr.Write(MOParamData.Count);
             foreach (ParamData p in MOParamData)
             {
-                ParamData cp = p;
-                cp.Serialize(wr);
+                p.Serialize(wr);
             }
 
             SerializeEnd(wr);

@@ -71,17 +71,15 @@ namespace Torlafen.CliSrvComm
             mDataLength = 4;
             foreach (TimeParamData p in MOTimeParamData)
             {
-                TimeParamData cp = p;
-                mDataLength += cp.GetSerializeDataLength();
+                mDataLength += p.GetSerializeDataLength();
             }
 
             base.Serialize(wr);
 
-            wr.Write((int)MOTimeParamData.Count);
+            wr.Write(MOTimeParamData.Count);
             foreach (TimeParamData p in MOTimeParamData)
             {
-                TimeParamData cp = p;
-                cp.Serialize(wr);
+                p.Serialize(wr);
             }
 
             SerializeEnd(wr);

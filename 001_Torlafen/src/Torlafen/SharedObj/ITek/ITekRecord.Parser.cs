@@ -27,10 +27,9 @@ namespace Torlafen.SharedObj.ITek
             // Default values for base ID
             TelemetricValue tValue = AddTValue(TeleValues, id, 0, 0, true, ETelemetricValueType.Unknown, 0, 0, false);
 
-            int nBytesRd, _val;
+            int nBytesRd;
             ushort _val_US;
             uint _val_UI;
-            ushort _val_US_temp;
             int _val_I;
             switch (id)
             {
