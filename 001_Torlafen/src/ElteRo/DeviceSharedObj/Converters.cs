@@ -10,26 +10,25 @@ namespace ElteRo.DeviceSharedObj
         /// </summary>
         public static long GetHashCodeEU(String str)
         {
-            int hashEu2 = 5381;
-            int hashEu1 = hashEu2;
+            int evenHash = 5381;
+            int oddHash = evenHash;
             {
                 int c;
                 for (int i = 0; i < str.Length; i += 2)
                 {
                     c = str[i];
-                    hashEu2 = ((hashEu2 << 5) + hashEu2) ^ c;
+                    evenHash = ((evenHash << 5) + evenHash) ^ c;
                     // For odd-length strings the last char goes only into the even-index hash.
                     if (i + 1 >= str.Length) break;
                     c = str[i + 1];
-                    hashEu1 = ((hashEu1 << 5) + hashEu1) ^ c;
+                    oddHash = ((oddHash << 5) + oddHash) ^ c;
                 }
             }
             // Overflow wraps because arithmetic is unchecked by default; the uint cast keeps the
             // low 32 bits.
-            uint finalHash = (uint)(hashEu2 + (hashEu1 * 1566083941));
+            uint finalHash = (uint)(evenHash + (oddHash * 1566083941));
             // Adding the offset gives a 14-digit number from 99990000000000 to 99994294967295.
-            long resultHash = finalHash + 99990000000000L;
-            return resultHash;
+            return finalHash + 99990000000000L;
         }
     }
 }

@@ -176,14 +176,14 @@ namespace Torlafen.SharedObj.Gosafe
 
                 // Eight hex digits stored as four byte pairs, least significant pair first at
                 // offset 70.
-                uint specByte = (uint)((uint.Parse(ASCIIEncoding.ASCII.GetString(buff, 76, 2), NumberStyles.AllowHexSpecifier) << 24) +
+                uint statusWord = (uint)((uint.Parse(ASCIIEncoding.ASCII.GetString(buff, 76, 2), NumberStyles.AllowHexSpecifier) << 24) +
                                        (uint.Parse(ASCIIEncoding.ASCII.GetString(buff, 74, 2), NumberStyles.AllowHexSpecifier) << 16) +
                                        (uint.Parse(ASCIIEncoding.ASCII.GetString(buff, 72, 2), NumberStyles.AllowHexSpecifier) << 8) +
                                        (uint.Parse(ASCIIEncoding.ASCII.GetString(buff, 70, 2), NumberStyles.AllowHexSpecifier)));
                 // The device sends these bits active-low, so inversion makes a set FlagType bit
                 // mean the condition is present.
-                specByte = ~specByte;
-                rec.mFlags = (FlagType)specByte;
+                statusWord = ~statusWord;
+                rec.mFlags = (FlagType)statusWord;
 
                 rec.mAnalogs[0] = ushort.Parse(ASCIIEncoding.ASCII.GetString(buff, 96, 4), NumberStyles.AllowHexSpecifier);
                 rec.mAnalogs[1] = ushort.Parse(ASCIIEncoding.ASCII.GetString(buff, 100, 4), NumberStyles.AllowHexSpecifier);
@@ -260,7 +260,7 @@ namespace Torlafen.SharedObj.Gosafe
                     // Availability mask. Bits 8 to 15 mark analogs 0 to 7, bit 16 marks RFID 0,
                     // bit 17 RFID 1, bit 18 the frequency and bit 19 the counter. Values arrive in
                     // that order, one for each set bit.
-                    uint continuedAvailabilityByte = uint.Parse(ASCIIEncoding.ASCII.GetString(buff, 38, 5), NumberStyles.AllowHexSpecifier);
+                    uint availabilityMask = uint.Parse(ASCIIEncoding.ASCII.GetString(buff, 38, 5), NumberStyles.AllowHexSpecifier);
 
                     string entry = "";
                     ulong[] analogVals = new ulong[12];
@@ -287,28 +287,28 @@ namespace Torlafen.SharedObj.Gosafe
 
                     for (int i = 0; i < 8; ++i)
                     {
-                        if ((continuedAvailabilityByte & currBit) > 0)
+                        if ((availabilityMask & currBit) > 0)
                             rec.mAnalogs[i] = (ushort)analogVals[currAnalogVal++];
                         currBit <<= 1;
                     }
-                    if ((continuedAvailabilityByte & currBit) > 0)
+                    if ((availabilityMask & currBit) > 0)
                         rec.mRFID[0] = (long)analogVals[currAnalogVal++];
                     currBit <<= 1;
 
-                    if ((continuedAvailabilityByte & currBit) > 0)
+                    if ((availabilityMask & currBit) > 0)
                         rec.mRFID[1] = (long)analogVals[currAnalogVal++];
                     currBit <<= 1;
 
-                    if ((continuedAvailabilityByte & currBit) > 0)
+                    if ((availabilityMask & currBit) > 0)
                         rec.mFrequency = (ushort)analogVals[currAnalogVal++];
                     currBit <<= 1;
 
-                    if ((continuedAvailabilityByte & currBit) > 0)
+                    if ((availabilityMask & currBit) > 0)
                         rec.mCounter = (ushort)analogVals[currAnalogVal++];
                     currBit <<= 1;
 
                     rec.mIsAnalogs = true;
-                    rec.mAnalogInfo = continuedAvailabilityByte;
+                    rec.mAnalogInfo = availabilityMask;
                 }
 
                 return true;
@@ -379,9 +379,9 @@ namespace Torlafen.SharedObj.Gosafe
 
                 // Uses the platform byte order (little-endian on .NET Framework), then inverts the
                 // word as in the text format.
-                uint specByte = BitConverter.ToUInt32(buff, 25);
-                specByte = ~specByte;
-                rec.mFlags = (FlagType)specByte;
+                uint statusWord = BitConverter.ToUInt32(buff, 25);
+                statusWord = ~statusWord;
+                rec.mFlags = (FlagType)statusWord;
                 
                 rec.mAnalogs[0] = ushort.Parse(GetHEX(buff, 37, 2), NumberStyles.AllowHexSpecifier);
                 rec.mAnalogs[1] = ushort.Parse(GetHEX(buff, 39, 2), NumberStyles.AllowHexSpecifier);

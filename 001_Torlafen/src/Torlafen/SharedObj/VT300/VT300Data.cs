@@ -388,8 +388,8 @@ namespace Torlafen.SharedObj.VT300
 
             int iDegree = 10 * ((byte)str[0] - 0x30) + ((byte)str[1] - 0x30);
             int iMinute = 10 * ((byte)str[2] - 0x30) + ((byte)str[3] - 0x30);
-            int iMSec   = 1000 * ((byte)str[5] - 0x30) + 100 * ((byte)str[6] - 0x30) + 10 * ((byte)str[7] - 0x30) + ((byte)str[8] - 0x30);
-            return Convert.ToDouble( iDegree + iMinute / 60.0 + (iMSec/10000.0)/60.0 );
+            int minuteFraction = 1000 * ((byte)str[5] - 0x30) + 100 * ((byte)str[6] - 0x30) + 10 * ((byte)str[7] - 0x30) + ((byte)str[8] - 0x30);
+            return iDegree + iMinute / 60.0 + (minuteFraction / 10000.0) / 60.0;
         }
 
         /// <summary>
@@ -399,8 +399,8 @@ namespace Torlafen.SharedObj.VT300
         {
             int iDegree = 100 * ((byte)str[0] - 0x30) + 10 * ((byte)str[1] - 0x30) + ((byte)str[2] - 0x30);
             int iMinute = 10 * ((byte)str[3] - 0x30) + ((byte)str[4] - 0x30);
-            int iMSec   = 1000 * ((byte)str[6] - 0x30) + 100 * ((byte)str[7] - 0x30) + 10 * ((byte)str[8] - 0x30) + ((byte)str[9] - 0x30);
-            return iDegree + iMinute / 60.0 + (iMSec / 10000.0) / 60.0;
+            int minuteFraction = 1000 * ((byte)str[6] - 0x30) + 100 * ((byte)str[7] - 0x30) + 10 * ((byte)str[8] - 0x30) + ((byte)str[9] - 0x30);
+            return iDegree + iMinute / 60.0 + (minuteFraction / 10000.0) / 60.0;
         }
 
         /// <summary>
@@ -413,10 +413,10 @@ namespace Torlafen.SharedObj.VT300
             String[] subStr = str.Split( '.' );
             if ( subStr.Length == 2 )
             {
-                float mfPower = int.Parse( subStr[1] );
+                float fraction = int.Parse( subStr[1] );
                 for ( int i = 0; i < subStr[1].Length; i++ )
-                    mfPower = mfPower / 10;
-                return int.Parse( subStr[0] ) + mfPower;
+                    fraction = fraction / 10;
+                return int.Parse( subStr[0] ) + fraction;
             }
             else
                 return int.Parse( subStr[0] );
