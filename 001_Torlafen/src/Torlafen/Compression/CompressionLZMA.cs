@@ -85,11 +85,11 @@ namespace Torlafen.Compression
             for (int i = 0; i < 8; i++)
                 mCompressOut.WriteByte( (Byte)(fileSize >> (8 * i)) );
             mEncoder.Code( mCompressIn, mCompressOut, -1, -1, null );
-            var buff2 = mCompressOut.ToArray();
+            var compressed = mCompressOut.ToArray();
 
-            FentaTo.Log.Logs.Log( FentaTo.Log.Logs.LogLevel.Debug, "Copression data from {0} to {1}", fileSize, buff2.Length );
+            FentaTo.Log.Logs.Log( FentaTo.Log.Logs.LogLevel.Debug, "Copression data from {0} to {1}", fileSize, compressed.Length );
 
-            return buff2;
+            return compressed;
         }
 
         /// <summary>
@@ -124,9 +124,7 @@ namespace Torlafen.Compression
             mCompressOut.SetLength( 0 );
             mDecoder.Code( mCompressIn, mCompressOut, compressedSize, outSize, null );
 
-            var res = mCompressOut.ToArray();
-
-            return res;
+            return mCompressOut.ToArray();
         }
     }
 }
