@@ -61,9 +61,9 @@ namespace Galtavan.Requests
 			for(int i=0; i<count; i++)
 			{
 				ValuesOfParam.TypeOfParam type = (ValuesOfParam.TypeOfParam)br.ReadByte();
-				ValuesOfParam eleu = CreateValue(type);
-				eleu.Deserialize(br);
-				Values.Add(eleu);
+				ValuesOfParam value = CreateValue(type);
+				value.Deserialize(br);
+				Values.Add(value);
 			}
 		}
 

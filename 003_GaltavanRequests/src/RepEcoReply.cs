@@ -65,12 +65,11 @@ namespace Galtavan.Requests
                 cnt100 = maxCnt100;
             }
             double? res = (maxCnt100 - cnt100) * 100;
-            double res2 = maxCnt100;
             if (!res.HasValue)
             {
                 return null;
             }
-            return res.Value / res2;
+            return res.Value / maxCnt100;
         }
 
         /// <summary>

@@ -24,11 +24,10 @@ namespace MyCar
                 if (lastRateDate != null)
                 {
                     TimeSpan? differenceDates = now - lastRateDate;
-                    TimeSpan valueMinus1Year = AskAgainAfter;
 
                     // Asks again only when more than 365 days have passed, so a rating exactly one
                     // year ago still returns false.
-                    ret = differenceDates != null && differenceDates > valueMinus1Year;
+                    ret = differenceDates != null && differenceDates > AskAgainAfter;
                 }
                 else
                 {

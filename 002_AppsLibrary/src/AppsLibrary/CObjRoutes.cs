@@ -243,7 +243,7 @@ namespace AppsLibrary
 			if (mReq.RequestResult == ReqResult.Timeout) //request timeout
 				return res;
 
-			double percent2 = percent / lstReqs.Count;
+			double step = percent / lstReqs.Count;
 			int counter = 0;
 			foreach (RoutesRequest req in lstReqs)
 			{
@@ -258,7 +258,7 @@ namespace AppsLibrary
 
 				// The last step is not added, leaving the final progress to the caller.
 				if (counter != lstReqs.Count)
-					mReq.AddProgressStep(percent2);
+					mReq.AddProgressStep(step);
 			}
 
 			// Re-sort so SetCacheRange can take the first and last segments as the cached bounds.

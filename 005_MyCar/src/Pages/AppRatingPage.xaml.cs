@@ -8,7 +8,7 @@ namespace MyCar.Pages
         public AppRatingPage()
         {
             InitializeComponent();
-            Xamarin.Forms.MessagingCenter.Subscribe<MyCar.ViewModels.AppRatingViewModel>(this, "RatingSelected", RatingSelected);
+            Xamarin.Forms.MessagingCenter.Subscribe<MyCar.ViewModels.AppRatingViewModel>(this, MyCar.ViewModels.AppRatingViewModel.RatingSelectedMessageKey, RatingSelected);
         }
         
         private async void RatingSelected(MyCar.ViewModels.AppRatingViewModel model)

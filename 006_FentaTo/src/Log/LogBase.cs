@@ -47,7 +47,7 @@ namespace FentaTo.Log
 
             // Relies on LogLevel values rising with severity. For example, Warning (4) passes a
             // Debug (1) threshold, and Trace (0) is dropped.
-            if ((byte)level < (byte)CurrLevel)
+            if (level < CurrLevel)
                 return false;
 
             // Empty messages are dropped without writing anything.

@@ -124,11 +124,11 @@ namespace FentaTo.Monitoring
                         SendToQueue(element);
                     }
 
-                    // Despite the name this holds milliseconds; capping at 60000 keeps the sleep
-                    // from going negative, e.g. 1500 ms of work sleeps 58500 ms.
-                    int elapsedSeconds = (int)Math.Floor((DateTime.Now - start).TotalMilliseconds);
-                    elapsedSeconds = elapsedSeconds >= 60000 ? 60000 : elapsedSeconds;
-                    Thread.Sleep((60000 - elapsedSeconds));
+                    // Capping at 60000 keeps the sleep from going negative, e.g. 1500 ms of work
+                    // sleeps 58500 ms.
+                    int elapsedMilliseconds = (int)Math.Floor((DateTime.Now - start).TotalMilliseconds);
+                    elapsedMilliseconds = elapsedMilliseconds >= 60000 ? 60000 : elapsedMilliseconds;
+                    Thread.Sleep((60000 - elapsedMilliseconds));
                 }
             }
             catch (Exception e)

@@ -419,20 +419,20 @@ namespace AppsLibrary.Cache
             
             while ((MapQueue1P.Count > 0) && (cachedMapInfoToDownload == null))
             {
-                var maqqInfo = MapQueue1P.Dequeue();
-                if (CacheMaps.IsMapCached(maqqInfo) == false)
+                var mapInfo = MapQueue1P.Dequeue();
+                if (CacheMaps.IsMapCached(mapInfo) == false)
                 {
-                    cachedMapInfoToDownload = maqqInfo;
+                    cachedMapInfoToDownload = mapInfo;
                 }
             }
 
             // Queue 2 is used only when queue 1 gave nothing to download.
             while ((cachedMapInfoToDownload == null) && (MapQueue2P.Count > 0))
             {
-                var maqqInfo = MapQueue2P.Dequeue();
-                if (CacheMaps.IsMapCached(maqqInfo) == false)
+                var mapInfo = MapQueue2P.Dequeue();
+                if (CacheMaps.IsMapCached(mapInfo) == false)
                 {
-                    cachedMapInfoToDownload = maqqInfo;
+                    cachedMapInfoToDownload = mapInfo;
                 }
             }
             if (cachedMapInfoToDownload != null)

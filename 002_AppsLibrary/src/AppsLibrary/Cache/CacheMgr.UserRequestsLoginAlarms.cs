@@ -415,7 +415,7 @@ namespace AppsLibrary.Cache
 
 				// Any non-zero code from the server is passed through unchanged, so the UI can
 				// show the real reason instead of a generic failure.
-				if (comreq.ResultCode != 0)
+				if (comreq.ResultCode != ResultCodes.Ok)
 				{	// aby se v UI ukazal spravny duvod, je tady zobecnene vraceni stavu chyby
 					req.SetReply(comreq.AReply, comreq.RequestResult, comreq.ResultCode);
 					return;
@@ -600,15 +600,15 @@ namespace AppsLibrary.Cache
 				FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.Warning, "Token is null or empty (" + token + ")");
 				return;
 			}
-			string obj = null;
+			string storedToken = null;
 			if (LocalParamStoreFN != null)
 			{
-				LocalParamStoreFN.Invoke(NotificationTokenKey, CacheMgr.ELocalParamOeration.Read, ref obj);
+				LocalParamStoreFN.Invoke(NotificationTokenKey, CacheMgr.ELocalParamOeration.Read, ref storedToken);
 			}
 			// The token is sent only when it differs from the one stored locally. It is stored
 			// only after the server accepts it, so a failed registration is retried on the next
 			// login.
-			if (string.IsNullOrWhiteSpace(obj) || !token.Equals(obj))
+			if (string.IsNullOrWhiteSpace(storedToken) || !token.Equals(storedToken))
 			{
 				var r = MyCarWebService.Instance.RegisterNotificationToken(token, deviceType).Result;
 				if (r != ResultCode.Ok)
@@ -625,17 +625,17 @@ namespace AppsLibrary.Cache
 
 		private static void UnregisterToken()
 		{
-			string obj = null;
+			string storedToken = null;
 			if (LocalParamStoreFN != null)
 			{
-				LocalParamStoreFN.Invoke(NotificationTokenKey, CacheMgr.ELocalParamOeration.Read, ref obj);
+				LocalParamStoreFN.Invoke(NotificationTokenKey, CacheMgr.ELocalParamOeration.Read, ref storedToken);
 			}
-			if(string.IsNullOrWhiteSpace(obj))
+			if(string.IsNullOrWhiteSpace(storedToken))
 			{
-				FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.Warning, "UnregisterToken - Token is null or empty (" + obj + ")");
+				FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.Warning, "UnregisterToken - Token is null or empty (" + storedToken + ")");
 				return;
 			}
-			var r = MyCarWebService.Instance.UnregisterNotificationToken(obj).Result;
+			var r = MyCarWebService.Instance.UnregisterNotificationToken(storedToken).Result;
 			if (r != ResultCode.Ok)
 			{
 				FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.Warning, $"UnregisterNotificationToken failed, ResultCode={r}");
@@ -643,10 +643,10 @@ namespace AppsLibrary.Cache
 			}
 			// The stored token is cleared only when the server confirms removal, so a failed
 			// unregister is tried again on the next logout.
-			obj = "";
+			storedToken = "";
 			if (LocalParamStoreFN != null)
 			{
-				LocalParamStoreFN.Invoke(NotificationTokenKey, CacheMgr.ELocalParamOeration.Write, ref obj);
+				LocalParamStoreFN.Invoke(NotificationTokenKey, CacheMgr.ELocalParamOeration.Write, ref storedToken);
 			}
 		}
 
@@ -694,7 +694,7 @@ namespace AppsLibrary.Cache
 				req.SetReply(null, ReqResult.Fail, ResultCodes.Fail);
 				return;
 			}
-			if ((comreq.RequestResult != ReqResult.Ok) || (comreq.ResultCode != 0))
+			if ((comreq.RequestResult != ReqResult.Ok) || (comreq.ResultCode != ResultCodes.Ok))
 			{
 				FentaTo.Log.Logs.Log(Logs.LogLevel.Error, "ProcessPasswordChangeRequest() ERROR: {0}; {1} ", comreq.RequestResult, comreq.ResultCode);
 				req.SetReply(null, ReqResult.Fail, comreq.ResultCode);
@@ -837,7 +837,7 @@ namespace AppsLibrary.Cache
 
 			CommRequest comreq = CommRequestMgr.SendRequest(aReq);
 
-			if ((comreq == null) || (comreq.RequestResult != ReqResult.Ok) || (comreq.ResultCode != 0))
+			if ((comreq == null) || (comreq.RequestResult != ReqResult.Ok) || (comreq.ResultCode != ResultCodes.Ok))
 			{
 				ResultCodes resultCode = ResultCodes.Fail;
 				if (comreq != null)

@@ -73,7 +73,7 @@ namespace MyCarWebApi.Presentation.Http.Shared
             resultContainer.Append("=");
             // Strings are IEnumerable too, so the string check must come before the enumerable
             // branch or a string would print as a character list.
-            var enumerator = value as System.Collections.IEnumerable;
+            var enumerable = value as System.Collections.IEnumerable;
 
             if (value == null) resultContainer.Append("null");
             else if (value is string)
@@ -82,11 +82,11 @@ namespace MyCarWebApi.Presentation.Http.Shared
                 resultContainer.Append(value.ToString());
                 resultContainer.Append("\"");
             }
-            else if (enumerator != null)
+            else if (enumerable != null)
             {
                 resultContainer.Append("[");
                 int count = 0;
-                foreach (var element in enumerator)
+                foreach (var element in enumerable)
                 {
                     if ((count++) > 0) resultContainer.Append(",");
                     // A null element inside a collection throws here.
