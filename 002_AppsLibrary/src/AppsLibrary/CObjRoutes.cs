@@ -309,7 +309,7 @@ namespace AppsLibrary
 		{
 			List<RoutesRequest> lstReqs = new List<RoutesRequest>();
 			// 604799 is one second short of 7 days, so From..To spans exactly 7 days inclusive.
-			const int RANGE_MAX = 604799; //7 days
+			const int RANGE_MAX = RoutesRequest.MaxDaysRange * 24 * 3600 - 1;
 			int r1 = t1;
 			while (r1 < t2) //lets take r1 to r2 for RANGE_MAX or less if last
 			{

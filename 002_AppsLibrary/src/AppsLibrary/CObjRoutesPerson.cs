@@ -294,7 +294,7 @@ namespace AppsLibrary
             List<RoutesPersonRequest> list = new List<RoutesPersonRequest>();
             // 14 days minus one second, so with the plus one when advancing, slices cover
             // consecutive 14-day spans.
-            int step = 14 * 24 * 3600 - 1;
+            int step = RoutesPersonRequest.MaxDaysRange * 24 * 3600 - 1;
             int t = t1;
             while (t < t2)
             {

@@ -267,7 +267,7 @@ namespace AppsLibrary
             List<SpeedLimitsRequest> list = new List<SpeedLimitsRequest>();
             // 31 days minus one second per slice; adding one when advancing keeps slices adjacent
             // and not overlapping.
-            int step = 31*24*3600 - 1;
+            int step = SpeedLimitsRequest.DaysLimit * 24 * 3600 - 1;
             int t = t1;
             while (t < t2)
             {
