@@ -235,5 +235,20 @@ namespace Torlafen.SharedObj
             data[where + 1] = (byte)((value >> 8) & 0xFF);
             data[where ] = (byte)((value) & 0xFF);
         }
+
+        /// <summary>
+        /// Bytes that BinaryWriter.Write(string) puts on the stream: the UTF-8 bytes after their
+        /// count in 7-bit groups.
+        /// </summary>
+        public static int SerializedStringLength(string str)
+        {
+            int strLen = System.Text.Encoding.UTF8.GetByteCount(str);
+            int prefixLen = 1;
+            for (int v = strLen; v >= 0x80; v >>= 7)
+            {
+                prefixLen++;
+            }
+            return prefixLen + strLen;
+        }
     }
 }

@@ -200,13 +200,7 @@ namespace Torlafen.SharedObj.EyeTekOffline
 
         public int GetSerializeDataLength()
         {
-            int strLen = System.Text.Encoding.UTF8.GetByteCount(mDevName);
-            int prefixLen = 1;
-            for (int v = strLen; v >= 0x80; v >>= 7)
-            {
-                prefixLen++;
-            }
-            return sizeof(uint) + sizeof(bool) + sizeof(int) + prefixLen + strLen + mBuffLength;
+            return sizeof(uint) + sizeof(bool) + sizeof(int) + DataIntepreter.SerializedStringLength(mDevName) + mBuffLength;
         }
 
         public void DeSerialize(BinaryReader rd)

@@ -271,13 +271,7 @@ namespace Torlafen.SharedObj.RPK
 
         public int GetSerializeDataLength()
         {
-            int strLen = System.Text.Encoding.UTF8.GetByteCount(mDevName);
-            int prefixLen = 1;
-            for (int v = strLen; v >= 0x80; v >>= 7)
-            {
-                prefixLen++;
-            }
-            return sizeof(uint) + sizeof(int) + sizeof(bool) + prefixLen + strLen + mBuffLength;
+            return sizeof(uint) + sizeof(int) + sizeof(bool) + DataIntepreter.SerializedStringLength(mDevName) + mBuffLength;
         }
 
         public void DeSerialize(BinaryReader rd)
