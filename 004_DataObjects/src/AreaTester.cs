@@ -173,10 +173,9 @@ namespace DataObjects
       k = pt2.Longitude - pt1.Longitude;
       n = -k * fromLon - l * fromLat;
       distance = l * latitude + k * longitude + n;
-      lk = Math.Sqrt(l * l + k * k);
+      // lk from the first check is the segment length, and so the length of this normal too.
       distance = Math.Abs(distance) / lk * 111.12;
-      double len = Math.Sqrt(Math.Pow(pt2.Latitude - pt1.Latitude, 2) + Math.Pow(pt2.Longitude - pt1.Longitude, 2));
-      if (double.IsNaN(distance) || distance > len * 111.12 / 2.0)
+      if (double.IsNaN(distance) || distance > lk * 111.12 / 2.0)
         return false;
 
       return true;
