@@ -55,10 +55,7 @@ namespace ElteRo
                 // On failure the document is reset to an empty root element, so later reads return
                 // null or defaults and PutValue can still build nodes and save. With no root name
                 // the document is only emptied: reads return null and PutValue throws.
-                if (string.IsNullOrEmpty(mRootName))
-                    mXmlDoc.RemoveAll();
-                else
-                    mXmlDoc.LoadXml(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<{0}></{0}>", mRootName));
+                ResetDocument();
 
                 mIsLoaded = false;
 
@@ -80,10 +77,7 @@ namespace ElteRo
             }
             catch (Exception ex)
             {
-                if (string.IsNullOrEmpty(mRootName))
-                    mXmlDoc.RemoveAll();
-                else
-                    mXmlDoc.LoadXml(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<{0}></{0}>", mRootName));
+                ResetDocument();
 
                 mIsLoaded = false;
                 FentaTo.Log.Logs.Log(FentaTo.Log.Logs.LogLevel.Error, ex);
@@ -103,6 +97,17 @@ namespace ElteRo
             mIsLoaded = true;
             mIsModified = false;
 
+        }
+
+        /// <summary>
+        /// An empty root element, or an empty document when no root name is set.
+        /// </summary>
+        private void ResetDocument()
+        {
+            if (string.IsNullOrEmpty(mRootName))
+                mXmlDoc.RemoveAll();
+            else
+                InitDocument();
         }
 
         public void InitDocument()
