@@ -43,9 +43,6 @@ namespace DataObjects
             s.Value = value;
         }
 
-        /// <summary>
-        /// LastCorrectLocationTime is not put on the stream, so it is lost there.
-        /// </summary>
         public FullStatus Clone()
         {
             FullStatus fs = new FullStatus();
@@ -73,6 +70,7 @@ namespace DataObjects
         {
             bw.Write(IdVehicle);
             bw.Write(Time);
+            bw.Write(LastCorrectLocationTime);
             bw.Write(Latitude);
             bw.Write(Longitude);
             bw.Write(Address);
@@ -90,6 +88,7 @@ namespace DataObjects
         {
             IdVehicle            = br.ReadInt32();
             Time                 = br.ReadInt32();
+            LastCorrectLocationTime = br.ReadInt32();
             Latitude             = br.ReadInt32();
             Longitude            = br.ReadInt32();
             Address              = br.ReadString();

@@ -195,12 +195,12 @@ namespace DataObjects.Tests
         [Fact]
         public void FullAndShortStatus()
         {
-            var fs = new FullStatus { IdVehicle = 7, Time = 1000, Latitude = 52000000, Longitude = 21000000, Address = "Warszawa, Prosta 1", ShortAddress = "Prosta 1", SpeedLimit = 50, IgnChTime = 900, State = VehicleState.Move };
+            var fs = new FullStatus { IdVehicle = 7, Time = 1000, LastCorrectLocationTime = 940, Latitude = 52000000, Longitude = 21000000, Address = "Warszawa, Prosta 1", ShortAddress = "Prosta 1", SpeedLimit = 50, IgnChTime = 900, State = VehicleState.Move };
             fs.Status.Add(new ParamValue { IdParam = 100, IdParamType = (int)ParamTypes.Fuel, Time = 999, Value = 4321 });
             fs.Status.Add(new ParamValue { IdParam = 101, IdParamType = (int)ParamTypes.SwitchState, Time = 999, Value = 1 });
             var r = RoundTrip(fs);
-            Assert.Equal(new object[] { 7, 1000, 52000000, 21000000, "Warszawa, Prosta 1", "Prosta 1", 50, 900, VehicleState.Move },
-                         new object[] { r.IdVehicle, r.Time, r.Latitude, r.Longitude, r.Address, r.ShortAddress, r.SpeedLimit, r.IgnChTime, r.State });
+            Assert.Equal(new object[] { 7, 1000, 940, 52000000, 21000000, "Warszawa, Prosta 1", "Prosta 1", 50, 900, VehicleState.Move },
+                         new object[] { r.IdVehicle, r.Time, r.LastCorrectLocationTime, r.Latitude, r.Longitude, r.Address, r.ShortAddress, r.SpeedLimit, r.IgnChTime, r.State });
             Assert.Equal(2, r.Status.Count);
             Assert.Equal(4321, r.Status[0].Value);
             Assert.Equal((int)ParamTypes.SwitchState, r.Status[1].IdParamType);
