@@ -193,6 +193,7 @@ namespace Torlafen.SharedObj.EyeTekOffline
             wr.Write(mSerialNumber);
             wr.Write(mDevName);
             wr.Write(mCheckCRC);
+            wr.Write(mWithRFID);
             wr.Write(mBuffLength);
             wr.Write(mBuff, 0, mBuffLength);
             
@@ -200,7 +201,7 @@ namespace Torlafen.SharedObj.EyeTekOffline
 
         public int GetSerializeDataLength()
         {
-            return sizeof(uint) + sizeof(bool) + sizeof(int) + DataIntepreter.SerializedStringLength(mDevName) + mBuffLength;
+            return sizeof(uint) + sizeof(bool) + sizeof(bool) + sizeof(int) + DataIntepreter.SerializedStringLength(mDevName) + mBuffLength;
         }
 
         public void DeSerialize(BinaryReader rd)
@@ -208,6 +209,7 @@ namespace Torlafen.SharedObj.EyeTekOffline
             mSerialNumber = rd.ReadUInt32();
             mDevName = rd.ReadString();
             mCheckCRC = rd.ReadBoolean();
+            mWithRFID = rd.ReadBoolean();
             mBuffLength = rd.ReadInt32();
             int toRead = mBuffLength;
             Stream baseStream = rd.BaseStream;
