@@ -174,8 +174,6 @@ namespace Torlafen.CliSrvComm
             }
             #endregion
 
-            mActiveTime = DateTime.Now;
-
             int dataLength = -1;
             PacketType packetType = PacketType.Unknown;
             PacketDataType packetDataType = PacketDataType.Request;
@@ -185,6 +183,7 @@ namespace Torlafen.CliSrvComm
                 #region Get packet
                 if (mConnection.Available > 0)
                 {
+                    mActiveTime = DateTime.Now;
                     NetPacket tmpPacket = new NetPacket();
                     tmpPacket.SetEncryption(IsDataEncrypted);
                     tmpPacket.DeSerialize(mReader);
