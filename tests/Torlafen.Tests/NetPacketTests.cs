@@ -119,6 +119,13 @@ namespace Torlafen.Tests
                 Assert.Equal(7u, reply.Version);
                 Assert.False(reply.RequestAccepted());
 
+                // SMS text and names keep their letters beyond ASCII both ways.
+                client.AddToSendingQueue(new UserSMSReq { SMSID = 5, Phone = "+48500100100", Message = "Zażółć gęślą jaźń" });
+                Assert.Equal("Zażółć gęślą jaźń", Take<UserSMSReq>(server).Message);
+                server.AddToSendingQueue(new UserSMSReplyMsg { ForIdUser = 2, Msg = "Już jadę", Sender = "Łukasz" });
+                var smsReply = Take<UserSMSReplyMsg>(client);
+                Assert.Equal(new[] { "Już jadę", "Łukasz" }, new[] { smsReply.Msg, smsReply.Sender });
+
                 byte[] up = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("GPS;52.2297;21.0122;speed=54;", 200)));
                 DataMMCPacket packed = client.Packed(up);
                 Assert.True(packed.Data.Length < up.Length / 4);
@@ -173,6 +180,31 @@ namespace Torlafen.Tests
             finally
             {
                 client.Dispose();
+                server.Dispose();
+            }
+        }
+
+        [Fact]
+        public void NetPacketMngr_IdlePeer_TimesOutAfterTheTransmitionTimeout()
+        {
+            TcpClient srvConn, cliConn;
+            Connect(out srvConn, out cliConn);
+            var server = new NetPacketMngrBase();
+            server.SetConnection(srvConn);
+            server.TransmitionTimeout = TimeSpan.FromMilliseconds(200);
+            try
+            {
+                Exception error = null;
+                Assert.True(ThreadTests.WaitFor(() =>
+                {
+                    try { Assert.Null(server.ReceivePacket()); return false; }
+                    catch (TimeoutException e) { error = e; return true; }
+                }));
+                Assert.NotNull(error);
+            }
+            finally
+            {
+                cliConn.Close();
                 server.Dispose();
             }
         }

@@ -77,11 +77,11 @@ namespace Torlafen.CliSrvComm
 			wr.Write(str);
 		}
 
-		public static String DeserializeString(BinaryReader rd)
+		public static String DeserializeString(BinaryReader rd, Encoding encoding = null)
 		{
 			int strLength = rd.ReadInt32();
 			byte [] str = ReadBlock(rd, strLength);
-			return System.Text.Encoding.ASCII.GetString(str);
+			return (encoding ?? System.Text.Encoding.ASCII).GetString(str);
 		}
 
 		private static byte[] ReadBlock(BinaryReader rd, int count)

@@ -23,8 +23,8 @@ namespace Torlafen.CliSrvComm
 
         public override void Serialize(BinaryWriter wr)
         {
-            byte[] phone = System.Text.Encoding.ASCII.GetBytes(Phone);
-            byte[] Msg = System.Text.Encoding.ASCII.GetBytes(Message);
+            byte[] phone = System.Text.Encoding.UTF8.GetBytes(Phone);
+            byte[] Msg = System.Text.Encoding.UTF8.GetBytes(Message);
             mDataLength = 4 + 8 + 4 + phone.Length + 4 + Msg.Length;
             base.Serialize(wr);
 
@@ -43,8 +43,8 @@ namespace Torlafen.CliSrvComm
             SMSID = rd.ReadInt32();
             Int64 timeBuff1 = rd.ReadInt64();
             SendTime = new DateTime(timeBuff1);
-            Phone = DeserializeString(rd);
-            Message = DeserializeString(rd);
+            Phone = DeserializeString(rd, Encoding.UTF8);
+            Message = DeserializeString(rd, Encoding.UTF8);
         }
     }
     //--------------------------------
@@ -149,8 +149,8 @@ namespace Torlafen.CliSrvComm
 
         public override void Serialize(BinaryWriter wr)
         {
-            byte[] msg = System.Text.Encoding.ASCII.GetBytes(Msg);
-            byte[] sender = System.Text.Encoding.ASCII.GetBytes(Sender);
+            byte[] msg = System.Text.Encoding.UTF8.GetBytes(Msg);
+            byte[] sender = System.Text.Encoding.UTF8.GetBytes(Sender);
             mDataLength = 4 + 4 + msg.Length + 4 + sender.Length;
             base.Serialize(wr);
 
@@ -166,8 +166,8 @@ namespace Torlafen.CliSrvComm
         public override void DeSerialize(BinaryReader rd)
         {
             ForIdUser = rd.ReadInt32();            
-            Msg = DeserializeString(rd);
-            Sender = DeserializeString(rd);
+            Msg = DeserializeString(rd, Encoding.UTF8);
+            Sender = DeserializeString(rd, Encoding.UTF8);
         }
     }
 }
