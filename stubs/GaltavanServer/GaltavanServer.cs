@@ -59,6 +59,8 @@ namespace GaltavanServer
         public string WebApiUrl { get { return "http://127.0.0.1:" + WebPort + "/api/"; } }
         public string WebSocketUrl { get { return "ws://127.0.0.1:" + WebPort + "/ws?SessionId="; } }
         public string CollectUrl { get { return "http://127.0.0.1:" + WebPort + "/collect"; } }
+        /// <summary>The API address the dispatcher hands out; null gives the binary API's own URL.</summary>
+        public string ApiAddress;
 
         /// <summary>Ports 0 take free ports, read back after Start.</summary>
         public GaltavanServer(ServerData data, int dispatcherPort = 0, int apiPort = 0, int webPort = 0)
@@ -139,7 +141,7 @@ namespace GaltavanServer
             Log("dispatcher Initialize client={0} version={1}", req.ClientID, req.AppVersion);
             if (req.ClientID != Store.Data.ClientID) return Binary(Refuse(type, ResultCodes.ClientNotFound));
             var reply = new InitializeReply();
-            reply.SrvAddress = "http://127.0.0.1:" + ApiPort;
+            reply.SrvAddress = ApiAddress ?? "http://127.0.0.1:" + ApiPort;
             reply.ApiClientActualVersio = MyCarVersion.Version;
             return Binary(reply);
         }

@@ -158,6 +158,22 @@ namespace Server.Tests
         }
 
         [Fact]
+        public void ApiAddressWithoutScheme_IsAskedOverHttps_SoNoLoginGoesOutInClear()
+        {
+            int loginsBefore = F.Server.Received().Count(t => t == RequestType.Login);
+            F.Server.ApiAddress = "127.0.0.1:" + F.Server.ApiPort;
+            CacheMgr.PauseBackgroundThread();
+            try
+            {
+                CommRequest cr = CommRequestMgr.SendRequest(new LoginRequest { ClientID = F.Data.ClientID, Login = "anna", Password = Anna.Password });
+                Assert.NotEqual(ResultCodes.Ok, cr.ResultCode);
+                Assert.Equal(loginsBefore, F.Server.Received().Count(t => t == RequestType.Login));
+            }
+            finally { F.Server.ApiAddress = null; CacheMgr.ResumeBackgroundThread(); }
+            Assert.Equal(ResultCodes.Ok, F.Login("anna", Anna.Password).ResultCode);
+        }
+
+        [Fact]
         public void RequestAfterTheServerDroppedTheSession_LogsInAgainAndSucceeds()
         {
             Assert.Equal(ResultCodes.Ok, F.Login("anna", Anna.Password).ResultCode);

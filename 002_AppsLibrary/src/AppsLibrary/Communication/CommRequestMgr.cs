@@ -311,7 +311,7 @@ namespace AppsLibrary.Communication
             if (re != null && re.ResultCode == ResultCodes.Ok)
             {
                 APIUrl = re.SrvAddress;
-                if (APIUrl.IndexOf("http") < 0) APIUrl = "http://" + re.SrvAddress;
+                if (APIUrl.IndexOf("http") < 0) APIUrl = "https://" + re.SrvAddress;
             }
 
             return re;
