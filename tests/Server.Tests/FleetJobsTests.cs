@@ -209,6 +209,11 @@ namespace Server.Tests
 
             Refused(Done(CacheMgr.SetPersonRFIDAsync(new SetPersonRFIDRequest { IdPerson = 99, NewRFID = 1 }, null)), ResultCodes.NotExists);
             Assert.Null(CacheMgr.GetPerson(99, 1));
+
+            // A person listed first whose card is set to -1 does not answer a lookup by another id.
+            Ok(Done(CacheMgr.SetPersonRFIDAsync(new SetPersonRFIDRequest { IdPerson = 2, NewRFID = -1 }, null)));
+            Assert.Equal(3, CacheMgr.GetPerson(3).IdPerson);
+            Ok(Done(CacheMgr.SetPersonRFIDAsync(new SetPersonRFIDRequest { IdPerson = 2, NewRFID = 0 }, null)));
         }
 
         [Fact]

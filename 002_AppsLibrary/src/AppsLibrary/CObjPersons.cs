@@ -69,14 +69,13 @@ namespace AppsLibrary
         }
 
 		/// <summary>
-		/// Matches on id or RFID; with the default rfid of -1, a person whose RFID is -1 also
-		/// matches.
+		/// Matches on id or RFID; the default rfid of -1 matches on id alone.
 		/// </summary>
 		public Person GetPerson(int idPerson, long rfid = -1)
         {
             foreach (Person item in Persons)
             {
-                if (item.IdPerson == idPerson || item.RFID == rfid)
+                if (item.IdPerson == idPerson || (rfid != -1 && item.RFID == rfid))
                     return item.Clone();
             }
             return null;
