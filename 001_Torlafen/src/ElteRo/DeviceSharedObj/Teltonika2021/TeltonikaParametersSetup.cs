@@ -58,8 +58,10 @@ namespace ElteRo.DeviceSharedObj.Teltonika2021
 				return;
 			// A null argument keeps the old value; the multiplier scales the existing one instead
 			// of replacing it, e.g. 0.1 over 0.01 gives 0.001. An empty unit or description also
-			// keeps the old text.
+			// keeps the old text. The named bits are carried over.
 			paramsType[id] = new TeltonikaParamInfo(paramInfo.ID, paramInfo.Name, paramInfo.BytesCount, paramInfo.SignType, minValue.HasValue ? minValue.Value : paramInfo.MinValue, maxValue.HasValue ? maxValue.Value : paramInfo.MaxValue, multiplier.HasValue ? multiplier.Value * paramInfo.Multiplier : paramInfo.Multiplier, string.IsNullOrEmpty(unit) ? paramInfo.Unit : unit, string.IsNullOrEmpty(description) ? paramInfo.Description : description, paramInfo.DevSupport);
+			foreach (TeltonikaBinaryParamInfo bin in paramInfo.GetBinaryParamList())
+				paramsType[id].AddBinaryParamInfo(bin.Bitmask, bin.Name, bin.Description, bin.DevSupport);
 		}
 		#endregion // Initalization
 	}
