@@ -8,6 +8,7 @@ namespace Galtavan.Requests
         public SetVatPeriodRequest Clone()
         {
             SetVatPeriodRequest r = new SetVatPeriodRequest();
+            r.SessionID = SessionID;
             r.IdMeasureObject = IdMeasureObject;
             r.EppDate = EppDate;
             r.IsStart = IsStart;
