@@ -185,6 +185,27 @@ namespace Torlafen.Tests
         }
 
         [Fact]
+        public void NetPacketMngr_PeerGoneMidPacket_ClosesTheConnectionFromItsThread()
+        {
+            TcpClient srvConn, cliConn;
+            Connect(out srvConn, out cliConn);
+            var server = new Peer(srvConn);
+            var log = new ListLog();
+            server.Log = log;
+            try
+            {
+                server.Start();
+                cliConn.GetStream().Write(new byte[] { 0x5A, 1, 0 }, 0, 3);
+                cliConn.Close();
+                Assert.True(ThreadTests.WaitFor(() => server.ClientConn == null));
+                // The thread stops itself without waiting for itself and being aborted.
+                lock (log.Lines)
+                    Assert.DoesNotContain(log.Lines, l => l.Contains("AbordThread"));
+            }
+            finally { server.Dispose(); }
+        }
+
+        [Fact]
         public void NetPacketMngr_IdlePeer_TimesOutAfterTheTransmitionTimeout()
         {
             TcpClient srvConn, cliConn;

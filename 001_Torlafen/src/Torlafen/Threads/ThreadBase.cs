@@ -173,6 +173,11 @@ namespace Torlafen.Threads
 
             State = LoopState.Stoping;
 
+            // Called from the worker itself: waiting would deadlock, so the loop ends after the
+            // current pass.
+            if (WorkThread == Thread.CurrentThread)
+                return;
+
             while ((State != LoopState.Stoped) && (DateTime.Now - t_in < threadTimeout))
                 Thread.Sleep(2);
 
