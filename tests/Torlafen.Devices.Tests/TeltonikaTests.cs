@@ -84,13 +84,16 @@ namespace Torlafen.Devices.Tests
             Assert.Equal(Time, rec.RTCDate);
             Assert.Equal(52.25, rec.Latitude.Value, 6);
             Assert.Equal(21.5, rec.Longitude.Value, 6);
-            // A timestamp whose fifth byte is 0x80 or more (here 0xE2).
+            // A timestamp whose fifth byte is 0x80 or more (here 0xE2), and an altitude 5 m below sea level.
             var march1 = new DateTime(2024, 3, 1, 12, 0, 0, DateTimeKind.Utc);
             var lateRecord = Codec8Record();
             Array.Copy(BE((long)(march1 - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds, 8), lateRecord, 8);
+            Array.Copy(BE(-5, 2), 0, lateRecord, 17, 2);
             data = AvlFrame(8, 1, lateRecord);
             Assert.True(mgr.ParseData(data, data.Length, out frames));
-            Assert.Equal(march1, Assert.Single(Assert.Single(frames).Records).RTCDate);
+            var lateRec = Assert.Single(Assert.Single(frames).Records);
+            Assert.Equal(march1, lateRec.RTCDate);
+            Assert.Equal(-5f, lateRec.Altitude);
             // A frame of an unknown codec is passed over and the next one is read.
             var unknownThenKnown = AvlFrame(0x8E, 8, new byte[40]).Concat(data).ToArray();
             new TelFrameMgr().ParseDataDiag(unknownThenKnown, unknownThenKnown.Length, out frames);

@@ -83,7 +83,7 @@ namespace Torlafen.SharedObj.Teltonica
 
             mLatitude = BitConverter.ToInt32(longBytes, 0) / 10000000.0;
             mLongitude = BitConverter.ToInt32(longBytes, 4) / 10000000.0;
-            mAltitude = buff[index + 8] * 0x0100 + buff[index + 9];
+            mAltitude = (Int16)(buff[index + 8] * 0x0100 + buff[index + 9]);
             mDirection = buff[index + 10] * 0x100 + buff[index + 11];
             mSatelitesCount = buff[index + 12];
             mSpeedGPS = (UInt16)(buff[index + 13] * 0x100 + buff[index + 14]);
