@@ -295,6 +295,9 @@ namespace Server.Tests
             Assert.Equal(new[] { 901, 902, 905 }, segments.Select(s => s.IdSegment));
             Assert.Equal(new[] { true, true, false }, segments.Select(s => s.IsCompleteRoute));
             Assert.True(File.Exists(Path.Combine(F.CacheDir, F.Data.ClientID, "routes31.dat")));
+            // A longer range fetches only what lies before the cached routes, without the first again.
+            req = Done(CacheMgr.GetRoutesAsync(new RoutesRequest { VehicleId = 1, From = Now - 288 * H, To = Now }, null), 60);
+            Assert.Equal(new[] { 904, 901, 902, 905 }, ((List<RouteSegment>)req.RequestReply).Select(s => s.IdSegment));
 
             // A vehicle the login does not have.
             req = Done(CacheMgr.GetRoutesAsync(new RoutesRequest { VehicleId = 99, From = Now - 48 * H, To = Now }, null), 60);
@@ -309,6 +312,9 @@ namespace Server.Tests
             Assert.Equal(ResultCodes.Ok, byPerson.ResultCode);
             var segments = (List<RouteSegment>)byPerson.RequestReply;
             Assert.Equal(new[] { 901, 902, 905 }, segments.Select(s => s.IdSegment));
+            Assert.Equal(new[] { true, true, false }, segments.Select(s => s.IsCompleteRoute));
+            byPerson = Done(CacheMgr.GetRoutesPersonAsync(new RoutesPersonRequest { IdPerson = 3, From = Now - 288 * H, To = Now }, null), 60);
+            Assert.Equal(new[] { 904, 901, 902, 905 }, ((List<RouteSegment>)byPerson.RequestReply).Select(s => s.IdSegment));
 
             CacheRequest byRfid = Done(CacheMgr.GetRoutesPersonAsync(new RoutesPersonRequest { RFID = RfidPiotr, From = Now - 48 * H, To = Now }, null), 60);
             Assert.Equal(ResultCodes.Ok, byRfid.ResultCode);

@@ -158,10 +158,11 @@ namespace AppsLibrary
 				res = UpdRoutes(t1, t2, 0);
 			else
 			{
-				// Before the cache: t1..F1, weighted against the after part. Example: request
-				// 0..1000, cache 300..800 gives 0..300 and 800..1000.
+				// Before the cache: t1..F1 - 1 (the server includes To, and the route at F1 is
+				// cached), weighted against the after part. Example: request 0..1000, cache
+				// 300..800 gives 0..299 and 800..1000.
 				if (res == ResultCodes.Ok)
-					res = UpdRoutes(t1, F1, t2 - F2);
+					res = UpdRoutes(t1, F1 - 1, t2 - F2);
 				// After the cache: F2..t2. Gaps inside the cached range are never refetched.
 				if (res == ResultCodes.Ok)
 					res = UpdRoutes(F2, t2, F1 - t1);

@@ -161,8 +161,9 @@ namespace AppsLibrary
             {
                 // The progress share for each side is weighted by the length of the other side, so
                 // the two fetches together add up to about 100.
+                // The server includes To, and the route at F1 is cached.
                 if (retCode == ResultCodes.Ok)
-                    retCode = UpdRoutes(t1, F1, t2 - F2);
+                    retCode = UpdRoutes(t1, F1 - 1, t2 - F2);
 
                 if (retCode == ResultCodes.Ok)
                     retCode = UpdRoutes(F2, t2, F1 -  t1);
@@ -356,6 +357,10 @@ namespace AppsLibrary
             RoutesPersonReply aReply = (RoutesPersonReply)commReq.AReply;
             if (aReply != null)
             {
+                if (aReply.Segments != null)
+                    foreach (RouteSegment segment in aReply.Segments)
+                        segment.IsCompleteRoute = false;
+
                 return aReply.Segments;
             }
 
