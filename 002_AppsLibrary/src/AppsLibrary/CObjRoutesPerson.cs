@@ -159,9 +159,9 @@ namespace AppsLibrary
                 retCode = UpdRoutes(t1, t2, 0);
             else
             {
-                // The progress share for each side is weighted by the length of the other side, so
-                // the two fetches together add up to about 100.
-                // The server includes To, and the route at F1 is cached.
+                // The part before the cache ends at F1 - 1: the server includes To, and the route
+                // at F1 is cached. The progress share for each side is weighted by the length of
+                // the other side, so the two fetches together add up to about 100.
                 if (retCode == ResultCodes.Ok)
                     retCode = UpdRoutes(t1, F1 - 1, t2 - F2);
 
